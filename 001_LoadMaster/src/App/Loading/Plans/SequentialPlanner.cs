@@ -1,0 +1,44 @@
+using LoadMaster.Compute.BaseType;
+using LoadMaster.Compute;
+using LoadMaster.Plugin.Schema;
+using ContainerPacking3;
+using LoadCaching;
+using Packing.Collections;
+using ContainerPacking4;
+using InterimPacking;
+using B6uySWkAXCCSqxiW5Tg;
+using Reporting;
+
+namespace App.Loading.Plans
+{
+    /// <summary>
+    /// Fills each container type in list order, one unit at a time, until its quantity or the
+    /// remaining packages run out.
+    /// </summary>
+    class SequentialPlanner : IReportWriter
+    {
+        public void WriteReport(PackerBase packer)
+        {
+            foreach (Container container in packer.GetContainers())
+            {
+                while (container.Quantity > 0)
+                {
+                    if (packer.GetPackages().TotalNumber == 0)
+                    {
+                        break;
+                    }
+                    // Packs a clone so a failed attempt leaves the shared package list untouched;
+                    // only RecordPackedContainer subtracts what was loaded.
+                    PackedContainer packedContainer = packer.PackIntoContainer(container, packer.GetPackages().Clone());
+                    // A container that takes no blocks would loop forever, so stop and move to the
+                    // next container type.
+                    if (packedContainer == null || packedContainer.Blocks.TotalNumber <= 0)
+                    {
+                        break;
+                    }
+                    packer.RecordPackedContainer(packedContainer, false);
+                }
+            }
+        }
+    }
+}

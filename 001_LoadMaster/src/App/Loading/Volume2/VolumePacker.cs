@@ -1,0 +1,61 @@
+using LoadMaster.Compute.BaseType;
+using ContainerPacking3;
+using LoadMaster.Compute;
+using Packing.Collections;
+using InterimPacking;
+using B6uySWkAXCCSqxiW5Tg;
+using Reporting;
+
+namespace App.Loading.Volume2
+{
+    /// <summary>
+    /// For each package type, picks the container type with the best volume rate for that type
+    /// alone, and records it only above the unit load minimum.
+    /// </summary>
+    class VolumePacker : IReportWriter
+    {
+        public void WriteReport(PackerBase packer)
+        {
+            PackageList packageList = packer.GetPackages();
+            foreach (Package package in packageList)
+            {
+                PackedContainer packedContainer = this.FindBestContainer(package, packer);
+                if (packedContainer != null && packedContainer.VolumeRate > packer.GetOption().MinVolRateForUnitLoad)
+                {
+                    // repeat is true, so as many identical containers are recorded as the
+                    // remaining quantity allows.
+                    packer.RecordPackedContainer(packedContainer, true);
+                }
+            }
+        }
+
+        private PackedContainer FindBestContainer(Package package, PackerBase packer)
+        {
+            float bestRate = 0f;
+            PackedContainer result = null;
+            foreach (Container container in packer.GetContainers())
+            {
+                if (container.Quantity > 0)
+                {
+                    PackageList packageList = new PackageList();
+                    Package clone = package.Clone();
+                    packageList.Add(clone);
+                    // Skips containers the goods could not fill to the minimum rate even if all
+                    // loaded, avoiding useless pack attempts.
+                    if (packageList.TotalVolume >= container.ValidCapacity * packer.GetOption().MinVolRateForUnitLoad)
+                    {
+                        PackedContainer packedContainer = packer.PackIntoContainer(container, packageList);
+                        // Strictly greater, so on equal rates the earlier container in list order
+                        // is kept.
+                        if (packedContainer != null && packedContainer.VolumeRate > bestRate)
+                        {
+                            bestRate = packedContainer.VolumeRate;
+                            result = packedContainer;
+                        }
+                    }
+                }
+            }
+            return result;
+        }
+    }
+}

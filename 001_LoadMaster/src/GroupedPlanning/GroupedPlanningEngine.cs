@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LoadMaster.Compute;
+using LoadMaster.Compute.BaseType;
+using B6uySWkAXCCSqxiW5Tg;
+using ConfigCore;
+using Reporting;
+using ContainerLoading2;
+using App.Loading.Plans;
+using LoadPlanning.Improvement;
+using LoadPlanning.SingleContainer;
+using PackingPlan;
+
+namespace GroupedPlanning
+{
+    /// <summary>
+    /// optimisation engine;
+    /// default to separate for different group;
+    /// </summary>
+    internal class GroupedPlanningEngine : IOptEngineer
+    {
+        /// <summary>
+        /// Every call on this object goes through here; each group planned later gets its own new
+        /// object built from this one's options and containers.
+        /// </summary>
+        private l1W9VokyDlaQy5LxTrs _planningObject;
+
+        #region Constructors
+
+        /// <summary>
+        /// Construct by package list and container list
+        /// </summary>
+        /// <param name="packages"></param>
+        /// <param name="unitsForUse"></param>
+        /// <param name="loadingOption"></param>
+        public GroupedPlanningEngine(PackageList packages, ContainerList unitsForUse, LoadingOption loadingOption)
+        {
+            // Both ordering settings are set before the planning object is built, so it is created
+            // with this option's values in place.
+            PackingOrders.zp3ZPncINm(loadingOption.RankBased);
+            PackingOrders.uWaZXF4KOQ(loadingOption.ModelGenerate);
+            _planningObject = new l1W9VokyDlaQy5LxTrs(packages, unitsForUse, null, null, loadingOption);
+        }
+
+        #endregion
+
+        #region implement interface
+
+        /// <summary>
+        /// all package planning, all container 
+        /// </summary>
+        /// <returns></returns>
+        public PlanningResult ExecutePlanning()
+        {
+            _planningObject.BqV7De6JUM();
+
+            IReportWriter selector = new ContainerLoadPlanner();
+
+            // Any mode not listed keeps the ContainerLoadPlanner set above, the same planner
+            // OnlyOne picks.
+            switch (_planningObject.AEr3JcXCDp().ContainerSelectMode)
+            {
+                case LoadMaster.DataAccess.LoadingOptionContainerSelectMode.LimitNumber:
+                    selector = new SequentialPlanner();
+                    break;
+                case LoadMaster.DataAccess.LoadingOptionContainerSelectMode.OnlyOne:
+                    selector = new ContainerLoadPlanner();
+                    break;
+                case LoadMaster.DataAccess.LoadingOptionContainerSelectMode.All:
+                    selector = new ImprovementPlanner();
+                    break;
+                case LoadMaster.DataAccess.LoadingOptionContainerSelectMode.OnlySome:
+                    selector = new SingleContainerPlanner();
+                    break;
+            }
+
+            _planningObject.gb93RPegnT(selector);
+
+            // PileMode 1 compares packages by name and fit; any other value compares by fit with
+            // rotation. Both cap stacks at the same max pack height.
+            PackingLayoutPlanner cb;
+
+            if (_planningObject.AEr3JcXCDp().PileMode == 1)
+            {
+                cb = new PackingLayoutPlanner(
+                    _planningObject.gky3ZchwN9(),
+                    PackingLayoutPlanner.CompareByNameAndFit,
+                    _planningObject.O6r3nanAju().MaxPackHeight);
+            }
+            else
+            {
+                cb = new PackingLayoutPlanner(
+                  _planningObject.gky3ZchwN9(),
+                  PackingLayoutPlanner.CompareFitRotated,
+                  _planningObject.O6r3nanAju().MaxPackHeight);
+            }
+
+            // Containers from the first pass; each group's containers are appended to this same
+            // list, so the result holds first-pass containers first.
+            PackedContainerList pcl = _planningObject.Tl4360jqwf();
+            // breakdown packages by group and compute;
+
+            PackageList lefted = cb.UniquePackages();
+            List<string> groupNames = lefted.Select(g => g.GroupName).Distinct().ToList();
+
+            // Groups are planned one by one only when mixing is off and at least two groups
+            // remain; with one group or none, a single pass over all remaining packages is the
+            // same plan.
+            if (!_planningObject.AEr3JcXCDp().MixGroups && groupNames.Count > 1)
+            {
+                foreach (string group in groupNames)
+                {
+                    // The loop variable is copied so the Where lambda captures this pass's group
+                    // name.
+                    string currentGroupName = group;
+                    List<Package> pkgList = lefted.Where(c => c.GroupName == currentGroupName).ToList();
+                    PackedContainerList newList;
+                    newList = downBankPlanning(cb, currentGroupName, pkgList);
+
+                    // A null or empty result from a group is skipped and adds nothing to the final
+                    // list.
+                    if (newList != null && newList.Count > 0)
+                    {
+                        pcl.AddRange(newList);
+                    }
+                }
+            }
+            else
+            {
+                PackedContainerList newList;
+                newList = downBankPlanning(cb, null, cb.UniquePackages());
+
+                if (newList != null && newList.Count > 0)
+                {
+                    pcl.AddRange(newList);
+                }
+            }
+
+            return new PlanningResult(pcl);
+        }
+
+        /// <summary>
+        /// Plans the given packages on a fresh planning object. A null groupName means no group
+        /// filter, so the full set from YS53G9POtj is passed on; otherwise only entries whose
+        /// GroupName equals groupName are kept.
+        /// </summary>
+        private PackedContainerList downBankPlanning(PackingLayoutPlanner cb, string groupName, List<Package> packages)
+        {
+            l1W9VokyDlaQy5LxTrs planning = new l1W9VokyDlaQy5LxTrs(new PackageList(packages), _planningObject.O6r3nanAju(),
+                 _planningObject.whQ3KR0Zvy(),
+                 null,
+                 _planningObject.AEr3JcXCDp());
+            if (groupName != null)
+            {
+                // Equals is called on each item's GroupName, so an item with a null GroupName
+                // throws here.
+                planning.sXi3mnYvbR(new PackageList(_planningObject.YS53G9POtj().Where(t => t.GroupName.Equals(groupName))));
+            }
+            else
+            {
+                planning.sXi3mnYvbR(_planningObject.YS53G9POtj());
+            }
+            planning.bKy7TCZlpM();
+            planning.xRR3Ws0CqP();
+            if (planning.AEr3JcXCDp().PreferFloorLoad)
+            {
+                planning.EC77eOlxN7();
+            }
+            // The 0.001 threshold means a zero or near-zero max section size counts as no limit
+            // even when LimitSectionSize is on.
+            if (planning.AEr3JcXCDp().LimitSectionSize && planning.AEr3JcXCDp().MaxSectionSize > 0.001f)
+            {
+                planning.bXN7lwDIxj();
+            }
+            // Containers are handed to the layout planner only when there are some; the list is
+            // returned either way, null included.
+            if (planning.Tl4360jqwf() != null && planning.Tl4360jqwf().Count > 0)
+            {
+                cb.DistributeIntoContainers(planning.Tl4360jqwf());
+            }
+            return planning.Tl4360jqwf();
+        }
+
+        #endregion
+    }
+}

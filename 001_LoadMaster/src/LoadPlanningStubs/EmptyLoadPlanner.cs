@@ -1,0 +1,15 @@
+using B6uySWkAXCCSqxiW5Tg;
+using Reporting;
+
+namespace LoadPlanningStubs
+{
+    /// <summary>
+    /// Planner that leaves the plan unchanged.
+    /// </summary>
+    internal class EmptyLoadPlanner : IReportWriter
+    {
+        public void WriteReport(AtomStructOperator AtomStructOperator)
+        {
+        }
+    }
+}

@@ -1,0 +1,70 @@
+using LoadMaster.Compute;
+using LoadMaster.Compute.BaseType;
+using B6uySWkAXCCSqxiW5Tg;
+using ConfigCore;
+using Reporting;
+using LoadPlanning.Initial;
+
+namespace SimplePlanning
+{
+    /// <summary>
+    /// Plans all packages in one pass with InitialLoadPlanner; groups are never split apart.
+    /// </summary>
+    internal class SimplePlanningEngine : LoadMaster.Compute.IOptEngineer
+    {
+        private l1W9VokyDlaQy5LxTrs _planningObject;
+
+        #region Constructors
+
+        /// <summary>
+        /// Construct by package list and container list
+        /// </summary>
+        /// <param name="packages"></param>
+        /// <param name="unitsForUse"></param>
+        /// <param name="loadingOption"></param>
+        public SimplePlanningEngine(PackageList packages, LoadMaster.Compute.ContainerList unitsForUse, LoadingOption loadingOption)
+        {
+            // As in the grouped engine, the ordering settings are set before the planning object
+            // is built.
+            PackingOrders.zp3ZPncINm(loadingOption.RankBased);
+            PackingOrders.uWaZXF4KOQ(loadingOption.ModelGenerate);
+            _planningObject = new l1W9VokyDlaQy5LxTrs(packages, unitsForUse, null, null, loadingOption);
+        }
+
+        #endregion
+
+        #region implement interface
+
+        /// <summary>
+        /// all package planning, all container 
+        /// </summary>
+        /// <returns></returns>
+        public PlanningResult ExecutePlanning()
+        {
+            _planningObject.BqV7De6JUM();
+
+            IReportWriter selector = new InitialLoadPlanner();
+
+            _planningObject.gb93RPegnT(selector);
+
+            _planningObject.bKy7TCZlpM();
+            _planningObject.HvD39t6fZA();
+
+            // Floor loading runs before the section-size limit, and both run after the main pass.
+            if (_planningObject.AEr3JcXCDp().PreferFloorLoad)
+            {
+                _planningObject.EC77eOlxN7();
+            }
+
+            // A max section size of 0.001 or below is treated as unset.
+            if (_planningObject.AEr3JcXCDp().LimitSectionSize && _planningObject.AEr3JcXCDp().MaxSectionSize > 0.001f)
+            {
+                _planningObject.bXN7lwDIxj();
+            }
+
+            return new PlanningResult(_planningObject.Tl4360jqwf());
+        }
+
+        #endregion
+    }
+}

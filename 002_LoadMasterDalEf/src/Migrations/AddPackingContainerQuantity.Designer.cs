@@ -1,0 +1,22 @@
+using System.CodeDom.Compiler;
+using System.Data.Entity.Migrations.Infrastructure;
+using System.Resources;
+
+namespace LoadMaster.DalEf.Migrations {
+    [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
+    public sealed partial class AddPackingContainerQuantity : IMigrationMetadata {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AddPackingContainerQuantity));
+
+        string IMigrationMetadata.Id {
+            get { return "201705070518341_AddPackingContainerQuantity"; }
+        }
+
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}
