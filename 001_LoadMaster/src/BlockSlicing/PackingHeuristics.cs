@@ -456,10 +456,10 @@ namespace BlockSlicing
             PackageList supportPackList = LoadPlanner.GetSupportingPackages(topBlock, willLoadedPackage);
             // Support packages, the under-volume and its cut pieces are all switched to the
             // default dimension mapper before building the layout.
-            supportPackList.ForEach(pack => pack.CuboidsForUse.ForEach(cuboid => cuboid.DimMapper = PackingOrders.DefaultDimMapper));
-            underVolume.DimMapper = PackingOrders.DefaultDimMapper;
+            supportPackList.ForEach(pack => pack.CuboidsForUse.ForEach(cuboid => cuboid.DimMapper = PackingOrders.OrderLargeMiddleSmall));
+            underVolume.DimMapper = PackingOrders.OrderLargeMiddleSmall;
             VolumeList cutPieces = PackingContext.GetCutPieces(underVolume);
-            cutPieces.ForEach(volume => volume.DimMapper = PackingOrders.DefaultDimMapper);
+            cutPieces.ForEach(volume => volume.DimMapper = PackingOrders.OrderLargeMiddleSmall);
             bool changed = false;
             // The support layout's weight budget excludes the top block's weight.
             StackEntryList layout = PalletPacking.BlockPacker.BuildLayout(underVolume, supportPackList, 3, maxWeight - topBlock.Weight, ref changed, cutPieces);
@@ -1383,7 +1383,7 @@ namespace BlockSlicing
             List<BlockList> layerBlockLists = new List<BlockList>();
             residualVolList = new VolumeList();
             Volume restVolume = targetVolume.Clone();
-            restVolume.DimMapper = PackingOrders.DefaultDimMapper;
+            restVolume.DimMapper = PackingOrders.OrderLargeMiddleSmall;
             BlockList loadedBlockList = new BlockList();
             // Load level 4 marks blocks placed from stack layers.
             StackEntryList stackEntries = PalletPacking.BlockPacker.BuildStackEntries(restVolume, packlist, 3, maxWeight, stackLayers);
@@ -1406,7 +1406,7 @@ namespace BlockSlicing
                     // height.
                     restVolume.YPos += layerVolume.YSize;
                     restVolume.YSize -= layerVolume.YSize;
-                    restVolume.DimMapper = PackingOrders.DefaultDimMapper;
+                    restVolume.DimMapper = PackingOrders.OrderLargeMiddleSmall;
                     VolumeList layerVolumeList = new VolumeList();
                     layerVolumeList.Add(layerVolume);
                     VolumePlanner.SplitFreeVolume(layerVolumeList, entryBlockList, layerVolume);
@@ -1470,8 +1470,8 @@ namespace BlockSlicing
 
         internal static StackLayerList PackWithAllCuboids(Volume targetVolume, Package pack, float maxWeight)
         {
-            targetVolume.DimMapper = PackingOrders.DefaultDimMapper;
-            pack.CuboidsForUse.ForEach(cuboid => cuboid.DimMapper = PackingOrders.DefaultDimMapper);
+            targetVolume.DimMapper = PackingOrders.OrderLargeMiddleSmall;
+            pack.CuboidsForUse.ForEach(cuboid => cuboid.DimMapper = PackingOrders.OrderLargeMiddleSmall);
             return PalletPacking.BlockPacker.BuildPackageOptions(targetVolume, pack, false, maxWeight, true, true);
         }
 

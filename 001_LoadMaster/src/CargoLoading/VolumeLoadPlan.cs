@@ -1,5 +1,7 @@
 namespace CargoLoading
 {
+    using EptvKhTrioRnPBKev1e;
+
     /// <summary>
     /// Holds the inputs for loading one space and, after PlaceSections, the free volumes left
     /// around the placed sections.

@@ -103,5 +103,42 @@ namespace ConfigCore
         {
             allowSharedPallet = value;
         }
+
+        /// <summary>
+        /// Next sequence number handed to a new package, shared by the process.
+        /// </summary>
+        internal static int SequenceCounter;
+
+        private static bool rankBased;
+
+        private static bool modelGenerate;
+
+        internal static void SetRankBased(bool value)
+        {
+            rankBased = value;
+        }
+
+        internal static void SetModelGenerate(bool value)
+        {
+            modelGenerate = value;
+        }
+
+        /// <summary>
+        /// 0 fills horizontally first, 1 (rank based) vertically first, 2 (model generation) in
+        /// stacks.
+        /// </summary>
+        internal static int GetPackingOrder()
+        {
+            return modelGenerate ? 2 : rankBased ? 1 : 0;
+        }
+
+        /// <summary>
+        /// 0 reshapes a block cut to quantity into slabs, rows and a column; 1 (model generation)
+        /// takes whole items by count.
+        /// </summary>
+        internal static int GetSplitMode()
+        {
+            return modelGenerate ? 1 : 0;
+        }
     }
 }

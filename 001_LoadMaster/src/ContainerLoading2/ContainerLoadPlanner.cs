@@ -17,7 +17,7 @@ namespace ContainerLoading2
     /// </summary>
     internal class ContainerLoadPlanner : IReportWriter
     {
-        public void WriteReport(AtomStructOperator AtomStructOperator)
+        public void WriteReport(AbstractSolver AtomStructOperator)
         {
             AtomStructOperator.PreferUnitLoad();
             // The existing containers are set aside so the tail adjustments below only look at
@@ -77,7 +77,7 @@ namespace ContainerLoading2
         /// <summary>
         /// 最後一櫃若可改用較小的櫃裝載，則以小櫃取代
         /// </summary>
-        private void AdjustingPackedInfoByCase8(AtomStructOperator AtomStructOperator)
+        private void AdjustingPackedInfoByCase8(AbstractSolver AtomStructOperator)
         {
             // Only the last container is tried, because it is usually the least filled.
             PackedContainer lastSolution = AtomStructOperator.GetSolution()[AtomStructOperator.GetSolution().Count - 1];
@@ -151,7 +151,7 @@ namespace ContainerLoading2
         /// <summary>
         /// 最後兩櫃若可改用容量較小的兩櫃裝載，則以小櫃取代
         /// </summary>
-        private void AdjustingPackedInfoByCase5(AtomStructOperator AtomStructOperator)
+        private void AdjustingPackedInfoByCase5(AbstractSolver AtomStructOperator)
         {
             // get left over boxes
             PackageList leftOverBoxes = AtomStructOperator.GetLeftOverBlock().Clone();
@@ -227,7 +227,7 @@ namespace ContainerLoading2
                         PackageList unpackedPackages = leftOverBoxes.Clone();
                         // The candidate is packed on a separate planner with its own container
                         // list, so the real solution stays untouched.
-                        AtomStructOperator cro = GetPackingMethod(AtomStructOperator, unpackedPackages, containerList);
+                        AbstractSolver cro = GetPackingMethod(AtomStructOperator, unpackedPackages, containerList);
                         cro.ContainerRemainingOptimization_SortAFewPackedContainer_first_large_avail_volume_last_small_diff_item();
                         PackedContainerList newCandidate = cro.GetSolution();
 
@@ -259,14 +259,14 @@ namespace ContainerLoading2
             }
         }
 
-        private AtomStructOperator GetPackingMethod(AtomStructOperator cro, PackageList unpackedPackages, ContainerList containers)
+        private AbstractSolver GetPackingMethod(AbstractSolver cro, PackageList unpackedPackages, ContainerList containers)
         {
 
             // A layered packer is rebuilt with its interim boxes and loading option; any other
             // type gets a plain planner.
             if (!(cro is LayeredPacker))
             {
-                return new AtomStructOperator(unpackedPackages, containers, new SequentialPlanner(), null, cro.GetSortingStrategy());
+                return new AbstractSolver(unpackedPackages, containers, new SequentialPlanner(), null, cro.GetSortingStrategy());
             }
             else
             {
@@ -279,7 +279,7 @@ namespace ContainerLoading2
         /// Picks the best container for the leftover goods among all types in stock, from largest
         /// down.
         /// </summary>
-        private PackedContainer LetAreaUtilizeSloping_FindCase(AtomStructOperator cro)
+        private PackedContainer LetAreaUtilizeSloping_FindCase(AbstractSolver cro)
         {
             int smallestCount = 0; float smallestVolume = 0.0f;
             PackedContainerList tempResult = new PackedContainerList();

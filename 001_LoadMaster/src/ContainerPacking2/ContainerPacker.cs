@@ -145,7 +145,7 @@ namespace ContainerPacking2
                     // but some items are still unplaced.
                     if (packages.TotalVolume < volume.Capacity && result.TotalNumber < packages.TotalNumber)
                     {
-                        planner = new SingleVolumePacking.SingleVolumePacker();
+                        planner = new SinglePacking.SingleVolumePacker();
                         plan = new CargoLoading.VolumeLoadPlan(
                             volume,
                             packages,

@@ -2,7 +2,6 @@ using LoadMaster.Compute;
 using LoadMaster.Compute.BaseType;
 using ContainerPacking3;
 using ContainerPacking2;
-using V2jVP0Tq2TXtKHhufCB;
 using CargoLoading;
 
 

@@ -24,7 +24,7 @@ namespace GroupedPlanning
         /// Every call on this object goes through here; each group planned later gets its own new
         /// object built from this one's options and containers.
         /// </summary>
-        private l1W9VokyDlaQy5LxTrs _planningObject;
+        private AbstractSolver _planningObject;
 
         #region Constructors
 
@@ -38,9 +38,9 @@ namespace GroupedPlanning
         {
             // Both ordering settings are set before the planning object is built, so it is created
             // with this option's values in place.
-            PackingOrders.zp3ZPncINm(loadingOption.RankBased);
-            PackingOrders.uWaZXF4KOQ(loadingOption.ModelGenerate);
-            _planningObject = new l1W9VokyDlaQy5LxTrs(packages, unitsForUse, null, null, loadingOption);
+            PackingOrders.SetRankBased(loadingOption.RankBased);
+            PackingOrders.SetModelGenerate(loadingOption.ModelGenerate);
+            _planningObject = new AbstractSolver(packages, unitsForUse, null, null, loadingOption);
         }
 
         #endregion
@@ -147,7 +147,7 @@ namespace GroupedPlanning
         /// </summary>
         private PackedContainerList downBankPlanning(PackingLayoutPlanner cb, string groupName, List<Package> packages)
         {
-            l1W9VokyDlaQy5LxTrs planning = new l1W9VokyDlaQy5LxTrs(new PackageList(packages), _planningObject.O6r3nanAju(),
+            AbstractSolver planning = new AbstractSolver(new PackageList(packages), _planningObject.O6r3nanAju(),
                  _planningObject.whQ3KR0Zvy(),
                  null,
                  _planningObject.AEr3JcXCDp());

@@ -86,8 +86,8 @@ namespace LoadPacking
 
         internal static StackLayerList PackPackageIntoVolume(Volume volume, Package package, float maxLoad)
         {
-            volume.DimMapper = PackingOrders.UseDim231Mapper;
-            package.CuboidsForUse.ForEach(cuboid => cuboid.DimMapper = PackingOrders.UseDim231Mapper);
+            volume.DimMapper = PackingOrders.OrderSmallMiddleLarge;
+            package.CuboidsForUse.ForEach(cuboid => cuboid.DimMapper = PackingOrders.OrderSmallMiddleLarge);
             return BlockPacker.BuildPackageOptions(volume, package, false, maxLoad, true, true);
         }
 
@@ -113,7 +113,7 @@ namespace LoadPacking
             VolumeList volumeList = new VolumeList();
             var usableVolume = _packedPallet.AvailableVolume.Clone();
             usableVolume.YSize = _usableHeight;
-            usableVolume.DimMapper = PackingOrders.UseDim231Mapper;
+            usableVolume.DimMapper = PackingOrders.OrderSmallMiddleLarge;
             volumeList.Add(usableVolume);
             var placementScore =
                     AllPlacements.FindPlacement(_packedPallet, _currentPackage, _usableHeight);

@@ -4,7 +4,6 @@ namespace LoadPlanning
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
     using LoadMaster.Compute.BaseType;
-    using LoadMaster.Compute.BaseType.CuboidCollectionType;
     using CargoLoading;
 
     /// <summary>

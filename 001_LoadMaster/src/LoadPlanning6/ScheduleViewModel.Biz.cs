@@ -832,7 +832,7 @@ namespace LoadPlanning6
             }
             catch (Exception ex)
             {
-                System.Diagnostics.Trace.TraceWarning(ColumnKeys.StringTable.eQo2cF0Pbl(62556) + ex.Message);
+                System.Diagnostics.Trace.TraceWarning(ColumnKeys.StringTable.GetString(62556) + ex.Message);
             }
 
             volumes.MergeXDirSimilarNeighbourVolumes();//每次完成位置平铺，都压缩一下空位的数量

@@ -67,7 +67,7 @@ namespace GroupPacking
             LoadMaster.Compute.BaseType.VolumeList volumes = GetContainerVolumes(context.GetContainer());
             float remainingLoad = target.MaxLoad;
 
-            K90u5ZkhRblCOPIgoeS rootGroup = new K90u5ZkhRblCOPIgoeS(context.GetPackages(), context.GetOptions().GroupRule);
+            EnvelopeSearchResult rootGroup = new EnvelopeSearchResult(context.GetPackages(), context.GetOptions().GroupRule);
             LoadMaster.Compute.BaseType.BlockList blocks = PackGroup(ref volumes, ref remainingLoad, rootGroup);
             // An empty or null result gives null rather than an empty packed container, so callers
             // must check for null.
@@ -75,7 +75,7 @@ namespace GroupPacking
             return null;
         }
 
-        private LoadMaster.Compute.BaseType.BlockList PackGroup(ref LoadMaster.Compute.BaseType.VolumeList volumes, ref float remainingLoad, K90u5ZkhRblCOPIgoeS group)
+        private LoadMaster.Compute.BaseType.BlockList PackGroup(ref LoadMaster.Compute.BaseType.VolumeList volumes, ref float remainingLoad, EnvelopeSearchResult group)
         {
             LoadMaster.Compute.BaseType.BlockList blocks = new LoadMaster.Compute.BaseType.BlockList();
             if (group.GetChildGroups().Count == 0)
@@ -89,7 +89,7 @@ namespace GroupPacking
             return blocks;
         }
 
-        private LoadMaster.Compute.BaseType.BlockList PackChildGroups(ref LoadMaster.Compute.BaseType.VolumeList volumes, ref float remainingLoad, ref K90u5ZkhRblCOPIgoeS group)
+        private LoadMaster.Compute.BaseType.BlockList PackChildGroups(ref LoadMaster.Compute.BaseType.VolumeList volumes, ref float remainingLoad, ref EnvelopeSearchResult group)
         {
             LoadMaster.Compute.BaseType.BlockList blocks = new LoadMaster.Compute.BaseType.BlockList();
             PackageGroupList current = new PackageGroupList();
@@ -97,7 +97,7 @@ namespace GroupPacking
             {
                 // The expanded grouping is taken before packing so the loop can retry with it when
                 // the current selection does not fully fit.
-                K90u5ZkhRblCOPIgoeS expanded = group.Expand();
+                EnvelopeSearchResult expanded = group.Expand();
                 // Space and load are saved before the attempt because packing uses them up through
                 // ref; a failed attempt must restore both.
                 LoadMaster.Compute.BaseType.VolumeList savedVolumes = volumes.Clone();
@@ -138,7 +138,7 @@ namespace GroupPacking
         private LoadMaster.Compute.BaseType.BlockList PackBestGroup(ref LoadMaster.Compute.BaseType.VolumeList volumes, ref float remainingLoad, PackageGroupList groups)
         {
             LoadMaster.Compute.BaseType.BlockList best = new LoadMaster.Compute.BaseType.BlockList();
-            foreach (K90u5ZkhRblCOPIgoeS candidate in groups)
+            foreach (EnvelopeSearchResult candidate in groups)
             {
                 // Each candidate is tried on its own copy of space and load, so the trials do not
                 // affect each other or the caller's state.
@@ -160,8 +160,8 @@ namespace GroupPacking
 
         private PackageGroupList ReplaceFirstGroup(LoadMaster.Compute.BaseType.VolumeList volumes, float remainingLoad, PackageGroupList childGroups, PackageGroupList current)
         {
-            K90u5ZkhRblCOPIgoeS first = current.GetFirstGroup();
-            K90u5ZkhRblCOPIgoeS next = FindNextGroup(childGroups, first);
+            EnvelopeSearchResult first = current.GetFirstGroup();
+            EnvelopeSearchResult next = FindNextGroup(childGroups, first);
             // When the first group has no successor, it is simply dropped, so the selection
             // shrinks and the retry loop ends once it is empty.
             if (next == null) { current.Remove(first); return current; }
@@ -170,11 +170,11 @@ namespace GroupPacking
             return current;
         }
 
-        private PackageGroupList SelectInitialGroups(LoadMaster.Compute.BaseType.VolumeList volumes, float maxLoad, List<K90u5ZkhRblCOPIgoeS> groups)
+        private PackageGroupList SelectInitialGroups(LoadMaster.Compute.BaseType.VolumeList volumes, float maxLoad, List<EnvelopeSearchResult> groups)
         {
             // Sorts the caller's list in place, so the order of the child groups changes for later
             // passes as well.
-            groups.Sort(K90u5ZkhRblCOPIgoeS.GetSortComparer());
+            groups.Sort(EnvelopeSearchResult.GetSortComparer());
 
             // Only 95% of the free volume may be claimed, which leaves slack for space lost in
             // stacking. For example, 60 units of free volume gives a limit of 57.

@@ -11,7 +11,6 @@ using ContainerPacking4;
 using EptvKhTrioRnPBKev1e;
 using FilterRules;
 using InterimPacking;
-using Iqbr3SkuWoysO1PH6b4;
 using LoadMaster.Compute;
 using LoadMaster.Compute.BaseType;
 using LoadPlanning.SingleContainer;
@@ -264,7 +263,7 @@ namespace PalletLoadPlanning
 				{
 					IReportWriter selector = GetContainerSelector(_loadingOption.ContainerSelectMode);
 					IContainerPacker Packing = new MixedGroupPacker();
-					BasicRepackingWithOutContainer mixedObjects = new BasicRepackingWithOutContainer(boxes, containers, selector, Packing, _loadingOption);
+					AbstractSolver mixedObjects = new AbstractSolver(boxes, containers, selector, Packing, _loadingOption);
 					mixedObjects.Process();
 					if (mixedObjects.GetPallets() != null && mixedObjects.GetPallets().Count > 0)
 					{
@@ -390,7 +389,7 @@ namespace PalletLoadPlanning
 			click.Add(container);
 			// Packages that cannot fit this container are taken out before repacking.
 			PackageSplitter.ExtractNonFitting(click, ref data);
-			BasicRepackingWithOutContainer repacking = new BasicRepackingWithOutContainer(data, click, selector, Packing, _loadingOption);
+			AbstractSolver repacking = new AbstractSolver(data, click, selector, Packing, _loadingOption);
 
 			repacking.Process();
 			if (repacking.GetPallets() != null && repacking.GetPallets().Count > 0)

@@ -87,7 +87,7 @@ namespace PalletPacking {
             if ((p & 1) > 0) {
                 BlockList list3;
                 bool flag = false;
-                list = BlockPacker.PackWithDimMapper(c, e, 2, o, ref flag, PackingOrders.gNkZS5WO1r, s);
+                list = BlockPacker.PackWithDimMapper(c, e, 2, o, ref flag, PackingOrders.OrderLargeMiddleSmall, s);
                 if (flag) {
                     list3 = list;
                     if ((list3 != null) && list3.IsBetterThan(list2)) {
@@ -100,7 +100,7 @@ namespace PalletPacking {
             if ((p & 2) > 0) {
                 BlockList list4;
                 bool flag2 = false;
-                list = BlockPacker.PackWithDimMapper(c, e, 2, o, ref flag2, PackingOrders.oPBZzoEbCK, s);
+                list = BlockPacker.PackWithDimMapper(c, e, 2, o, ref flag2, PackingOrders.OrderSmallMiddleLarge, s);
                 if (flag2) {
                     list4 = list;
                     if ((list4 != null) && list4.IsBetterThan(list2)) {
@@ -113,7 +113,7 @@ namespace PalletPacking {
             if ((p & 4) > 0) {
                 BlockList list5;
                 bool flag3 = false;
-                list = BlockPacker.PackWithDimMapper(c, e, 3, o, ref flag3, PackingOrders.HFXZ2vdF95, s);
+                list = BlockPacker.PackWithDimMapper(c, e, 3, o, ref flag3, PackingOrders.OrderLargeSmallMiddle, s);
                 if (flag3) {
                     list5 = list;
                     if ((list5 != null) && list5.IsBetterThan(list2)) {

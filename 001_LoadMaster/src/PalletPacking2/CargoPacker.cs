@@ -53,7 +53,7 @@ namespace PalletPacking2
             Volume stackVolume = volume.Clone();
             // Only the clone used for building the column is switched to vertical-first ordering;
             // the caller's volume keeps its own order.
-            stackVolume.DimMapper = ConfigCore.PackingOrders.VerticalFirst;
+            stackVolume.DimMapper = ConfigCore.PackingOrders.OrderLargeSmallMiddle;
             CargoRules.StackLayer chosen = null;
             foreach (CargoRules.StackLayer layer in layers)
             {

@@ -312,7 +312,7 @@ namespace PalletPacking3
         {
             BlockPlanning.IBlockPlanner planner = new BlockPacking.BlockPacker();
             CargoLoading.VolumeLoadPlan plan = new CargoLoading.VolumeLoadPlan(vol, pkgs, remainWeight, new BlockList(), null, planner, ctx.GetLoadingOption(), false);
-            plan.SetPrimaryDirection(Filling.FillMode.ByLayer);
+            plan.SetPrimaryDirection(EptvKhTrioRnPBKev1e.FillMode.ByLayer);
             return plan.ProvideBlocks();
         }
 
@@ -992,7 +992,7 @@ namespace PalletPacking3
             Reporting.IReportWriter writer = new App.Loading.Plans.SequentialPlanner();
             LoadingOption option = ctx.GetLoadingOption2().Clone();
             option.ContainerSelectMode = 0;
-            B6uySWkAXCCSqxiW5Tg.LoadCalculator calculator = new B6uySWkAXCCSqxiW5Tg.LoadCalculator(allPkgs.Clone(), containers, writer, null, option);
+            B6uySWkAXCCSqxiW5Tg.AbstractSolver calculator = new B6uySWkAXCCSqxiW5Tg.AbstractSolver(allPkgs.Clone(), containers, writer, null, option);
             calculator.Calculate();
             if (calculator.GetResults().Count > 0)
             {
@@ -1047,7 +1047,7 @@ namespace PalletPacking3
             Reporting.IReportWriter writer = new App.Loading.Plans.SequentialPlanner();
             LoadingOption option = ctx.GetLoadingOption2().Clone();
             option.ContainerSelectMode = 0;
-            B6uySWkAXCCSqxiW5Tg.LoadCalculator calculator = new B6uySWkAXCCSqxiW5Tg.LoadCalculator(pkgs.Clone(), containers, writer, new MixedGroupPacking.MixedGroupPacker(), option);
+            B6uySWkAXCCSqxiW5Tg.AbstractSolver calculator = new B6uySWkAXCCSqxiW5Tg.AbstractSolver(pkgs.Clone(), containers, writer, new MixedGroupPacking.MixedGroupPacker(), option);
             calculator.Calculate();
             if (calculator.GetResults().Count > 0)
             {

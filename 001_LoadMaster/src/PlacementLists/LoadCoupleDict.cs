@@ -117,8 +117,8 @@ namespace LoadMaster.Compute.BaseType {
         internal static TypeCollections.StackLayerList PackCuboids(Volume volume, Package package, float maxLoad) {
             // Volume and every cuboid must use the same dimension mapper before packing, otherwise
             // the block packer would compare axes in different orders.
-            volume.DimMapper = ConfigCore.PackingOrders.DefaultDimMapper;
-            package.CuboidsForUse.ForEach(cuboid => cuboid.DimMapper = ConfigCore.PackingOrders.DefaultDimMapper);
+            volume.DimMapper = ConfigCore.PackingOrders.OrderLargeMiddleSmall;
+            package.CuboidsForUse.ForEach(cuboid => cuboid.DimMapper = ConfigCore.PackingOrders.OrderLargeMiddleSmall);
             return PalletPacking.BlockPacker.BuildPackageOptions(volume, package, false, maxLoad, true, true);
         }
 

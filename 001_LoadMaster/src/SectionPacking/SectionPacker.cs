@@ -3,7 +3,6 @@ namespace SectionPacking
     using BlockPlanning;
     using BlockSlicing;
     using CargoLoading;
-    using Iqbr3SkuWoysO1PH6b4;
     using LoadMaster.Compute.BaseType;
     using LoadPlanning5;
     using Packing2;

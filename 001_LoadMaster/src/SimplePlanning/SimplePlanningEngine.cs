@@ -12,7 +12,7 @@ namespace SimplePlanning
     /// </summary>
     internal class SimplePlanningEngine : LoadMaster.Compute.IOptEngineer
     {
-        private l1W9VokyDlaQy5LxTrs _planningObject;
+        private AbstractSolver _planningObject;
 
         #region Constructors
 
@@ -26,9 +26,9 @@ namespace SimplePlanning
         {
             // As in the grouped engine, the ordering settings are set before the planning object
             // is built.
-            PackingOrders.zp3ZPncINm(loadingOption.RankBased);
-            PackingOrders.uWaZXF4KOQ(loadingOption.ModelGenerate);
-            _planningObject = new l1W9VokyDlaQy5LxTrs(packages, unitsForUse, null, null, loadingOption);
+            PackingOrders.SetRankBased(loadingOption.RankBased);
+            PackingOrders.SetModelGenerate(loadingOption.ModelGenerate);
+            _planningObject = new AbstractSolver(packages, unitsForUse, null, null, loadingOption);
         }
 
         #endregion

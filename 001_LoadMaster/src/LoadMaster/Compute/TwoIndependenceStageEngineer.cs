@@ -132,7 +132,7 @@ namespace LoadMaster.Compute
             {
                 IReportWriter reportWriter = engine.CreateReportWriter(engine.GetLoadingOption().ContainerSelectMode);
                 IContainerPacker containerPacker = new MixedGroupPacker();
-                EncaseHandler encaseHandler = new EncaseHandler(mixCasePackages, interimBoxes, reportWriter, containerPacker, engine.GetLoadingOption());
+                AbstractSolver encaseHandler = new AbstractSolver(mixCasePackages, interimBoxes, reportWriter, containerPacker, engine.GetLoadingOption());
                 encaseHandler.DivideItems();
                 if (encaseHandler.PackedContainers() != null && encaseHandler.PackedContainers().Count > 0)
                 {
@@ -369,7 +369,7 @@ namespace LoadMaster.Compute
             // Items that cannot fit the interim container are removed from the list before
             // encasing. This stops the handler from trying to place them.
             PackageSplitter.ExtractNonFitting(containers, ref packages);
-            EncaseHandler encaseHandler = new EncaseHandler(packages, containers, reportWriter, containerPacker, engine.GetLoadingOption());
+            AbstractSolver encaseHandler = new AbstractSolver(packages, containers, reportWriter, containerPacker, engine.GetLoadingOption());
             encaseHandler.DivideItems();
             if (encaseHandler.PackedContainers() != null && encaseHandler.PackedContainers().Count > 0)
             {
@@ -502,7 +502,7 @@ namespace LoadMaster.Compute
         private PackedContainerList GeneratePackedContainers(PackageList packagesForUse)
         {
             IReportWriter reportWriter = engine.CreateReportWriter(engine.GetPackingOption().ContainerSelectMode);
-            EncaseHandler encaseHandler = new EncaseHandler(packagesForUse, engine.Containers(), reportWriter, null, engine.GetPackingOption());
+            AbstractSolver encaseHandler = new AbstractSolver(packagesForUse, engine.Containers(), reportWriter, null, engine.GetPackingOption());
             encaseHandler.DivideItems();
             if (encaseHandler.GetPackingOption().PreferFloorLoad)
             {

@@ -21,8 +21,8 @@ namespace LoadMaster.Planning
 
 				public ContainerPlanner(PackageList packages, ContainerList containers, ContainerList candidateContainers, LoadingOption options, LoadingOption loadingOption, ContainerList pointedContainers, Dictionary<Guid, PackedContainer> packedContainers, bool useContainerPacker)
 				{
-						PackingOrders.zp3ZPncINm(options.RankBased);
-						PackingOrders.uWaZXF4KOQ(options.ModelGenerate);
+						PackingOrders.SetRankBased(options.RankBased);
+						PackingOrders.SetModelGenerate(options.ModelGenerate);
 						loadingEngine = new LayeredPacker(packages, candidateContainers, containers, packedContainers, null, null, options, loadingOption, pointedContainers);
 
 						if (useContainerPacker)
@@ -100,7 +100,7 @@ namespace LoadMaster.Planning
 				{
 						// Gets a fresh PackageList, so this packer does not hold the caller's list
 						// object.
-						l1W9VokyDlaQy5LxTrs packer = new LayeredPacker(new PackageList(packages), loadingEngine.InterimBoxes, loadingEngine.O6r3nanAju(), loadingEngine.Wui3SPago0(), loadingEngine.whQ3KR0Zvy(), loadingEngine.GetHostPlanner(), loadingEngine.AEr3JcXCDp(), loadingEngine.GetLoadingOption(), loadingEngine.GetPointedContainers());
+						AbstractSolver packer = new LayeredPacker(new PackageList(packages), loadingEngine.InterimBoxes, loadingEngine.O6r3nanAju(), loadingEngine.Wui3SPago0(), loadingEngine.whQ3KR0Zvy(), loadingEngine.GetHostPlanner(), loadingEngine.AEr3JcXCDp(), loadingEngine.GetLoadingOption(), loadingEngine.GetPointedContainers());
 
 						packer.bKy7TCZlpM();
 

@@ -5,7 +5,6 @@ namespace LoadPlanning.Fallback
     using LoadPlanning5;
     using DimensionMapping;
     using LoadMaster.Compute.BaseType;
-    using LoadMaster.Compute.BaseType.CuboidCollectionType;
     using CargoLoading;
     using CargoRules;
     using PalletPacking2;
@@ -72,7 +71,7 @@ namespace LoadPlanning.Fallback
             remainingVolumes = new VolumeList();
             // Only stack layers whose bottom block can carry weight are offered as candidates, so
             // that later packing can build on top of them.
-            DimensionMap dimensionMap = DimensionMap.BuildDimensionMap(packages, volume, remainingWeight, PackingOrders.HFXZ2vdF95);
+            DimensionMap dimensionMap = DimensionMap.BuildDimensionMap(packages, volume, remainingWeight, PackingOrders.OrderLargeSmallMiddle);
             StackLayerList layers = this.CollectSupportingLayers(dimensionMap, packages);
             VolumeList freeVolume = new VolumeList();
             BlockList list3 = CargoPacker.PackWithCandidates(volume, packages, remainingWeight, layers, out freeVolume, this.plan.GetLoadingOption());

@@ -16,7 +16,7 @@ namespace LoadPlanning.Improvement
      /// </summary>
      class ImprovementPlanner : IReportWriter
     {
-        public void WriteReport(Context c)
+        public void WriteReport(AbstractSolver c)
         {
             c.PreferUnitLoad();
 
@@ -52,7 +52,7 @@ namespace LoadPlanning.Improvement
         /// Pairs the last container with earlier ones and keeps the pair whose two-container
         /// replacement saves the most cost. Only a positive saving is taken.
         /// </summary>
-        private void ReplaceNBWithNN(Context c)
+        private void ReplaceNBWithNN(AbstractSolver c)
         {
             PackedContainerList list = c.GetResult();
             List<PackedContainer> packList = new List<PackedContainer>();
@@ -109,7 +109,7 @@ namespace LoadPlanning.Improvement
         /// exceed the pair being replaced and whose load and capacity cover the goods. Returns the
         /// first pair that packs everything, or null.
         /// </summary>
-        private List<PackedContainer> GetPackReplaceList2(PackedContainerList packedList, Context c)
+        private List<PackedContainer> GetPackReplaceList2(PackedContainerList packedList, AbstractSolver c)
         {
             PackageList packToPack = c.FlattenPackages(packedList);
 
@@ -160,7 +160,7 @@ namespace LoadPlanning.Improvement
         /// Considers only containers with stock whose cost per capacity is not above the best cost
         /// per packed volume found so far, and picks the lowest cost per packed volume.
         /// </summary>
-        private PackedContainer FindMinCvlPackedContainer(Context c)
+        private PackedContainer FindMinCvlPackedContainer(AbstractSolver c)
         {
             ContainerList list = c.GetContainerList();
             list.SortByMCCap();
@@ -195,7 +195,7 @@ namespace LoadPlanning.Improvement
         /// <summary>
         /// Swaps the best-saving pair for one single container that holds all of its goods.
         /// </summary>
-        private void ReplacePnWithNB(Context c)
+        private void ReplacePnWithNB(AbstractSolver c)
         {
             PackedContainerList list = c.GetResult();
             List<PackedContainer> packList = new List<PackedContainer>();
@@ -267,7 +267,7 @@ namespace LoadPlanning.Improvement
         /// Finds the container that can hold the pair's goods with the largest cost saving, or null
         /// if none saves anything.
         /// </summary>
-        private PackedContainer GetPackReplaceList(PackedContainerList packedList, Context c)
+        private PackedContainer GetPackReplaceList(PackedContainerList packedList, AbstractSolver c)
         {
 
             PackageList packToPack = c.FlattenPackages(packedList);

@@ -15,7 +15,7 @@ namespace LoadPlanning.Initial
     /// </summary>
     class InitialLoadPlanner : IReportWriter
     {
-        public void WriteReport(Context c)
+        public void WriteReport(AbstractSolver c)
         {
             c.PreferUnitLoad();
 

@@ -11,7 +11,7 @@ namespace LoadPlanning.SingleContainer
      /// </summary>
      class SingleContainerPlanner : IReportWriter
     {
-        public void WriteReport(Context c)
+        public void WriteReport(AbstractSolver c)
         {
             c.PreferUnitLoad();
 
@@ -30,7 +30,7 @@ namespace LoadPlanning.SingleContainer
         /// Packs a clone of the remaining packages so trial packs leave the context untouched.
         /// Returns an empty container when nothing packs, never null.
         /// </summary>
-        private PackedContainer GetMaxLoadContainer(Context c)
+        private PackedContainer GetMaxLoadContainer(AbstractSolver c)
         {
             PackedContainer ret = new PackedContainer();
             

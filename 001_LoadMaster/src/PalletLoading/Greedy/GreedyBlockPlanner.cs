@@ -32,7 +32,7 @@ namespace PalletLoading.Greedy
             // The dimension map is built after sorting, and every later lookup uses the cloned
             // package objects from this list.
             pList.SortByLoadLevelAndDimention();
-            DimensionMap dimensionMap = DimensionMap.BuildDimensionMap(pList, Volume, loadWeight, PackingOrders.DefaultOrder);
+            DimensionMap dimensionMap = DimensionMap.BuildDimensionMap(pList, Volume, loadWeight, PackingOrders.OrderLargeMiddleSmall);
             Package selectPackage = null; //当前选择的装载Package
             PackageList notLoadedList = new PackageList();
             BlockList loadedList;

@@ -31,7 +31,7 @@ namespace PalletLoading.Sequential
             BlockList bList = new BlockList(); //最终方案
             this.plan = loadPlan;
             pList.SortByLoadLevelAndDimention();
-            DimensionMap dimensionMap = DimensionMap.BuildDimensionMap(pList, Volume, loadWeight, PackingOrders.DefaultOrder);
+            DimensionMap dimensionMap = DimensionMap.BuildDimensionMap(pList, Volume, loadWeight, PackingOrders.OrderLargeMiddleSmall);
 
             //计算第一个选择的packages
             Package selectPackage = loadPlan.GetPackage();

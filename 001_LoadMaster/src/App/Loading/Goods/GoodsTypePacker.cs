@@ -15,7 +15,7 @@ namespace App.Loading.Goods
     /// Packs goods whose types are themselves prepacked containers, keyed by goods type ID, as
     /// outer cases holding inner goods.
     /// </summary>
-    class GoodsTypePacker : PackerBase
+    class GoodsTypePacker : AbstractSolver
     {
         private readonly Dictionary<Guid, BlockList> containerBlocks;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using LoadMaster.Compute.BaseType;
 using ContainerPacking3;
 using LoadMaster.Compute;
-using LoadMaster.Plugin.Schema;
 using InterimPacking;
 using ContainerPacking4;
 using MixPallets;
@@ -13,7 +12,7 @@ using Reporting;
 
 namespace App.Loading.Layered
 {
-    class LayeredPacker : PackerBase
+    class LayeredPacker : AbstractSolver
     {
         private readonly Dictionary<Guid, PackedContainer> packedGoods;
 

@@ -1,6 +1,5 @@
 using LoadMaster.Compute.BaseType;
 using LoadMaster.Compute;
-using LoadMaster.Plugin.Schema;
 using ContainerPacking3;
 using LoadCaching;
 using Packing.Collections;
@@ -17,7 +16,7 @@ namespace App.Loading.Plans
     /// </summary>
     class SequentialPlanner : IReportWriter
     {
-        public void WriteReport(PackerBase packer)
+        public void WriteReport(AbstractSolver packer)
         {
             foreach (Container container in packer.GetContainers())
             {

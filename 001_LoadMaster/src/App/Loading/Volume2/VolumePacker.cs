@@ -14,7 +14,7 @@ namespace App.Loading.Volume2
     /// </summary>
     class VolumePacker : IReportWriter
     {
-        public void WriteReport(PackerBase packer)
+        public void WriteReport(AbstractSolver packer)
         {
             PackageList packageList = packer.GetPackages();
             foreach (Package package in packageList)
@@ -29,7 +29,7 @@ namespace App.Loading.Volume2
             }
         }
 
-        private PackedContainer FindBestContainer(Package package, PackerBase packer)
+        private PackedContainer FindBestContainer(Package package, AbstractSolver packer)
         {
             float bestRate = 0f;
             PackedContainer result = null;

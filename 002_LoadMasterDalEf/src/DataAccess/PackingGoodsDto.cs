@@ -1,0 +1,6 @@
+namespace LoadMaster.DataAccess
+{
+    public class PackingGoodsDto
+    {
+    }
+}
