@@ -22,15 +22,15 @@ namespace ContainerLoading2
             AtomStructOperator.PreferUnitLoad();
             // The existing containers are set aside so the tail adjustments below only look at
             // containers packed in this pass.
-            PackedContainerList existSolution = AtomStructOperator.GetSolution();
-            AtomStructOperator.SetSolution(new PackedContainerList());
+            PackedContainerList existSolution = AtomStructOperator.PackedContainers;
+            AtomStructOperator.PackedContainers = new PackedContainerList();
 
             #region non-use big container and use small container instead
             // Each round packs one container; the loop stops once nothing is left over or no
             // container takes any block.
             while (true)
             {
-                if (AtomStructOperator.GetLeftOverBlock().TotalNumber == 0)
+                if (AtomStructOperator.Packages.TotalNumber == 0)
                 {
                     break;
                 }
@@ -52,7 +52,7 @@ namespace ContainerLoading2
             #region 最後一櫃若可改用較小的櫃裝載，則以小櫃取代
             // Runs only when this pass packed at least one container, since the earlier containers
             // are kept aside.
-            if (AtomStructOperator.GetSolution().Count > 0)
+            if (AtomStructOperator.PackedContainers.Count > 0)
             {
                 AdjustingPackedInfoByCase8(AtomStructOperator);
             }
@@ -61,7 +61,7 @@ namespace ContainerLoading2
             #region 最後兩櫃若可改用容量較小的兩櫃裝載，則以小櫃取代
             // Needs two new containers and more than one container type to choose a cheaper pair
             // from.
-            if (AtomStructOperator.GetSolution().Count >= 2 && AtomStructOperator.GetAvailableContainers().Count > 1)
+            if (AtomStructOperator.PackedContainers.Count >= 2 && AtomStructOperator.Containers.Count > 1)
             {
                 AdjustingPackedInfoByCase5(AtomStructOperator);
             }
@@ -70,7 +70,7 @@ namespace ContainerLoading2
             if (existSolution != null && existSolution.Count > 0)
             {
                 // The earlier containers go back at the front, so the new ones stay last in order.
-                AtomStructOperator.GetSolution().InsertRange(0, existSolution);
+                AtomStructOperator.PackedContainers.InsertRange(0, existSolution);
             }
         }
 
@@ -80,8 +80,8 @@ namespace ContainerLoading2
         private void AdjustingPackedInfoByCase8(AbstractSolver AtomStructOperator)
         {
             // Only the last container is tried, because it is usually the least filled.
-            PackedContainer lastSolution = AtomStructOperator.GetSolution()[AtomStructOperator.GetSolution().Count - 1];
-            ContainerList smallerContainers = GetSmallerContainers(lastSolution, AtomStructOperator.GetAvailableContainers());
+            PackedContainer lastSolution = AtomStructOperator.PackedContainers[AtomStructOperator.PackedContainers.Count - 1];
+            ContainerList smallerContainers = GetSmallerContainers(lastSolution, AtomStructOperator.Containers);
             if (smallerContainers.Count <= 0)
             {
                 return;
@@ -95,9 +95,9 @@ namespace ContainerLoading2
                 PackageList unpackedPackages = packages.Clone();
                 // Leftover goods are offered too, so a smaller container may also take some of
                 // them.
-                if (AtomStructOperator.GetLeftOverBlock().TotalNumber > 0)
+                if (AtomStructOperator.Packages.TotalNumber > 0)
                 {
-                    unpackedPackages.AddQuantities(AtomStructOperator.GetLeftOverBlock());
+                    unpackedPackages.AddQuantities(AtomStructOperator.Packages);
                 }
 
                 PackedContainer alternative = AtomStructOperator.PackIntoContainer(container, unpackedPackages);
@@ -112,13 +112,13 @@ namespace ContainerLoading2
 
             if (newSolution != null)
             {
-                AtomStructOperator.GetSolution().Remove(lastSolution);
+                AtomStructOperator.PackedContainers.Remove(lastSolution);
                 // The replaced contents go back to leftover before the new container is recorded,
                 // which takes its own packages out again.
-                AtomStructOperator.GetLeftOverBlock().AddQuantities(lastSolution.PackedPackages);
+                AtomStructOperator.Packages.AddQuantities(lastSolution.PackedPackages);
 
                 // add container counts
-                AtomStructOperator.GetAvailableContainers().Single(c => c.ID.Equals(lastSolution.Container.ID)).Quantity += 1;
+                AtomStructOperator.Containers.Single(c => c.ID.Equals(lastSolution.Container.ID)).Quantity += 1;
 
                 AtomStructOperator.RecordPackedContainer(newSolution, false);
             }
@@ -154,13 +154,13 @@ namespace ContainerLoading2
         private void AdjustingPackedInfoByCase5(AbstractSolver AtomStructOperator)
         {
             // get left over boxes
-            PackageList leftOverBoxes = AtomStructOperator.GetLeftOverBlock().Clone();
+            PackageList leftOverBoxes = AtomStructOperator.Packages.Clone();
 
-            PackedContainer lastNewContainer = AtomStructOperator.GetSolution()[AtomStructOperator.GetSolution().Count - 1];
-            PackedContainer secondlastNewContainer = AtomStructOperator.GetSolution()[AtomStructOperator.GetSolution().Count - 2];
+            PackedContainer lastNewContainer = AtomStructOperator.PackedContainers[AtomStructOperator.PackedContainers.Count - 1];
+            PackedContainer secondlastNewContainer = AtomStructOperator.PackedContainers[AtomStructOperator.PackedContainers.Count - 2];
 
-            Container originLastContainer = AtomStructOperator.GetAvailableContainers().Single(c => c.ID.Equals(lastNewContainer.Container.ID));
-            Container originSecondlastContainer = AtomStructOperator.GetAvailableContainers().Single(c => c.ID.Equals(secondlastNewContainer.Container.ID));
+            Container originLastContainer = AtomStructOperator.Containers.Single(c => c.ID.Equals(lastNewContainer.Container.ID));
+            Container originSecondlastContainer = AtomStructOperator.Containers.Single(c => c.ID.Equals(secondlastNewContainer.Container.ID));
 
             // The two containers' packages are pooled with leftovers; the new pair must hold all
             // of them.
@@ -179,7 +179,7 @@ namespace ContainerLoading2
             float maximumOriginVolume = lastNewContainer.Container.ValidCapacity + secondlastNewContainer.Container.ValidCapacity;
 
             // find two combinations from available containers
-            ContainerList containers = AtomStructOperator.GetAvailableContainers();
+            ContainerList containers = AtomStructOperator.Containers;
             containers.SortDescending();
             // Walks from the end of the descending list, so smaller types are tried first; j never
             // passes i, so each pair is tried once.
@@ -228,8 +228,8 @@ namespace ContainerLoading2
                         // The candidate is packed on a separate planner with its own container
                         // list, so the real solution stays untouched.
                         AbstractSolver cro = GetPackingMethod(AtomStructOperator, unpackedPackages, containerList);
-                        cro.ContainerRemainingOptimization_SortAFewPackedContainer_first_large_avail_volume_last_small_diff_item();
-                        PackedContainerList newCandidate = cro.GetSolution();
+                        cro.Pack();
+                        PackedContainerList newCandidate = cro.PackedContainers;
 
                         // A candidate counts only if it packs every pooled package.
                         if (newCandidate.Sum(c => c.Blocks.TotalNumber) == leftOverBoxes.TotalNumber)
@@ -242,13 +242,13 @@ namespace ContainerLoading2
             }
             if (betterResult.Count > 0)
             {
-                AtomStructOperator.GetSolution().Remove(lastNewContainer);
-                AtomStructOperator.GetSolution().Remove(secondlastNewContainer);
+                AtomStructOperator.PackedContainers.Remove(lastNewContainer);
+                AtomStructOperator.PackedContainers.Remove(secondlastNewContainer);
 
                 // The contents go back to leftover before recording, which takes the new
                 // containers' packages out again.
-                AtomStructOperator.GetLeftOverBlock().AddQuantities(lastNewContainer.Blocks.GetPackages());
-                AtomStructOperator.GetLeftOverBlock().AddQuantities(secondlastNewContainer.Blocks.GetPackages());
+                AtomStructOperator.Packages.AddQuantities(lastNewContainer.Blocks.GetPackages());
+                AtomStructOperator.Packages.AddQuantities(secondlastNewContainer.Blocks.GetPackages());
 
                 betterResult.ForEach(c => AtomStructOperator.RecordPackedContainer(c, false));
             }
@@ -266,12 +266,12 @@ namespace ContainerLoading2
             // type gets a plain planner.
             if (!(cro is LayeredPacker))
             {
-                return new AbstractSolver(unpackedPackages, containers, new SequentialPlanner(), null, cro.GetSortingStrategy());
+                return new AbstractSolver(unpackedPackages, containers, new SequentialPlanner(), null, cro.Option);
             }
             else
             {
                 LayeredPacker layeredPacker = cro as LayeredPacker;
-                return new LayeredPacker(unpackedPackages, layeredPacker.InterimBoxes, containers.Clone(), null, new SequentialPlanner(), new PalletLoadPlanner(), cro.GetSortingStrategy(), layeredPacker.GetLoadingOption(), null);
+                return new LayeredPacker(unpackedPackages, layeredPacker.InterimBoxes, containers.Clone(), null, new SequentialPlanner(), new PalletLoadPlanner(), cro.Option, layeredPacker.GetLoadingOption(), null);
             }
         }
 
@@ -283,7 +283,7 @@ namespace ContainerLoading2
         {
             int smallestCount = 0; float smallestVolume = 0.0f;
             PackedContainerList tempResult = new PackedContainerList();
-            ContainerList containers = cro.GetAvailableContainers();
+            ContainerList containers = cro.Containers;
             containers.SortDescending();
 
             foreach (Container container in containers)
@@ -294,13 +294,13 @@ namespace ContainerLoading2
                     continue;
                 }
 
-                PackageList unpackedPackages = cro.GetLeftOverBlock().GetAvailablePackages().Clone();
+                PackageList unpackedPackages = cro.Packages.GetAvailablePackages().Clone();
                 PackedContainer packedContainer = cro.PackIntoContainer(container, unpackedPackages);
                 if (tempResult.Count == 0 && packedContainer != null && packedContainer.Blocks.TotalNumber > 0)
                 {
                     // Example: 10 units left, the first fit packs 4, so 3 containers are needed
                     // and each one should take at least 10/3 ≈ 3.33.
-                    float left_volume = cro.GetLeftOverBlock().TotalVolume;
+                    float left_volume = cro.Packages.TotalVolume;
                     float packed_volume_of_smallest_box = packedContainer.Blocks.GetAvailablePackages().TotalVolume;
                     smallestCount = (int)Math.Ceiling(left_volume / packed_volume_of_smallest_box);
                     smallestVolume = left_volume / smallestCount;

@@ -152,10 +152,10 @@ namespace ContainerPacking
 				Reporting.IReportWriter reportWriter = CreatePlanner(loadingOption.ContainerSelectMode);
 				ContainerPacking3.IContainerPacker packer = new MixedGroupPacking.MixedGroupPacker();
 				B6uySWkAXCCSqxiW5Tg.AbstractSolver planner = new B6uySWkAXCCSqxiW5Tg.AbstractSolver(mixOnPallet, e, reportWriter, packer, loadingOption);
-				planner.Run();
-				if (planner.GetPackedContainers() != null && planner.GetPackedContainers().Count > 0)
+				planner.Pack();
+				if (planner.PackedContainers != null && planner.PackedContainers.Count > 0)
 				{
-					foreach (PackedContainer item in planner.GetPackedContainers())
+					foreach (PackedContainer item in planner.PackedContainers)
 					{
 						// A mixed pallet whose deck plus loaded height stays below MinPalletHeight
 						// is discarded, and its goods are returned to the mixed pool.
@@ -170,7 +170,7 @@ namespace ContainerPacking
 					}
 					// The planner's unpacked packages replace the pool, including any quantities
 					// that were just returned to it.
-					mixOnPallet = planner.GetUnpackedPackages();
+					mixOnPallet = planner.Packages;
 				}
 			}
 			c.AddQuantities(packageList2);
@@ -321,10 +321,10 @@ namespace ContainerPacking
 			// Packages that cannot fit this container at all are removed before planning.
 			FilterRules.PackageSplitter.ExtractNonFitting(containerList, ref c);
 			B6uySWkAXCCSqxiW5Tg.AbstractSolver planner = new B6uySWkAXCCSqxiW5Tg.AbstractSolver(c, containerList, p, r, loadingOption);
-			planner.Run();
-			if (planner.GetPackedContainers() != null && planner.GetPackedContainers().Count > 0)
+			planner.Pack();
+			if (planner.PackedContainers != null && planner.PackedContainers.Count > 0)
 			{
-				o.AddRange(planner.GetPackedContainers());
+				o.AddRange(planner.PackedContainers);
 			}
 		}
 

@@ -53,52 +53,52 @@ namespace GroupedPlanning
         /// <returns></returns>
         public PlanningResult ExecutePlanning()
         {
-            _planningObject.BqV7De6JUM();
+            _planningObject.PreparePackage();
 
             IReportWriter selector = new ContainerLoadPlanner();
 
             // Any mode not listed keeps the ContainerLoadPlanner set above, the same planner
             // OnlyOne picks.
-            switch (_planningObject.AEr3JcXCDp().ContainerSelectMode)
+            switch (_planningObject.Option.ContainerSelectMode)
             {
-                case LoadMaster.DataAccess.LoadingOptionContainerSelectMode.LimitNumber:
+                case (int)LoadMaster.DataAccess.LoadingOptionContainerSelectMode.LimitNumber:
                     selector = new SequentialPlanner();
                     break;
-                case LoadMaster.DataAccess.LoadingOptionContainerSelectMode.OnlyOne:
+                case (int)LoadMaster.DataAccess.LoadingOptionContainerSelectMode.OnlyOne:
                     selector = new ContainerLoadPlanner();
                     break;
-                case LoadMaster.DataAccess.LoadingOptionContainerSelectMode.All:
+                case (int)LoadMaster.DataAccess.LoadingOptionContainerSelectMode.All:
                     selector = new ImprovementPlanner();
                     break;
-                case LoadMaster.DataAccess.LoadingOptionContainerSelectMode.OnlySome:
+                case (int)LoadMaster.DataAccess.LoadingOptionContainerSelectMode.OnlySome:
                     selector = new SingleContainerPlanner();
                     break;
             }
 
-            _planningObject.gb93RPegnT(selector);
+            _planningObject.PackMethod = selector;
 
             // PileMode 1 compares packages by name and fit; any other value compares by fit with
             // rotation. Both cap stacks at the same max pack height.
             PackingLayoutPlanner cb;
 
-            if (_planningObject.AEr3JcXCDp().PileMode == 1)
+            if (_planningObject.Option.PileMode == 1)
             {
                 cb = new PackingLayoutPlanner(
-                    _planningObject.gky3ZchwN9(),
+                    _planningObject.Packages,
                     PackingLayoutPlanner.CompareByNameAndFit,
-                    _planningObject.O6r3nanAju().MaxPackHeight);
+                    _planningObject.Containers.MaxPackHeight);
             }
             else
             {
                 cb = new PackingLayoutPlanner(
-                  _planningObject.gky3ZchwN9(),
+                  _planningObject.Packages,
                   PackingLayoutPlanner.CompareFitRotated,
-                  _planningObject.O6r3nanAju().MaxPackHeight);
+                  _planningObject.Containers.MaxPackHeight);
             }
 
             // Containers from the first pass; each group's containers are appended to this same
             // list, so the result holds first-pass containers first.
-            PackedContainerList pcl = _planningObject.Tl4360jqwf();
+            PackedContainerList pcl = _planningObject.PackedContainers;
             // breakdown packages by group and compute;
 
             PackageList lefted = cb.UniquePackages();
@@ -107,7 +107,7 @@ namespace GroupedPlanning
             // Groups are planned one by one only when mixing is off and at least two groups
             // remain; with one group or none, a single pass over all remaining packages is the
             // same plan.
-            if (!_planningObject.AEr3JcXCDp().MixGroups && groupNames.Count > 1)
+            if (!_planningObject.Option.MixGroups && groupNames.Count > 1)
             {
                 foreach (string group in groupNames)
                 {
@@ -147,39 +147,39 @@ namespace GroupedPlanning
         /// </summary>
         private PackedContainerList downBankPlanning(PackingLayoutPlanner cb, string groupName, List<Package> packages)
         {
-            AbstractSolver planning = new AbstractSolver(new PackageList(packages), _planningObject.O6r3nanAju(),
-                 _planningObject.whQ3KR0Zvy(),
+            AbstractSolver planning = new AbstractSolver(new PackageList(packages), _planningObject.Containers,
+                 _planningObject.PackMethod,
                  null,
-                 _planningObject.AEr3JcXCDp());
+                 _planningObject.Option);
             if (groupName != null)
             {
                 // Equals is called on each item's GroupName, so an item with a null GroupName
                 // throws here.
-                planning.sXi3mnYvbR(new PackageList(_planningObject.YS53G9POtj().Where(t => t.GroupName.Equals(groupName))));
+                planning.RestSourceItems = new PackageList(_planningObject.RestSourceItems.Where(t => t.GroupName.Equals(groupName)));
             }
             else
             {
-                planning.sXi3mnYvbR(_planningObject.YS53G9POtj());
+                planning.RestSourceItems = _planningObject.RestSourceItems;
             }
-            planning.bKy7TCZlpM();
-            planning.xRR3Ws0CqP();
-            if (planning.AEr3JcXCDp().PreferFloorLoad)
+            planning.Pack();
+            planning.FillPadding();
+            if (planning.Option.PreferFloorLoad)
             {
-                planning.EC77eOlxN7();
+                planning.AdjustUnbalancedContainers();
             }
             // The 0.001 threshold means a zero or near-zero max section size counts as no limit
             // even when LimitSectionSize is on.
-            if (planning.AEr3JcXCDp().LimitSectionSize && planning.AEr3JcXCDp().MaxSectionSize > 0.001f)
+            if (planning.Option.LimitSectionSize && planning.Option.MaxSectionSize > 0.001f)
             {
-                planning.bXN7lwDIxj();
+                planning.SplitResultBlocks();
             }
             // Containers are handed to the layout planner only when there are some; the list is
             // returned either way, null included.
-            if (planning.Tl4360jqwf() != null && planning.Tl4360jqwf().Count > 0)
+            if (planning.PackedContainers != null && planning.PackedContainers.Count > 0)
             {
-                cb.DistributeIntoContainers(planning.Tl4360jqwf());
+                cb.DistributeIntoContainers(planning.PackedContainers);
             }
-            return planning.Tl4360jqwf();
+            return planning.PackedContainers;
         }
 
         #endregion

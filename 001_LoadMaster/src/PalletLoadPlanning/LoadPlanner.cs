@@ -264,10 +264,10 @@ namespace PalletLoadPlanning
 					IReportWriter selector = GetContainerSelector(_loadingOption.ContainerSelectMode);
 					IContainerPacker Packing = new MixedGroupPacker();
 					AbstractSolver mixedObjects = new AbstractSolver(boxes, containers, selector, Packing, _loadingOption);
-					mixedObjects.Process();
-					if (mixedObjects.GetPallets() != null && mixedObjects.GetPallets().Count > 0)
+					mixedObjects.Pack();
+					if (mixedObjects.PackedContainers != null && mixedObjects.PackedContainers.Count > 0)
 					{
-						foreach (var packedPallet in mixedObjects.GetPallets())
+						foreach (var packedPallet in mixedObjects.PackedContainers)
 						{
 							// A pallet lower than MinPalletHeight (deck plus highest occupied
 							// block) is broken up and its goods go back to the leftovers.
@@ -391,10 +391,10 @@ namespace PalletLoadPlanning
 			PackageSplitter.ExtractNonFitting(click, ref data);
 			AbstractSolver repacking = new AbstractSolver(data, click, selector, Packing, _loadingOption);
 
-			repacking.Process();
-			if (repacking.GetPallets() != null && repacking.GetPallets().Count > 0)
+			repacking.Pack();
+			if (repacking.PackedContainers != null && repacking.PackedContainers.Count > 0)
 			{
-				packedPallets.AddRange(repacking.GetPallets());
+				packedPallets.AddRange(repacking.PackedContainers);
 			}
 		}
 

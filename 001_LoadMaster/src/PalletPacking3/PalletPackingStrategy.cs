@@ -993,10 +993,10 @@ namespace PalletPacking3
             LoadingOption option = ctx.GetLoadingOption2().Clone();
             option.ContainerSelectMode = 0;
             B6uySWkAXCCSqxiW5Tg.AbstractSolver calculator = new B6uySWkAXCCSqxiW5Tg.AbstractSolver(allPkgs.Clone(), containers, writer, null, option);
-            calculator.Calculate();
-            if (calculator.GetResults().Count > 0)
+            calculator.Pack();
+            if (calculator.PackedContainers.Count > 0)
             {
-                PackedContainer result = calculator.GetResults()[0];
+                PackedContainer result = calculator.PackedContainers[0];
                 contents.SubtractQuantities(result.Blocks.ToPackageList());
                 // The refilled result replaces packed only when it still holds every original
                 // piece.
@@ -1048,10 +1048,10 @@ namespace PalletPacking3
             LoadingOption option = ctx.GetLoadingOption2().Clone();
             option.ContainerSelectMode = 0;
             B6uySWkAXCCSqxiW5Tg.AbstractSolver calculator = new B6uySWkAXCCSqxiW5Tg.AbstractSolver(pkgs.Clone(), containers, writer, new MixedGroupPacking.MixedGroupPacker(), option);
-            calculator.Calculate();
-            if (calculator.GetResults().Count > 0)
+            calculator.Pack();
+            if (calculator.PackedContainers.Count > 0)
             {
-                return calculator.GetResults()[0];
+                return calculator.PackedContainers[0];
             }
             return null;
         }

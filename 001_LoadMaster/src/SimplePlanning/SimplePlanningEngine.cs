@@ -41,28 +41,28 @@ namespace SimplePlanning
         /// <returns></returns>
         public PlanningResult ExecutePlanning()
         {
-            _planningObject.BqV7De6JUM();
+            _planningObject.PreparePackage();
 
             IReportWriter selector = new InitialLoadPlanner();
 
-            _planningObject.gb93RPegnT(selector);
+            _planningObject.PackMethod = selector;
 
-            _planningObject.bKy7TCZlpM();
-            _planningObject.HvD39t6fZA();
+            _planningObject.Pack();
+            _planningObject.CenterPallets();
 
             // Floor loading runs before the section-size limit, and both run after the main pass.
-            if (_planningObject.AEr3JcXCDp().PreferFloorLoad)
+            if (_planningObject.Option.PreferFloorLoad)
             {
-                _planningObject.EC77eOlxN7();
+                _planningObject.AdjustUnbalancedContainers();
             }
 
             // A max section size of 0.001 or below is treated as unset.
-            if (_planningObject.AEr3JcXCDp().LimitSectionSize && _planningObject.AEr3JcXCDp().MaxSectionSize > 0.001f)
+            if (_planningObject.Option.LimitSectionSize && _planningObject.Option.MaxSectionSize > 0.001f)
             {
-                _planningObject.bXN7lwDIxj();
+                _planningObject.SplitResultBlocks();
             }
 
-            return new PlanningResult(_planningObject.Tl4360jqwf());
+            return new PlanningResult(_planningObject.PackedContainers);
         }
 
         #endregion

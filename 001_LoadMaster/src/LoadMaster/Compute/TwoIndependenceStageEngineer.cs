@@ -39,17 +39,17 @@ namespace LoadMaster.Compute
         {
             PlanningResult planningResult = null;
             engine.PrepareLayers();
-            PackedContainerList packedContainerList = engine.PackedContainers();
+            PackedContainerList packedContainerList = engine.PackedContainers;
             // Packages left over after layered packing are planned again. When mixing is off, each
             // goods group is packed on its own so groups never share a container.
-            List<string> list = engine.RemainPackages().Select<Package, string>((Package c) => c.GroupName).Distinct<string>().ToList<string>();
+            List<string> list = engine.Packages.Select<Package, string>((Package c) => c.GroupName).Distinct<string>().ToList<string>();
             bool flag = list.Count > 1;
-            if (!engine.GetPackingOption().MixGroups && flag)
+            if (!engine.Option.MixGroups && flag)
             {
                 list.ForEach(delegate(string c)
                 {
                     PackageList s1;
-                    s1 = new PackageList(from r in engine.RemainPackages()
+                    s1 = new PackageList(from r in engine.Packages
                                          where r.GroupName.Equals(c)
                                          select r);
                     PackedContainerList packedContainerList2 = ComputePackedList(s1);
@@ -61,7 +61,7 @@ namespace LoadMaster.Compute
             }
             else
             {
-                PackedContainerList packedContainerList3 = ComputePackedList(new PackageList(engine.RemainPackages()));
+                PackedContainerList packedContainerList3 = ComputePackedList(new PackageList(engine.Packages));
                 if (packedContainerList3 != null && packedContainerList3.Count > 0)
                 {
                     packedContainerList.AddRange(packedContainerList3);
@@ -130,13 +130,13 @@ namespace LoadMaster.Compute
             #region Process For the RemainderDeal.MixCase Logic
             if (mixCasePackages.TotalNumber > 0)
             {
-                IReportWriter reportWriter = engine.CreateReportWriter(engine.GetLoadingOption().ContainerSelectMode);
+                IReportWriter reportWriter = engine.GetPlanner(engine.GetLoadingOption().ContainerSelectMode);
                 IContainerPacker containerPacker = new MixedGroupPacker();
                 AbstractSolver encaseHandler = new AbstractSolver(mixCasePackages, interimBoxes, reportWriter, containerPacker, engine.GetLoadingOption());
-                encaseHandler.DivideItems();
-                if (encaseHandler.PackedContainers() != null && encaseHandler.PackedContainers().Count > 0)
+                encaseHandler.Pack();
+                if (encaseHandler.PackedContainers != null && encaseHandler.PackedContainers.Count > 0)
                 {
-                    foreach (PackedContainer packedContainer in encaseHandler.PackedContainers())
+                    foreach (PackedContainer packedContainer in encaseHandler.PackedContainers)
                     {
                         // A mixed pallet whose deck height plus stacked goods height is below
                         // MinPalletHeight is not kept. Its goods go back into the mixed-case pool,
@@ -147,7 +147,7 @@ namespace LoadMaster.Compute
                         }
                         else
                         {
-                            Package item = new NestedContainerPackage(packedContainer, engine.GetPackingOption().XInterstice, engine.GetPackingOption().YInterstice, engine.GetPackingOption().ZInterstice, engine.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet)
+                            Package item = new NestedContainerPackage(packedContainer, engine.Option.XInterstice, engine.Option.YInterstice, engine.Option.ZInterstice, engine.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet)
                             {
                                 Quantity = packedContainer.Quantity
                             };
@@ -157,14 +157,14 @@ namespace LoadMaster.Compute
                     // This replaces the pool, which also drops the quantities that low pallets
                     // added back just above. The pool is only replaced when the handler produced
                     // containers.
-                    mixCasePackages = encaseHandler.RemainPackages();
+                    mixCasePackages = encaseHandler.Packages;
                 }
             }
             #endregion
 
             // When pallets may not be stacked, every interim package is limited to the floor, with
             // one layer per cuboid and per constraint.
-            if (!engine.GetPackingOption().AllowPalletPileEachOther)
+            if (!engine.Option.AllowPalletPileEachOther)
             {
                 packageList.ForEach(delegate (Package r)
                 {
@@ -214,10 +214,10 @@ namespace LoadMaster.Compute
                 {
                     // The indexer expects a unit loading model to be recorded for this goods type.
                     // If none is recorded, the lookup throws.
-                    PackedContainer packedContainer = engine.UnitLoadingModelRecord()[rPackage.UpCase.GoodsTypeID];
+                    PackedContainer packedContainer = engine.GetPackedGoods()[rPackage.UpCase.GoodsTypeID];
                     BlockList s = packedContainer.Blocks.Clone();
                     BlockList remainderBlocks = PackingHeuristics.SplitBlocksToQuantity(rPackage, s);
-                    Package package2 = new NestedContainerPackage(new PackedContainer(packedContainer.Container, remainderBlocks), engine.GetPackingOption().XInterstice, engine.GetPackingOption().YInterstice, engine.GetPackingOption().ZInterstice, engine.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet)
+                    Package package2 = new NestedContainerPackage(new PackedContainer(packedContainer.Container, remainderBlocks), engine.Option.XInterstice, engine.Option.YInterstice, engine.Option.ZInterstice, engine.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet)
                     {
                         Quantity = 1,
                         CaseType = EncaseType.PartSKU
@@ -312,7 +312,7 @@ namespace LoadMaster.Compute
                 }
                 foreach (PackedContainer packedContainer5 in packedContainerList)
                 {
-                    Package package = new NestedContainerPackage(packedContainer5, engine.GetPackingOption().XInterstice, engine.GetPackingOption().YInterstice, engine.GetPackingOption().ZInterstice, engine.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet)
+                    Package package = new NestedContainerPackage(packedContainer5, engine.Option.XInterstice, engine.Option.YInterstice, engine.Option.ZInterstice, engine.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet)
                     {
                         Quantity = packedContainer5.Quantity
                     };
@@ -363,17 +363,17 @@ namespace LoadMaster.Compute
         #region Process For the Left Cases related with Mix Case Logic
         private void ProcessSeriesPackageForNakedAndEmptyCases(PackageList packages, Container interimContainer, ref PackedContainerList outputPackedContainers)
         {
-            IReportWriter reportWriter = engine.CreateReportWriter(engine.GetLoadingOption().ContainerSelectMode);
+            IReportWriter reportWriter = engine.GetPlanner(engine.GetLoadingOption().ContainerSelectMode);
             IContainerPacker containerPacker = PackingContext.CreatePacker(interimContainer);
             ContainerList containers = new ContainerList { interimContainer };
             // Items that cannot fit the interim container are removed from the list before
             // encasing. This stops the handler from trying to place them.
             PackageSplitter.ExtractNonFitting(containers, ref packages);
             AbstractSolver encaseHandler = new AbstractSolver(packages, containers, reportWriter, containerPacker, engine.GetLoadingOption());
-            encaseHandler.DivideItems();
-            if (encaseHandler.PackedContainers() != null && encaseHandler.PackedContainers().Count > 0)
+            encaseHandler.Pack();
+            if (encaseHandler.PackedContainers != null && encaseHandler.PackedContainers.Count > 0)
             {
-                outputPackedContainers.AddRange(encaseHandler.PackedContainers());
+                outputPackedContainers.AddRange(encaseHandler.PackedContainers);
             }
         }
 
@@ -392,7 +392,7 @@ namespace LoadMaster.Compute
                     // minimum and the loading option must prefer units.
                     if (prePointedContainer.VolumeRate > engine.GetLoadingOption().MinVolRateForUnitLoad && engine.GetLoadingOption().PreferUnit || package.PreferUnitPallet)
                     {
-                        Package package2 = new NestedContainerPackage(prePointedContainer, engine.GetPackingOption().XInterstice, engine.GetPackingOption().YInterstice, engine.GetPackingOption().ZInterstice, engine.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet)
+                        Package package2 = new NestedContainerPackage(prePointedContainer, engine.Option.XInterstice, engine.Option.YInterstice, engine.Option.ZInterstice, engine.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet)
                         {
                             Quantity = package.Quantity / prePointedContainer.Blocks.TotalNumber
                         };
@@ -407,7 +407,7 @@ namespace LoadMaster.Compute
                         if (package.DealRemainder == RemainderDeal.PartUnit && package.Quantity > 0)
                         {
                             PackedContainer packedContainer = ProcessPackageForPartUnit(package, package.PrePointedContainer);
-                            Package package3 = new NestedContainerPackage(packedContainer, engine.GetPackingOption().XInterstice, engine.GetPackingOption().YInterstice, engine.GetPackingOption().ZInterstice, engine.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet)
+                            Package package3 = new NestedContainerPackage(packedContainer, engine.Option.XInterstice, engine.Option.YInterstice, engine.Option.ZInterstice, engine.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet)
                             {
                                 Quantity = 1
                             };
@@ -501,20 +501,20 @@ namespace LoadMaster.Compute
         }
         private PackedContainerList GeneratePackedContainers(PackageList packagesForUse)
         {
-            IReportWriter reportWriter = engine.CreateReportWriter(engine.GetPackingOption().ContainerSelectMode);
-            AbstractSolver encaseHandler = new AbstractSolver(packagesForUse, engine.Containers(), reportWriter, null, engine.GetPackingOption());
-            encaseHandler.DivideItems();
-            if (encaseHandler.GetPackingOption().PreferFloorLoad)
+            IReportWriter reportWriter = engine.GetPlanner(engine.Option.ContainerSelectMode);
+            AbstractSolver encaseHandler = new AbstractSolver(packagesForUse, engine.Containers, reportWriter, null, engine.Option);
+            encaseHandler.Pack();
+            if (encaseHandler.Option.PreferFloorLoad)
             {
-                encaseHandler.AdjustForpreferringFloor();
+                encaseHandler.AdjustUnbalancedContainers();
             }
             // The small threshold keeps a zero or near-zero section size from turning on section
             // limiting.
-            if (encaseHandler.GetPackingOption().LimitSectionSize && encaseHandler.GetPackingOption().MaxSectionSize > 0.001f)
+            if (encaseHandler.Option.LimitSectionSize && encaseHandler.Option.MaxSectionSize > 0.001f)
             {
-                encaseHandler.ProcessForLimitSectionSize();
+                encaseHandler.SplitResultBlocks();
             }
-            return encaseHandler.PackedContainers();
+            return encaseHandler.PackedContainers;
         }
 
         #endregion

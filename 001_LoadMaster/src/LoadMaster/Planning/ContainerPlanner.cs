@@ -43,7 +43,7 @@ namespace LoadMaster.Planning
 						// unknown mode behaves like mode 1.
 						IReportWriter planner = new ContainerLoadPlanner();
 
-						switch (loadingEngine.AEr3JcXCDp().ContainerSelectMode)
+						switch (loadingEngine.Option.ContainerSelectMode)
 						{
 								case 0:
 										planner = new SequentialPlanner();
@@ -56,23 +56,23 @@ namespace LoadMaster.Planning
 										break;
 						}
 
-						loadingEngine.gb93RPegnT(planner);
-						PackedContainerList result = loadingEngine.Tl4360jqwf();
+						loadingEngine.PackMethod = planner;
+						PackedContainerList result = loadingEngine.PackedContainers;
 
 						// Distinct makes each group get planned once, however many packages share
 						// its name.
-						var groupNames = loadingEngine.gky3ZchwN9().Select(package => package.GroupName).Distinct().ToList();
+						var groupNames = loadingEngine.Packages.Select(package => package.GroupName).Distinct().ToList();
 
 						// Groups are planned apart only when mixing is off and there are two or
 						// more groups. A single group takes the combined path.
-						if (!loadingEngine.AEr3JcXCDp().MixGroups && groupNames.Count > 1)
+						if (!loadingEngine.Option.MixGroups && groupNames.Count > 1)
 						{
 								foreach (var groupName in groupNames)
 								{
 										// Copied so the lambda captures this iteration's name.
 										// Under C# 4 all iterations share one foreach variable.
 										var currentGroup = groupName;
-										PackageList groupPackages = new PackageList(loadingEngine.gky3ZchwN9().Where(package => package.GroupName == currentGroup));
+										PackageList groupPackages = new PackageList(loadingEngine.Packages.Where(package => package.GroupName == currentGroup));
 
 										PackedContainerList groupResult = PlanGroup(groupPackages);
 
@@ -85,7 +85,7 @@ namespace LoadMaster.Planning
 						}
 						else
 						{
-								PackedContainerList allResult = PlanGroup(loadingEngine.gky3ZchwN9());
+								PackedContainerList allResult = PlanGroup(loadingEngine.Packages);
 
 								if (allResult != null && allResult.Count > 0)
 								{
@@ -93,26 +93,26 @@ namespace LoadMaster.Planning
 								}
 						}
 
-						return new PlanningResult(loadingEngine.Tl4360jqwf());
+						return new PlanningResult(loadingEngine.PackedContainers);
 				}
 
 				private PackedContainerList PlanGroup(PackageList packages)
 				{
 						// Gets a fresh PackageList, so this packer does not hold the caller's list
 						// object.
-						AbstractSolver packer = new LayeredPacker(new PackageList(packages), loadingEngine.InterimBoxes, loadingEngine.O6r3nanAju(), loadingEngine.Wui3SPago0(), loadingEngine.whQ3KR0Zvy(), loadingEngine.GetHostPlanner(), loadingEngine.AEr3JcXCDp(), loadingEngine.GetLoadingOption(), loadingEngine.GetPointedContainers());
+						AbstractSolver packer = new LayeredPacker(new PackageList(packages), loadingEngine.InterimBoxes, loadingEngine.Containers, loadingEngine.GetPackedGoods(), loadingEngine.PackMethod, loadingEngine.GetHostPlanner(), loadingEngine.Option, loadingEngine.GetLoadingOption(), loadingEngine.GetPointedContainers());
 
-						packer.bKy7TCZlpM();
+						packer.Pack();
 
-						if (packer.AEr3JcXCDp().PreferFloorLoad)
-								packer.EC77eOlxN7();
+						if (packer.Option.PreferFloorLoad)
+								packer.AdjustUnbalancedContainers();
 
 						// A maximum at or below 0.001 counts as no limit, which also keeps float
 						// noise near zero from cutting sections.
-						if (packer.AEr3JcXCDp().LimitSectionSize && packer.AEr3JcXCDp().MaxSectionSize > 0.001f)
-								packer.bXN7lwDIxj();
+						if (packer.Option.LimitSectionSize && packer.Option.MaxSectionSize > 0.001f)
+								packer.SplitResultBlocks();
 
-						return packer.Tl4360jqwf();
+						return packer.PackedContainers;
 				}
 		}
 }

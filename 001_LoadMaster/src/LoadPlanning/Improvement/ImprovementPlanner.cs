@@ -20,14 +20,14 @@ namespace LoadPlanning.Improvement
         {
             c.PreferUnitLoad();
 
-            PackedContainerList result = c.GetResult();
+            PackedContainerList result = c.PackedContainers;
 
             // Earlier results are set aside so the greedy fill and the swaps see only this run's
             // containers; they are re-added at the end.
-            c.SetResult(new PackedContainerList());
+            c.PackedContainers = new PackedContainerList();
             while (true)
             {
-                if (c.GetPackageList().TotalNumber == 0)
+                if (c.Packages.TotalNumber == 0)
                     break;
 
                 PackedContainer cs = FindMinCvlPackedContainer(c);
@@ -37,15 +37,15 @@ namespace LoadPlanning.Improvement
                 c.RecordPackedContainer(cs, true);
             }
 
-            if (c.GetResult().Count > 1)
+            if (c.PackedContainers.Count > 1)
                 ReplacePnWithNB(c);
 
-            if (c.GetResult().Count > 1)
+            if (c.PackedContainers.Count > 1)
                 ReplaceNBWithNN(c);
 
 
             if (result != null && result.Count > 0)
-                c.GetResult().AddRange(result);
+                c.PackedContainers.AddRange(result);
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace LoadPlanning.Improvement
         /// </summary>
         private void ReplaceNBWithNN(AbstractSolver c)
         {
-            PackedContainerList list = c.GetResult();
+            PackedContainerList list = c.PackedContainers;
             List<PackedContainer> packList = new List<PackedContainer>();
             List<PackedContainer> packReplaceList = new List<PackedContainer>();
             float rest = 0;
@@ -96,11 +96,11 @@ namespace LoadPlanning.Improvement
             {
                 // Freed containers go back to stock and the replacements are drawn from it, so
                 // quantities stay balanced. Packages are not re-recorded here.
-                packList.ForEach(r => c.GetResult().Remove(r));
+                packList.ForEach(r => c.PackedContainers.Remove(r));
                 foreach (PackedContainer p in packList)
-                    c.GetContainerList().Single(r => r.ID.Equals(p.Container.ID)).Quantity += 1;
+                    c.Containers.Single(r => r.ID.Equals(p.Container.ID)).Quantity += 1;
                 packReplaceList.ForEach(r => list.Add(r));
-                packReplaceList.ForEach(r => c.GetContainerList().Single(cr => cr.ID.Equals(r.Container.ID)).Quantity -= 1);
+                packReplaceList.ForEach(r => c.Containers.Single(cr => cr.ID.Equals(r.Container.ID)).Quantity -= 1);
             }
         }
 
@@ -117,7 +117,7 @@ namespace LoadPlanning.Improvement
             float totalLoad = packToPack.TotalWeight;
             float totalCost = packedList.TotalCost;
 
-            ContainerList list = c.GetContainerList();
+            ContainerList list = c.Containers;
             list.SortByMaxLoadAscend();
 
             // The pair's own containers count as available for the trial. These quantities are not
@@ -144,7 +144,7 @@ namespace LoadPlanning.Improvement
                             containers.Add(list[i]);
                             containers.Add(list[j]);
                             PackageList packClone = packToPack.Clone();
-                            PackedContainerList packedC = c.Pack(ref packClone, containers);
+                            PackedContainerList packedC = c.PackContainers(ref packClone, containers);
                             if (packClone.TotalNumber == 0)
                                 return packedC;
                         }
@@ -162,7 +162,7 @@ namespace LoadPlanning.Improvement
         /// </summary>
         private PackedContainer FindMinCvlPackedContainer(AbstractSolver c)
         {
-            ContainerList list = c.GetContainerList();
+            ContainerList list = c.Containers;
             list.SortByMCCap();
 
             float min = float.MaxValue;
@@ -174,7 +174,7 @@ namespace LoadPlanning.Improvement
                 // still tried.
                 if (con.Quantity > 0 && !(con.Cost / con.ValidCapacity > min))
                 {
-                    PackageList pl = c.GetPackageList().Clone();
+                    PackageList pl = c.Packages.Clone();
                     PackedContainer p = c.PackIntoContainer(con, pl);
                     if (p != null && p.Blocks != null && p.Blocks.TotalNumber > 0)
                     {
@@ -197,7 +197,7 @@ namespace LoadPlanning.Improvement
         /// </summary>
         private void ReplacePnWithNB(AbstractSolver c)
         {
-            PackedContainerList list = c.GetResult();
+            PackedContainerList list = c.PackedContainers;
             List<PackedContainer> packList = new List<PackedContainer>();
             PackedContainer packReplace = null;
             float rest = 0;
@@ -237,11 +237,11 @@ namespace LoadPlanning.Improvement
             {       
                 foreach (PackedContainer p in packList)
                 {
-                    c.GetContainerList().Single(r => r.ID.Equals(p.Container.ID)).Quantity += 1;
+                    c.Containers.Single(r => r.ID.Equals(p.Container.ID)).Quantity += 1;
                     // The removed pair's packages go back to the pending list before the
                     // replacement is recorded, so recording can consume them again.
-                    c.GetPackageList().AddQuantities(p.Blocks.ToPackages());                    
-                    c.GetResult().Remove(p);                   
+                    c.Packages.AddQuantities(p.Blocks.ToPackages());                    
+                    c.PackedContainers.Remove(p);                   
                 }
                 c.RecordPackedContainer(packReplace, false);
             }
@@ -275,7 +275,7 @@ namespace LoadPlanning.Improvement
             float totalVolume = packToPack.TotalVolume;
             float totalCost = packedList.TotalCost;
 
-            ContainerList list = c.GetContainerList();
+            ContainerList list = c.Containers;
             list.SortByMaxVolumesAscend();
 
             foreach (PackedContainer p in packedList)

@@ -19,10 +19,10 @@ namespace LoadPlanning.Initial
         {
             c.PreferUnitLoad();
 
-            PackedContainerList retList = c.GetResult();
-            PackageList packages = c.GetPackageList();
-            ContainerList containers = c.GetContainerList();
-            var shapedPackages = c.GetShapePackages(ref packages);
+            PackedContainerList retList = c.PackedContainers;
+            PackageList packages = c.Packages;
+            ContainerList containers = c.Containers;
+            var shapedPackages = c.GetSuitesByPkgs(ref packages);
 
             //boxed array
             foreach (PackableItem p in shapedPackages)

@@ -15,8 +15,7 @@ namespace LoadPlanning.SingleContainer
         {
             c.PreferUnitLoad();
 
-            c.GetResult();
-            while (c.GetPackageList().TotalNumber > 0 )
+            while (c.Packages.TotalNumber > 0 )
             {
                 PackedContainer cs = GetMaxLoadContainer(c);
                 // An empty result means no container with stock can take anything more; without
@@ -34,11 +33,11 @@ namespace LoadPlanning.SingleContainer
         {
             PackedContainer ret = new PackedContainer();
             
-            foreach (Container con in c.GetContainerList())
+            foreach (Container con in c.Containers)
             {
                 if (con.Quantity > 0)
                 {
-                    PackedContainer packedPallet = c.PackIntoContainer(con, c.GetPackageList().Clone());
+                    PackedContainer packedPallet = c.PackIntoContainer(con, c.Packages.Clone());
                     if (packedPallet == null)
                         continue;
 

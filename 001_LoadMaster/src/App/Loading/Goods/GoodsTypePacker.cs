@@ -98,18 +98,18 @@ namespace App.Loading.Goods
 
         internal override PackedContainer PackIntoContainer(Container container, PackageList packages)
         {
-            PackageLoadContext context = new PackageLoadContext(container, packages, new PackableItemList(), null, this.hostPlanner, this.packedGoods, this.upCasePackages, this.containerBlocks, this.packOption);
-            return this.hostPlanner.PackContainer(context);
+            PackageLoadContext context = new PackageLoadContext(container, packages, new PackableItemList(), null, this.CurrentPacker, this.packedGoods, this.upCasePackages, this.containerBlocks, this.PackOption);
+            return this.CurrentPacker.PackContainer(context);
         }
 
         internal override void RecordPackedContainer(PackedContainer packedContainer, bool repeat)
         {
             // Outer cases are converted back to their inner goods so subtraction works in the
             // units the remaining list holds.
-            PackageList packageList = this.ExtractPackages(packedContainer, this.packedGoods, this.packages);
+            PackageList packageList = this.ExtractPackages(packedContainer, this.packedGoods, this.OrderItems);
             // Divide gives how many identical copies of this load the remaining goods can fill;
             // with repeat off only one is recorded.
-            int count = PackageList.Divide(base.packages, packageList);
+            int count = PackageList.Divide(base.OrderItems, packageList);
             if (!repeat)
             {
                 count = 1;
@@ -117,8 +117,8 @@ namespace App.Loading.Goods
             // Each copy gets its own clone so later edits to one don't touch the others.
             while (count > 0)
             {
-                this.packedContainers.Add(packedContainer.Clone());
-                this.packages.SubtractQuantities(packageList);
+                this.Results.Add(packedContainer.Clone());
+                this.OrderItems.SubtractQuantities(packageList);
                 count--;
             }
         }

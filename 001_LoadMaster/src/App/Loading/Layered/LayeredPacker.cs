@@ -40,7 +40,7 @@ namespace App.Loading.Layered
 
         internal void PrepareLayers()
         {
-            foreach (Package package in base.packages)
+            foreach (Package package in base.OrderItems)
             {
                 package.XInterstice = this.GetLoadingOption().XInterstice;
                 package.ZInterstice = this.GetLoadingOption().ZInterstice;
@@ -48,9 +48,9 @@ namespace App.Loading.Layered
                 package.RebuildCuboids();
                 // This check and the loop below reassign LayerKey on every package, and they run
                 // once per outer package, so the whole list is rekeyed repeatedly.
-                if (this.GetLoadingOption().RestLayerMode == RestLayerMode.None)
+                if (this.GetLoadingOption().RestLayerMode == LoadingOption.LayerMode.NoPriority)
                 {
-                    base.packages.ForEach(delegate (Package r)
+                    base.OrderItems.ForEach(delegate (Package r)
                     {
                         r.LayerKey = r.SequnceNo;
                     });
@@ -59,10 +59,10 @@ namespace App.Loading.Layered
                 {
                     // Distinct stack codes in first-seen order; a package's index in this list
                     // becomes its layer key, so same-code packages share a layer.
-                    List<string> stackCodes = (from r in base.packages
+                    List<string> stackCodes = (from r in base.OrderItems
                                                where !string.IsNullOrEmpty(r.StackCode)
                                                select r.StackCode).Distinct().ToList();
-                    base.packages.ForEach(delegate (Package r)
+                    base.OrderItems.ForEach(delegate (Package r)
                     {
                         if (string.IsNullOrEmpty(r.StackCode))
                         {
@@ -112,12 +112,12 @@ namespace App.Loading.Layered
 
         public IContainerPacker GetHostPlanner()
         {
-            return this.hostPlanner;
+            return this.CurrentPacker;
         }
 
         public void SetHostPlanner(IContainerPacker planner)
         {
-            this.hostPlanner = planner;
+            this.CurrentPacker = planner;
         }
 
         /// <summary>
@@ -127,9 +127,9 @@ namespace App.Loading.Layered
         internal override void RecordPackedContainer(PackedContainer packedContainer, bool repeat)
         {
             PackageList packedPackages = packedContainer.Blocks.ExpandPackages();
-            this.packedContainers.Add(packedContainer.Clone());
-            this.packages.SubtractQuantities(packedPackages);
-            (from container in this.containers
+            this.Results.Add(packedContainer.Clone());
+            this.OrderItems.SubtractQuantities(packedPackages);
+            (from container in this.AvailableContainers
              where container.ID.Equals(packedContainer.Container.ID)
              select container).Single().Quantity -= 1;
             foreach (Block block in packedContainer.Blocks)
@@ -155,10 +155,10 @@ namespace App.Loading.Layered
             if (package is NestedContainerPackage)
             {
                 BlockList blockList = ((NestedContainerPackage)package).Blocks;
-                this.lastPackage = blockList[blockList.Count - 1].CuboidType.PackageType;
+                this.LastPackage = blockList[blockList.Count - 1].CuboidType.PackageType;
                 return;
             }
-            this.lastPackage = packedContainer.Blocks[packedContainer.Blocks.Count - 1].CuboidType.PackageType;
+            this.LastPackage = packedContainer.Blocks[packedContainer.Blocks.Count - 1].CuboidType.PackageType;
         }
 
         internal override PackageList FlattenPackages(PackedContainerList packedList)
@@ -185,7 +185,7 @@ namespace App.Loading.Layered
                 PackageList group = groups[i];
                 candidates.AddQuantities(group);
                 candidates.SortBySequenceAndSize();
-                PackedContainer packed = this.TryPack(container, candidates);
+                PackedContainer packed = this.PackPackages(container, candidates);
                 // A fit counts only when every candidate package was placed; partial loads are
                 // rejected.
                 if (packed.Blocks.ExpandPackages().TotalNumber == candidates.TotalNumber)

@@ -18,17 +18,17 @@ namespace App.Loading.Plans
     {
         public void WriteReport(AbstractSolver packer)
         {
-            foreach (Container container in packer.GetContainers())
+            foreach (Container container in packer.Containers)
             {
                 while (container.Quantity > 0)
                 {
-                    if (packer.GetPackages().TotalNumber == 0)
+                    if (packer.Packages.TotalNumber == 0)
                     {
                         break;
                     }
                     // Packs a clone so a failed attempt leaves the shared package list untouched;
                     // only RecordPackedContainer subtracts what was loaded.
-                    PackedContainer packedContainer = packer.PackIntoContainer(container, packer.GetPackages().Clone());
+                    PackedContainer packedContainer = packer.PackIntoContainer(container, packer.Packages.Clone());
                     // A container that takes no blocks would loop forever, so stop and move to the
                     // next container type.
                     if (packedContainer == null || packedContainer.Blocks.TotalNumber <= 0)

@@ -16,11 +16,11 @@ namespace App.Loading.Volume2
     {
         public void WriteReport(AbstractSolver packer)
         {
-            PackageList packageList = packer.GetPackages();
+            PackageList packageList = packer.Packages;
             foreach (Package package in packageList)
             {
                 PackedContainer packedContainer = this.FindBestContainer(package, packer);
-                if (packedContainer != null && packedContainer.VolumeRate > packer.GetOption().MinVolRateForUnitLoad)
+                if (packedContainer != null && packedContainer.VolumeRate > packer.Option.MinVolRateForUnitLoad)
                 {
                     // repeat is true, so as many identical containers are recorded as the
                     // remaining quantity allows.
@@ -33,7 +33,7 @@ namespace App.Loading.Volume2
         {
             float bestRate = 0f;
             PackedContainer result = null;
-            foreach (Container container in packer.GetContainers())
+            foreach (Container container in packer.Containers)
             {
                 if (container.Quantity > 0)
                 {
@@ -42,7 +42,7 @@ namespace App.Loading.Volume2
                     packageList.Add(clone);
                     // Skips containers the goods could not fill to the minimum rate even if all
                     // loaded, avoiding useless pack attempts.
-                    if (packageList.TotalVolume >= container.ValidCapacity * packer.GetOption().MinVolRateForUnitLoad)
+                    if (packageList.TotalVolume >= container.ValidCapacity * packer.Option.MinVolRateForUnitLoad)
                     {
                         PackedContainer packedContainer = packer.PackIntoContainer(container, packageList);
                         // Strictly greater, so on equal rates the earlier container in list order
