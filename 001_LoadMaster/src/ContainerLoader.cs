@@ -28,7 +28,7 @@ class ContainerLoader {
             }
             VolumeList freeSpaces = null;
             BlockList blocks = new BlockList();
-            VolumeList occupied = PackingContext.GetBlockingVolumes(remaining);
+            VolumeList occupied = PackingContext.GetOverlappingPreOccupiedVolumes(remaining);
             if (occupied.Count > 0) {
                 Volume shifted = remaining.Clone();
                 // Shift so the trial volume starts where the first blocking volume ends; the
@@ -222,7 +222,7 @@ class ContainerLoader {
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private static SectionList TakePreOccupiedSections(ref SectionList sections) {
         SectionList result = new SectionList();
-        if (PackingContext.GetPreOccupiedVolumes().GetTotalVolume() > 0.0f) {
+        if (PackingContext.GetPreOccupiedVolumes().GetTotalCapacity() > 0.0f) {
             foreach (Section section in sections) {
                 if (section.Resident.ZPos < PackingContext.GetPreOccupiedVolumes()[0].ZEnd) {
                     result.Add(section);
@@ -299,10 +299,8 @@ class ContainerLoader {
             if (available.TotalNumber <= 0) {
                 break;
             }
-            // The return value is discarded.
-            available.GetPackageTypes();
             BlockList blocks = new BlockList();
-            VolumeList occupied = PackingContext.GetBlockingVolumes(remaining);
+            VolumeList occupied = PackingContext.GetOverlappingPreOccupiedVolumes(remaining);
             VolumeList spaces = null;
             if (occupied.Count > 0) {
                 Volume trialVolume = remaining.Clone();

@@ -17,7 +17,7 @@ namespace BlockPacking
         [MethodImpl(MethodImplOptions.NoInlining)]
         public BlockList PlanBlocks(CargoLoading.VolumeLoadPlan plan)
         {
-            PackageList packages = plan.uRmRfMbtoW();
+            PackageList packages = plan.GetPackages();
             Volume volume = plan.GetVolume();
             float remainingWeight = plan.GetClearance();
             // The sort order decides which packages take the front of the volume first. Any other

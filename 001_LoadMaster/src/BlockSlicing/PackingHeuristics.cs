@@ -416,7 +416,7 @@ namespace BlockSlicing
 
             // When cut pieces exist, the first one's YSize is reserved above the supports as the
             // minimum overhang height.
-            VolumeList oldVolumeList = PackingContext.GetCutPieces(loadvolume);
+            VolumeList oldVolumeList = PackingContext.GetOverlappingPreOccupiedVolumes(loadvolume);
             if (oldVolumeList.Count > 0)
             {
                 minOverhangZSize = oldVolumeList[0].YSize;
@@ -458,7 +458,7 @@ namespace BlockSlicing
             // default dimension mapper before building the layout.
             supportPackList.ForEach(pack => pack.CuboidsForUse.ForEach(cuboid => cuboid.DimMapper = PackingOrders.OrderLargeMiddleSmall));
             underVolume.DimMapper = PackingOrders.OrderLargeMiddleSmall;
-            VolumeList cutPieces = PackingContext.GetCutPieces(underVolume);
+            VolumeList cutPieces = PackingContext.GetOverlappingPreOccupiedVolumes(underVolume);
             cutPieces.ForEach(volume => volume.DimMapper = PackingOrders.OrderLargeMiddleSmall);
             bool changed = false;
             // The support layout's weight budget excludes the top block's weight.
@@ -490,7 +490,7 @@ namespace BlockSlicing
                         VolumeList sideVolumeList = new VolumeList();
                         sideVolumeList.Add(sideVolume);
                         BlockList loadedBlockList = resultBlockList.Clone();
-                        BlockList sideBlockList = LoadPlanner.PackRemaining(ref sideVolumeList, ref willLoadedPackage, ref loadedBlockList, ref maxWeight);
+                        BlockList sideBlockList = LoadPlanner.PackBySequence(ref sideVolumeList, ref willLoadedPackage, ref loadedBlockList, ref maxWeight);
                         if (sideBlockList.Count > 0)
                         {
                             resultBlockList.AddRange(sideBlockList);
@@ -685,7 +685,7 @@ namespace BlockSlicing
                     tempVol5.Add(tempSubVolume2.Clone());
                     tempVol5.RefreshRestLayers(tempBlockList);
                     BlockList tempBlockList3 = tempBlockList.Clone();
-                    BlockList tempBlockList4 = LoadPlanner.PackRemaining(ref tempVol5, ref willloadPackSamePackType, ref tempBlockList, ref maxWeight);
+                    BlockList tempBlockList4 = LoadPlanner.PackBySequence(ref tempVol5, ref willloadPackSamePackType, ref tempBlockList, ref maxWeight);
                     // If what was placed above cannot stand on the existing layout, that placement
                     // is undone and the same-sequence items are retried in the above space trimmed
                     // to the top block's depth plus the space behind the block in Z.
@@ -705,7 +705,7 @@ namespace BlockSlicing
                         resVolList.Add(Vol);
                         resVolList.RefreshRestLayers(tempBlockList);
 
-                        tempBlockList4 = LoadPlanner.PackRemaining(ref resVolList, ref willloadPackSamePackType, ref tempBlockList, ref maxWeight);
+                        tempBlockList4 = LoadPlanner.PackBySequence(ref resVolList, ref willloadPackSamePackType, ref tempBlockList, ref maxWeight);
                     }
                     else
                     {
@@ -721,7 +721,7 @@ namespace BlockSlicing
                 resVolList.Add(tempSubVolume);
                 resVolList.RefreshRestLayers(tempBlockList);
                 resVolList.SplitOverlaps();
-                BlockList tmplist3 = LoadPlanner.PackRemaining(ref resVolList, ref willloadPackSamePackType, ref tempBlockList, ref maxWeight);
+                BlockList tmplist3 = LoadPlanner.PackBySequence(ref resVolList, ref willloadPackSamePackType, ref tempBlockList, ref maxWeight);
 
                 if (tmplist3 != null && tmplist3.Count > 0)
                 {
@@ -731,7 +731,7 @@ namespace BlockSlicing
                 // Other sequences are only packed once the same-sequence items are used up.
                 if (willloadPackSamePackType.TotalNumber == 0 && willLoadedPackage.TotalNumber > 0)
                 {
-                    BlockList tmplist4 = LoadPlanner.PackRemaining(ref resVolList, ref willLoadedPackage, ref tempBlockList, ref maxWeight);
+                    BlockList tmplist4 = LoadPlanner.PackBySequence(ref resVolList, ref willLoadedPackage, ref tempBlockList, ref maxWeight);
                     if (tmplist4 != null && tmplist4.TotalNumber > 0)
                     {
                         resultBlockList.AddRange(tmplist4);
@@ -744,7 +744,7 @@ namespace BlockSlicing
                 {
                     resVolList.Add(tempSubVolume2);
                     resVolList.RefreshRestLayers(tempBlockList);
-                    BlockList tmplist = LoadPlanner.PackRemaining(ref resVolList, ref willLoadedPackage, ref tempBlockList, ref maxWeight);
+                    BlockList tmplist = LoadPlanner.PackBySequence(ref resVolList, ref willLoadedPackage, ref tempBlockList, ref maxWeight);
                     if (tmplist != null && tmplist.Count > 0)
                     {
                         resultBlockList.AddRange(tmplist);
@@ -754,7 +754,7 @@ namespace BlockSlicing
                 resVolList.Add(tempSubVolume);
                 resVolList.RefreshRestLayers(tempBlockList);
 
-                BlockList tmplist2 = LoadPlanner.PackRemaining(ref resVolList, ref willLoadedPackage, ref tempBlockList, ref maxWeight);
+                BlockList tmplist2 = LoadPlanner.PackBySequence(ref resVolList, ref willLoadedPackage, ref tempBlockList, ref maxWeight);
                 if (tmplist2 != null && tmplist2.Count > 0)
                 {
                     resultBlockList.AddRange(tmplist2);
@@ -819,7 +819,7 @@ namespace BlockSlicing
                     tempVolumeList = resVolList;
                 }
 
-                if (!(Packing2.BlockPacker.GetFillRate(tempBlockList, targetVolume) < 0.5f))
+                if (!(Packing2.BlockPacker.GetLoadingRate(tempBlockList, targetVolume) < 0.5f))
                 {
                     break;
                 }
@@ -870,7 +870,7 @@ namespace BlockSlicing
                                                     Volume loadvolume, float maxWeight, BlockList bottomBlockList, out VolumeList residualVolumeList)
         {
             residualVolumeList = new VolumeList();
-            VolumeList oldVolumeList = PackingContext.GetCutPieces(loadvolume);
+            VolumeList oldVolumeList = PackingContext.GetOverlappingPreOccupiedVolumes(loadvolume);
             bool minusSmallBox = oldVolumeList.Count > 0;
             BlockList newBlockList = new BlockList();
             float maxFillRate = 0;
@@ -931,7 +931,7 @@ namespace BlockSlicing
                                             BlockList bottomBlockList, bool mustBeCross, out VolumeList residualVolumeList)
         {
             residualVolumeList = new VolumeList();
-            VolumeList oldVolumeList = PackingContext.GetCutPieces(targetVolume);
+            VolumeList oldVolumeList = PackingContext.GetOverlappingPreOccupiedVolumes(targetVolume);
             bool minusSmallBox = oldVolumeList.Count > 0;
 
             BlockList resultBlockList = new BlockList();
@@ -1052,7 +1052,7 @@ namespace BlockSlicing
             PackageList samePackList = tempPackList.GetPackagesBySequence(pack.PackSequence);
             if (samePackList.TotalNumber > 0)
             {
-                BlockList sameBlockList = LoadPlanner.PackRemaining(ref resVolList, ref samePackList, ref tempBlockList, ref maxWeight);
+                BlockList sameBlockList = LoadPlanner.PackBySequence(ref resVolList, ref samePackList, ref tempBlockList, ref maxWeight);
                 if (sameBlockList != null && sameBlockList.Count > 0)
                 {
                     resultBlockList.AddRange(sameBlockList);
@@ -1060,7 +1060,7 @@ namespace BlockSlicing
             }
             if (samePackList.TotalNumber == 0)
             {
-                BlockList otherBlockList = LoadPlanner.PackRemaining(ref resVolList, ref tempPackList, ref tempBlockList, ref maxWeight);
+                BlockList otherBlockList = LoadPlanner.PackBySequence(ref resVolList, ref tempPackList, ref tempBlockList, ref maxWeight);
                 if (otherBlockList != null && otherBlockList.TotalNumber > 0)
                 {
                     resultBlockList.AddRange(otherBlockList);
@@ -1082,7 +1082,7 @@ namespace BlockSlicing
                                             BlockList bottomBlockList, bool mustBeCross, out VolumeList residualVolumeList)
         {
             residualVolumeList = new VolumeList();
-            VolumeList oldVolumeList = PackingContext.GetCutPieces(targetVolume);
+            VolumeList oldVolumeList = PackingContext.GetOverlappingPreOccupiedVolumes(targetVolume);
             bool minusSmallBox = oldVolumeList.Count > 0;
 
             targetVolume.RefreshRestLayerState(bottomBlockList);
@@ -1175,7 +1175,7 @@ namespace BlockSlicing
             BlockList tempBlockList = new BlockList();
             residualVolList = new VolumeList();
 
-            VolumeList oldVolumeList = PackingContext.GetCutPieces(targetVolume);
+            VolumeList oldVolumeList = PackingContext.GetOverlappingPreOccupiedVolumes(targetVolume);
 
             bool minusSmallBox = oldVolumeList.Count > 0;
 
@@ -1313,7 +1313,7 @@ namespace BlockSlicing
                     VolumeList tempVol5 = new VolumeList();
                     tempVol5.Add(tempSubVolume2.Clone());
                     tempVol5.RefreshRestLayers(tempBlockList);
-                    BlockList tempBlockList4 = LoadPlanner.PackRemaining(ref tempVol5, ref willloadPackSamePackType, ref tempBlockList, ref maxWeight);
+                    BlockList tempBlockList4 = LoadPlanner.PackBySequence(ref tempVol5, ref willloadPackSamePackType, ref tempBlockList, ref maxWeight);
                     resVolList.AddRange(tempVol5);
 
                     if (tempBlockList4 != null && tempBlockList4.Count > 0)
@@ -1325,7 +1325,7 @@ namespace BlockSlicing
                 resVolList.Add(tempSubVolume);
                 resVolList.Add(tempSubVolume3);
                 resVolList.RefreshRestLayers(tempBlockList);
-                BlockList tmplist3 = LoadPlanner.PackRemaining(ref resVolList, ref willloadPackSamePackType, ref tempBlockList, ref maxWeight);
+                BlockList tmplist3 = LoadPlanner.PackBySequence(ref resVolList, ref willloadPackSamePackType, ref tempBlockList, ref maxWeight);
 
                 if (tmplist3 != null && tmplist3.Count > 0)
                 {
@@ -1334,7 +1334,7 @@ namespace BlockSlicing
 
                 if (willloadPackSamePackType.TotalNumber == 0 && willLoadedPackage.TotalNumber > 0)
                 {
-                    BlockList tmplist4 = LoadPlanner.PackRemaining(ref resVolList, ref willLoadedPackage, ref tempBlockList, ref maxWeight);
+                    BlockList tmplist4 = LoadPlanner.PackBySequence(ref resVolList, ref willLoadedPackage, ref tempBlockList, ref maxWeight);
                     if (tmplist4 != null && tmplist4.TotalNumber > 0)
                     {
                         resultBlockList.AddRange(tmplist4);
@@ -1347,7 +1347,7 @@ namespace BlockSlicing
                 {
                     resVolList.Add(tempSubVolume2);
                     resVolList.RefreshRestLayers(tempBlockList);
-                    BlockList tmplist = LoadPlanner.PackRemaining(ref resVolList, ref willLoadedPackage, ref tempBlockList, ref maxWeight);
+                    BlockList tmplist = LoadPlanner.PackBySequence(ref resVolList, ref willLoadedPackage, ref tempBlockList, ref maxWeight);
                     if (tmplist != null && tmplist.Count > 0)
                     {
                         resultBlockList.AddRange(tmplist);
@@ -1358,7 +1358,7 @@ namespace BlockSlicing
                 resVolList.Add(tempSubVolume3);
                 resVolList.RefreshRestLayers(tempBlockList);
 
-                BlockList tmplist2 = LoadPlanner.PackRemaining(ref resVolList, ref willLoadedPackage, ref tempBlockList, ref maxWeight);
+                BlockList tmplist2 = LoadPlanner.PackBySequence(ref resVolList, ref willLoadedPackage, ref tempBlockList, ref maxWeight);
                 if (tmplist2 != null && tmplist2.Count > 0)
                 {
                     resultBlockList.AddRange(tmplist2);
@@ -1386,7 +1386,7 @@ namespace BlockSlicing
             restVolume.DimMapper = PackingOrders.OrderLargeMiddleSmall;
             BlockList loadedBlockList = new BlockList();
             // Load level 4 marks blocks placed from stack layers.
-            StackEntryList stackEntries = PalletPacking.BlockPacker.BuildStackEntries(restVolume, packlist, 3, maxWeight, stackLayers);
+            StackEntryList stackEntries = PalletPacking.BlockPacker.CombineLayers(restVolume, packlist, 3, maxWeight, stackLayers);
             BlockList stackBlockList = stackEntries.BuildBlocks(restVolume);
             stackBlockList.SetLoadLevel(4);
             PackageList restPackList = packlist.Clone();
@@ -1507,7 +1507,7 @@ namespace BlockSlicing
                 tempSubVolume1.ZSize = tempPackage.MinCuboidZSize;
                 tempBlockLists = PackWithOptions(tempPackage, tempPackageList, tempSubVolume1, maxWeight, bottomBlockList,
                                                                  out restVolumeList, false, false, 1, false, false, 1, false, true, 0);
-                float curFillRate = Packing2.BlockPacker.GetFillRate(tempBlockLists, tempSubVolume1);
+                float curFillRate = Packing2.BlockPacker.GetLoadingRate(tempBlockLists, tempSubVolume1);
                 if (curFillRate > maxFillRate + 0.00001f)
                 {
                     maxFillRate = curFillRate;
@@ -1530,7 +1530,7 @@ namespace BlockSlicing
                         resultVolume.ZSize = zSize;
                         tempBlockLists = PackWithOptions(tempPackage, tempPackageList, resultVolume, maxWeight, bottomBlockList,
                                                                          out tempVolumeList, false, false, 1, false, false, 1, false, true, 0);
-                        float fillRate = Packing2.BlockPacker.GetFillRate(tempBlockLists, resultVolume);
+                        float fillRate = Packing2.BlockPacker.GetLoadingRate(tempBlockLists, resultVolume);
                         if (fillRate > maxFillRate + 0.00001f)
                         {
                             maxFillRate = fillRate;
@@ -1565,7 +1565,7 @@ namespace BlockSlicing
         {
 
             residualVolumeList = new VolumeList();
-            VolumeList oldVolumeList = PackingContext.GetCutPieces(loadVolume);
+            VolumeList oldVolumeList = PackingContext.GetOverlappingPreOccupiedVolumes(loadVolume);
             bool haveSmallBox = oldVolumeList.Count > 0;
             BlockList resultBlockList = new BlockList();
             float maxFillRate = 0;

@@ -38,7 +38,7 @@ namespace ContainerLoading
             totalInnerCaseCount = 0;
             _LoadingOption = context.GetOptions();
             PackageLoadContext loadContext = context as PackageLoadContext;
-            PackageList goodsToLoad = context.GetGoods().Clone();
+            PackageList goodsToLoad = context.GetPackages().Clone();
             // Inner-case goods are split off here, so everything below works on the goods that
             // remain.
             PackageList noInnerCaseGoodsToLoad = context.SplitUpCasePackages(goodsToLoad);
@@ -633,7 +633,7 @@ namespace ContainerLoading
                 {
                     // One column of bottom packages, "height" layers tall, is put under the
                     // existing blocks. Everything above is raised by its height first.
-                    Block block = new Block(bottomPackage.AllCuboids[0], 1, height, 1, 0, 0, 0);
+                    Block block = new Block(bottomPackage.AllCuboids[0], 1, height, 1, 0f, 0f, 0f);
                     allBlocks.ShiftBlocks(0, block.YSize, 0);
                     allBlocks.Add(block);
                 }
@@ -755,7 +755,7 @@ namespace ContainerLoading
                     float availableHeight = container.HeightForUse;
 
                     #region 粘上满层的包材
-                    Block fullBlock = new Block(package.AllCuboids[0], 1, 1, 1, 0, 0, 0);
+                    Block fullBlock = new Block(package.AllCuboids[0], 1, 1, 1, 0f, 0f, 0f);
                     // Full layers are limited by both the quantity left and the usable height. For
                     // example, a height of 2.0 with packages of 0.5 gives 4 layers.
                     fullBlock.YNum = Math.Min(totalNumber, (int)(availableHeight / package.Height + 0.00001f));

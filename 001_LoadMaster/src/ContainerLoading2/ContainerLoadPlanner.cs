@@ -88,7 +88,7 @@ namespace ContainerLoading2
             }
 
             // find alternative smaller container
-            PackageList packages = lastSolution.Blocks.GetAvailablePackages();
+            PackageList packages = lastSolution.Blocks.ExpandPackages();
             PackedContainer newSolution = null;
             foreach (Container container in smallerContainers)
             {
@@ -103,7 +103,7 @@ namespace ContainerLoading2
                 PackedContainer alternative = AtomStructOperator.PackIntoContainer(container, unpackedPackages);
                 // Accepted only if it holds at least as many packages as the container it
                 // replaces.
-                if (alternative != null && alternative.Blocks.GetAvailablePackages().TotalNumber >= packages.TotalNumber)
+                if (alternative != null && alternative.Blocks.ExpandPackages().TotalNumber >= packages.TotalNumber)
                 {
                     newSolution = alternative;
                     break;
@@ -164,8 +164,8 @@ namespace ContainerLoading2
 
             // The two containers' packages are pooled with leftovers; the new pair must hold all
             // of them.
-            leftOverBoxes.AddQuantities(lastNewContainer.Blocks.GetAvailablePackages());
-            leftOverBoxes.AddQuantities(secondlastNewContainer.Blocks.GetAvailablePackages());
+            leftOverBoxes.AddQuantities(lastNewContainer.Blocks.ExpandPackages());
+            leftOverBoxes.AddQuantities(secondlastNewContainer.Blocks.ExpandPackages());
 
             // add container counts
             originLastContainer.Quantity += 1;
@@ -247,8 +247,8 @@ namespace ContainerLoading2
 
                 // The contents go back to leftover before recording, which takes the new
                 // containers' packages out again.
-                AtomStructOperator.Packages.AddQuantities(lastNewContainer.Blocks.GetPackages());
-                AtomStructOperator.Packages.AddQuantities(secondlastNewContainer.Blocks.GetPackages());
+                AtomStructOperator.Packages.AddQuantities(lastNewContainer.Blocks.ExpandPackages());
+                AtomStructOperator.Packages.AddQuantities(secondlastNewContainer.Blocks.ExpandPackages());
 
                 betterResult.ForEach(c => AtomStructOperator.RecordPackedContainer(c, false));
             }
@@ -301,7 +301,7 @@ namespace ContainerLoading2
                     // Example: 10 units left, the first fit packs 4, so 3 containers are needed
                     // and each one should take at least 10/3 ≈ 3.33.
                     float left_volume = cro.Packages.TotalVolume;
-                    float packed_volume_of_smallest_box = packedContainer.Blocks.GetAvailablePackages().TotalVolume;
+                    float packed_volume_of_smallest_box = packedContainer.Blocks.ExpandPackages().TotalVolume;
                     smallestCount = (int)Math.Ceiling(left_volume / packed_volume_of_smallest_box);
                     smallestVolume = left_volume / smallestCount;
                     tempResult.Add(packedContainer);

@@ -53,7 +53,7 @@ namespace ContainerLoading3
             this._pcs = pcs; 
             // Grouping runs after the base constructor, so it reads the package list the base
             // class holds, and the grouping is ready as soon as the plan exists.
-            GroupPackagesByContainer(GetPackageList());
+            GroupPackagesByContainer(GetPackages());
 	    }
 
 	    #endregion

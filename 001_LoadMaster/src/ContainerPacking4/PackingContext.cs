@@ -3,6 +3,7 @@ using LoadMaster.Compute.BaseType;
 using ContainerPacking3;
 using ContainerPacking2;
 using CargoLoading;
+using SectionPacking;
 
 
 namespace ContainerPacking4

@@ -12,5 +12,7 @@ namespace DisplayOptions
         internal bool ShowDimensions;
         internal bool ShowWeights;
         internal bool ShowMarkers;
+        internal bool ShowGrid;
+        internal bool MixGroups;
     }
 }

@@ -280,7 +280,7 @@ namespace LoadPacking
             package.Quantity = Int32.MaxValue;
             var packageList = new PackageList();
             packageList.Add(package);
-            var packedContainer = BlockPacker.CreatePackedContainer(
+            var packedContainer = BlockPacker.CombineLayers(
                 volume,
                 packageList,
                 3,

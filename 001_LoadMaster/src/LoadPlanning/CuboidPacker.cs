@@ -21,7 +21,7 @@ namespace LoadPlanning
             Volume volume = loadPlan.GetVolume().Clone();
             // Packages and volume are cloned so that trial packings never change the plan's own
             // quantities until a layout is chosen.
-            PackageList packages = loadPlan.uRmRfMbtoW().Clone();
+            PackageList packages = loadPlan.GetPackages().Clone();
             float remainingWeight = loadPlan.GetClearance();
             VolumeList r = new VolumeList();
             BlockList q2 = this.PackInTwoTiers(volume, ref packages, ref remainingWeight, ref r);
@@ -136,7 +136,7 @@ namespace LoadPlanning
                 return list;
             }
 
-            list = BlockSlicing.PackingHeuristics.OWaiow8rwt(pkg, packages, volume, remainingWeight, this.plan.GetBlocks(), out freeVolumes);
+            list = BlockSlicing.PackingHeuristics.NewBlockListWhenTopLayerOverhungCrossAndHorizontal(pkg, packages, volume, remainingWeight, this.plan.GetBlocks(), out freeVolumes);
 
             // Quantities and weight are reduced here so that the second tier only sees what the
             // first tier left.

@@ -30,12 +30,12 @@ namespace LoadPlanning4
             // num holds the remaining weight allowance, not a length. Every placed section is
             // subtracted from it.
             float num = c.GetClearance();
-            LoadMaster.Compute.BaseType.PackageList list = c.GetPackageList().Clone();
+            LoadMaster.Compute.BaseType.PackageList list = c.GetPackages().Clone();
             list.SortByMethod(c.GetPrimaryDirection(), localVolume, num);
             SectionList collection = new SectionList();
             Package item = null;
             LoadMaster.Compute.BaseType.PackageList list3 = new LoadMaster.Compute.BaseType.PackageList();
-            Package preferedPackage = c.GetPreferredPackage();
+            Package preferedPackage = c.GetPackage();
             while (true)
             {
                 item = null;
@@ -144,7 +144,7 @@ namespace LoadPlanning4
                 this.currentPlan.SetPackage(section3.InnerBlocks[section3.InnerBlocks.Count - 1].CuboidType.PackageType);
             }
             c.PlaceSections(collection);
-            BlockList list9 = collection.GetAllBlocks(0f);
+            BlockList list9 = collection.GetInnerBlocks(0f);
             // Sections were planned from the volume origin. Blocks are shifted into container
             // coordinates afterwards.
             list9.ShiftBlocks(c.GetVolume().XPos, c.GetVolume().YPos, c.GetVolume().ZPos);
@@ -193,7 +193,7 @@ namespace LoadPlanning4
 
         private Section FillSingleVolume(Volume emptyVolume, Package singlePackage, float leftWeight)
         {
-            BlockList fillUpBlocks = PackingHeuristics.GetMaxBlockByLayer(emptyVolume, singlePackage, leftWeight, 7);
+            BlockList fillUpBlocks = PackingHeuristics.GetRealBlockList(emptyVolume, singlePackage, leftWeight, 7);
             VolumeList volumeList = VolumePlanner.CreateFreeVolumes(emptyVolume, fillUpBlocks);
             return new Section(fillUpBlocks, emptyVolume, volumeList, SectionDir.Z);
         }
@@ -250,7 +250,7 @@ namespace LoadPlanning4
             // allows.
             int quantity = Math.Min(singlePackage.Quantity, (int)(leftWeight / singlePackage.Weight));
             bool flag = false;
-            VolumeList fitVolume = PackingContext.GetFitVolume(emptyVolume);
+            VolumeList fitVolume = PackingContext.GetOverlappingPreOccupiedVolumes(emptyVolume);
             if (fitVolume.Count > 0)
             {
                 flag = true;
@@ -444,7 +444,7 @@ namespace LoadPlanning4
         private BlockList FromVerticalSideForMixCombine(Volume emptyVolume, Package firstPackage, LoadMaster.Compute.BaseType.PackageList allPack, float leftWeight, ref VolumeList leftVolumes)
         {
             LoadMaster.Compute.BaseType.PackageList remainPack = allPack.Clone();
-            BlockList blocks = PackingHeuristics.GetMaxBlockByLayer(emptyVolume, firstPackage, leftWeight, 7);
+            BlockList blocks = PackingHeuristics.GetRealBlockList(emptyVolume, firstPackage, leftWeight, 7);
             VolumeList freeVolumes = VolumePlanner.CreateFreeVolumes(emptyVolume, blocks);
             VolumeList upperVolumes = new VolumeList();
             VolumeList lowerVolumes = new VolumeList();

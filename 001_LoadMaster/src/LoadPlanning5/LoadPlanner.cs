@@ -21,7 +21,7 @@ namespace LoadPlanning5 {
             if (volume == null) {
               break;
             }
-            blocks = BlockSlicing.PackingHeuristics.LoadPackageBlocks(volume, package, remainingWeight, searchDepth);
+            blocks = BlockSlicing.PackingHeuristics.GetRealBlockList(volume, package, remainingWeight, searchDepth);
             if (blocks == null || blocks.Count == 0) {
               blocks = BlockSlicing.PackingHeuristics.PickLargestSingleBlock(volume, package, remainingWeight);
             }
@@ -182,7 +182,7 @@ namespace LoadPlanning5 {
             if (volume == null) {
               break;
             }
-            blocks = BlockSlicing.PackingHeuristics.LoadPackageBlocks(volume, package, remainingWeight, searchDepth);
+            blocks = BlockSlicing.PackingHeuristics.GetRealBlockList(volume, package, remainingWeight, searchDepth);
             if (blocks == null || blocks.Count == 0) {
               blocks = BlockSlicing.PackingHeuristics.PickLargestSingleBlock(volume, package, remainingWeight);
             }

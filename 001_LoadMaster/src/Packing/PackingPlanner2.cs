@@ -57,7 +57,7 @@ namespace Packing
         private Packing.Blocks.BlockListPackage BuildBestBlock(Package package, PackageList packages, Volume volume, float maxWeight)
         {
             var candidates = packages.Clone();
-            if (!options.AllowGroupMixing) candidates = FilterSameGroup(package, packages);
+            if (!options.MixGroups) candidates = FilterSameGroup(package, packages);
 
             var cuboid = FindFittingCuboid(package, volume);
             if (cuboid == null) return null;
@@ -80,7 +80,7 @@ namespace Packing
             var best = new BlockList();
             for (var count = minLayers; count <= layers; count++)
             {
-                var block = new Block(cuboid, 1, count, 1, 0, 0, 0);
+                var block = new Block(cuboid, 1, count, 1, 0f, 0f, 0f);
                 var stack = BuildStack(block, candidates, volume.YSize, maxWeight);
                 if (stack.IsBetterThan(best)) best = stack;
             }

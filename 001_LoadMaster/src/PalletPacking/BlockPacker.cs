@@ -30,7 +30,7 @@ namespace PalletPacking {
             bool r = false;
             // r is set only when some support type passes, including the reserved-volume rules.
             // Otherwise the volume is retried in parts around the reserved volumes.
-            VolumeList s = PackingContext.kANoueQ5Ab(c);
+            VolumeList s = PackingContext.GetOverlappingPreOccupiedVolumes(c);
             BlockList w = BlockPacker.PackBySupportTypes(c, e, o, p, ref r, s);
             if (!r) {
                 w = BlockPacker.PackAroundReservedVolumes(c, e, o, p, s);
@@ -231,7 +231,7 @@ namespace PalletPacking {
                 foreach (StackEntry item2 in o) {
                     // An entry is left alone only when r.Pos3 + MDcui0HGRY() + height × count ends
                     // more than 0.0001 below e[0].Pos3.
-                    if (!(r.Pos3 + item2.MDcui0HGRY() + item2.Type.GetHeight() * item2.GetCount() + 0.0001f < e[0].Pos3)) {
+                    if (!(r.Pos3 + item2.GetPosZ() + item2.Type.GetHeight() * item2.GetCount() + 0.0001f < e[0].Pos3)) {
                         StackLayer replacement = s.FindRankByItemId(item2.Type.ID);
                         // A blocked entry with no usable replacement layer fails the whole
                         // reserved-space check.
@@ -244,7 +244,7 @@ namespace PalletPacking {
                         // = 100, r.Pos3 = 0, MDcui0HGRY() = 40, height 25, count 5 gives
                         // int(60.0001 / 25 + 0.0001) = 2 kept and 3 moved to the replacement. If
                         // r.Pos3 + MDcui0HGRY() already exceeds e[0].Pos3, Max clamps keep to 0.
-                        int keep = (int)(Math.Max(0f, e[0].Pos3 - (item2.MDcui0HGRY() + r.Pos3) + 0.0001f) / item2.Type.GetHeight() + 0.0001f);
+                        int keep = (int)(Math.Max(0f, e[0].Pos3 - (item2.GetPosZ() + r.Pos3) + 0.0001f) / item2.Type.GetHeight() + 0.0001f);
                         int rest = item2.GetCount() - keep;
                         // The replacement is inserted right after the split entry before any
                         // removal. When keep is 0, removing the entry at index slides the
@@ -384,7 +384,7 @@ namespace PalletPacking {
             }
             foreach (Block block in moved) {
                 foreach (Volume vol in e) {
-                    if (block.tlyDnotZ9C(vol)) {
+                    if (block.OverlapsInMappedDims(vol)) {
                         fits = false;
                         break;
                     }
@@ -495,7 +495,7 @@ namespace PalletPacking {
             bool flag = false;
             foreach (Block current in e) {
                 foreach (Volume item in o) {
-                    if (current.YyKD6gjmxY(item)) {
+                    if (current.OverlapsVolume(item)) {
                         if (!list.Contains(current.GetDepthIndex())) {
                             list.Add(current.GetDepthIndex());
                         }
@@ -671,7 +671,7 @@ namespace PalletPacking {
             Dictionary<float, List<Cuboid>> byHeight = new Dictionary<float, List<Cuboid>>();
             foreach (Cuboid cuboid in c.CuboidsForUse) {
                 Cuboid target = cuboid;
-                if (e.CwnDJrHsZL(target)) {
+                if (e.HasAtLeastSizeOf(target)) {
                     if (!byHeight.ContainsKey(target.Dim3)) {
                         byHeight.Add(target.Dim3, new List<Cuboid>());
                     }
@@ -1494,10 +1494,10 @@ namespace PalletPacking {
                     break;
                 }
                 case 2:
-                    s = BlockPacker.ChooseBetterOfTwo(c[0], c[1], o, e.Dim3, r, p).LBbZ6epc7A();
+                    s = BlockPacker.ChooseBetterOfTwo(c[0], c[1], o, e.Dim3, r, p).GetUsedEntries();
                     break;
                 case 3:
-                    s = BlockPacker.ChooseBestOfThree(c[0], c[1], c[2], o, e.Dim3, r, p).LBbZ6epc7A();
+                    s = BlockPacker.ChooseBestOfThree(c[0], c[1], c[2], o, e.Dim3, r, p).GetUsedEntries();
                     break;
             }
         }
@@ -1510,28 +1510,28 @@ namespace PalletPacking {
             CargoAllocation firstBelow = new CargoAllocation(first, second, o, p, r, s);
             CargoAllocation secondBelow = new CargoAllocation(second, first, o, p, r, s);
             // vvfZL5Rr0Q runs on both allocations before any GMoZimJeXh value is read.
-            firstBelow.vvfZL5Rr0Q();
-            secondBelow.vvfZL5Rr0Q();
+            firstBelow.Compute();
+            secondBelow.Compute();
             CargoAllocation chosen;
             // firstBelow is dropped only when secondBelow scores more than 0.0001 higher. Within
             // the tolerance, the tie-break below applies, and firstBelow wins any remaining tie.
-            if (firstBelow.GMoZimJeXh() + 0.0001f < secondBelow.GMoZimJeXh()) {
+            if (firstBelow.GetVolume() + 0.0001f < secondBelow.GetVolume()) {
                 chosen = secondBelow;
-            } else if (firstBelow.GMoZimJeXh() > secondBelow.GMoZimJeXh() - 0.0001f && firstBelow.GMoZimJeXh() < secondBelow.GMoZimJeXh() + 0.0001f) {
+            } else if (firstBelow.GetVolume() > secondBelow.GetVolume() - 0.0001f && firstBelow.GetVolume() < secondBelow.GetVolume() + 0.0001f) {
                 // With two entries each, secondBelow wins if it has the heavier type at index 0
                 // while firstBelow has the lighter one there, or failing that the larger area at
                 // index 0. With different entry counts, the allocation with fewer entries wins.
-                if (firstBelow.LBbZ6epc7A().Count == 2 && secondBelow.LBbZ6epc7A().Count == 2) {
-                    if (firstBelow.LBbZ6epc7A()[0].Type.Weight + 0.0001f < firstBelow.LBbZ6epc7A()[1].Type.Weight
-                        && secondBelow.LBbZ6epc7A()[1].Type.Weight + 0.0001f < secondBelow.LBbZ6epc7A()[0].Type.Weight) {
+                if (firstBelow.GetUsedEntries().Count == 2 && secondBelow.GetUsedEntries().Count == 2) {
+                    if (firstBelow.GetUsedEntries()[0].Type.Weight + 0.0001f < firstBelow.GetUsedEntries()[1].Type.Weight
+                        && secondBelow.GetUsedEntries()[1].Type.Weight + 0.0001f < secondBelow.GetUsedEntries()[0].Type.Weight) {
                         chosen = secondBelow;
-                    } else if (firstBelow.LBbZ6epc7A()[0].Type.GetArea() < firstBelow.LBbZ6epc7A()[1].Type.GetArea()
-                        && secondBelow.LBbZ6epc7A()[0].Type.GetArea() > secondBelow.LBbZ6epc7A()[1].Type.GetArea()) {
+                    } else if (firstBelow.GetUsedEntries()[0].Type.GetArea() < firstBelow.GetUsedEntries()[1].Type.GetArea()
+                        && secondBelow.GetUsedEntries()[0].Type.GetArea() > secondBelow.GetUsedEntries()[1].Type.GetArea()) {
                         chosen = secondBelow;
                     } else {
                         chosen = firstBelow;
                     }
-                } else if (firstBelow.LBbZ6epc7A().Count > secondBelow.LBbZ6epc7A().Count) {
+                } else if (firstBelow.GetUsedEntries().Count > secondBelow.GetUsedEntries().Count) {
                     chosen = secondBelow;
                 } else {
                     chosen = firstBelow;
@@ -1557,7 +1557,7 @@ namespace PalletPacking {
                 new CargoAllocation(third, first, second, p, r, s, w)
             };
             foreach (CargoAllocation order in orders) {
-                order.vvfZL5Rr0Q();
+                order.Compute();
             }
             CargoAllocation[] pairs = new CargoAllocation[] {
                 BlockPacker.ChooseBetterOfTwo(c, e, p, r, s, w),
@@ -1566,12 +1566,12 @@ namespace PalletPacking {
             };
             List<CargoAllocation> candidates = new List<CargoAllocation>();
             foreach (CargoAllocation order in orders) {
-                if (order.GMoZimJeXh() > 0.0001f) {
+                if (order.GetVolume() > 0.0001f) {
                     candidates.Add(order);
                 }
             }
             foreach (CargoAllocation pair in pairs) {
-                if (pair != null && pair.GMoZimJeXh() > 0.0001f) {
+                if (pair != null && pair.GetVolume() > 0.0001f) {
                     candidates.Add(pair);
                 }
             }
@@ -1580,13 +1580,13 @@ namespace PalletPacking {
                     // The key passed to wLkZnFss9q is the negated GMoZimJeXh scaled by 1e9. After
                     // Sort, candidates[0]'s value is the reference, and every candidate within
                     // 0.0001 of it goes on to the tie-break.
-                    candidate.wLkZnFss9q(-candidate.GMoZimJeXh() * 1e+09f);
+                    candidate.SetEfficiency(-candidate.GetVolume() * 1e+09f);
                 }
                 candidates.Sort();
-                float maxValue = candidates[0].GMoZimJeXh();
+                float maxValue = candidates[0].GetVolume();
                 List<CargoAllocation> best = new List<CargoAllocation>();
                 foreach (CargoAllocation candidate in candidates) {
-                    if (candidate.GMoZimJeXh() > maxValue - 0.0001f) {
+                    if (candidate.GetVolume() > maxValue - 0.0001f) {
                         best.Add(candidate);
                     }
                 }
@@ -1594,21 +1594,21 @@ namespace PalletPacking {
                     // Tie-break key: entry count × 1000. Add 100 when an entry weighs under 0.9
                     // times the one after it, or 1 when it weighs under 1.1 times that one and has
                     // a smaller area. Example: 2 entries weighing 8 and 10 give 2000 + 100 = 2100.
-                    candidate.wLkZnFss9q(candidate.LBbZ6epc7A().Count * 1000f);
-                    if (candidate.LBbZ6epc7A().Count >= 2) {
-                        if (candidate.LBbZ6epc7A()[0].Type.Weight < candidate.LBbZ6epc7A()[1].Type.Weight * 0.9f) {
-                            candidate.wLkZnFss9q(candidate.u4ZZoTnJX9() + 100f);
-                        } else if (candidate.LBbZ6epc7A()[0].Type.Weight < candidate.LBbZ6epc7A()[1].Type.Weight * 1.1f
-                            && candidate.LBbZ6epc7A()[0].Type.GetArea() < candidate.LBbZ6epc7A()[1].Type.GetArea()) {
-                            candidate.wLkZnFss9q(candidate.u4ZZoTnJX9() + 1f);
+                    candidate.SetEfficiency(candidate.GetUsedEntries().Count * 1000f);
+                    if (candidate.GetUsedEntries().Count >= 2) {
+                        if (candidate.GetUsedEntries()[0].Type.Weight < candidate.GetUsedEntries()[1].Type.Weight * 0.9f) {
+                            candidate.SetEfficiency(candidate.GetEfficiency() + 100f);
+                        } else if (candidate.GetUsedEntries()[0].Type.Weight < candidate.GetUsedEntries()[1].Type.Weight * 1.1f
+                            && candidate.GetUsedEntries()[0].Type.GetArea() < candidate.GetUsedEntries()[1].Type.GetArea()) {
+                            candidate.SetEfficiency(candidate.GetEfficiency() + 1f);
                         }
                     }
-                    if (candidate.LBbZ6epc7A().Count >= 3) {
-                        if (candidate.LBbZ6epc7A()[1].Type.Weight < candidate.LBbZ6epc7A()[2].Type.Weight * 0.9) {
-                            candidate.wLkZnFss9q(candidate.u4ZZoTnJX9() + 100f);
-                        } else if (candidate.LBbZ6epc7A()[1].Type.Weight < candidate.LBbZ6epc7A()[2].Type.Weight * 1.1
-                            && candidate.LBbZ6epc7A()[1].Type.GetArea() < candidate.LBbZ6epc7A()[2].Type.GetArea()) {
-                            candidate.wLkZnFss9q(candidate.u4ZZoTnJX9() + 1f);
+                    if (candidate.GetUsedEntries().Count >= 3) {
+                        if (candidate.GetUsedEntries()[1].Type.Weight < candidate.GetUsedEntries()[2].Type.Weight * 0.9) {
+                            candidate.SetEfficiency(candidate.GetEfficiency() + 100f);
+                        } else if (candidate.GetUsedEntries()[1].Type.Weight < candidate.GetUsedEntries()[2].Type.Weight * 1.1
+                            && candidate.GetUsedEntries()[1].Type.GetArea() < candidate.GetUsedEntries()[2].Type.GetArea()) {
+                            candidate.SetEfficiency(candidate.GetEfficiency() + 1f);
                         }
                     }
                 }

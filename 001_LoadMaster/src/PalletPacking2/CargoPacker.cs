@@ -5,6 +5,8 @@ namespace PalletPacking2
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using EptvKhTrioRnPBKev1e;
+    using SectionPacking;
 
     internal class CargoPacker
     {
@@ -171,7 +173,7 @@ namespace PalletPacking2
                 // leak into the next.
                 BlockList blockList1 = placed.Clone();
                 BlockList blockList2 = LoadPlanning5.LoadPlanner
-                    .PackAll(ref cs, ref inList, ref blockList1, ref remainingWeight);
+                    .PackBySequence(ref cs, ref inList, ref blockList1, ref remainingWeight);
                 float nSurface =
                     CalculateCoverage(blockList2, volume, option.MaxDiscrepancyCanIgnore);
                 if (nSurface > bestCoverage + 0.0001f)

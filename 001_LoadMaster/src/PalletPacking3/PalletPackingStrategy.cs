@@ -27,7 +27,7 @@ namespace PalletPacking3
             Volume remainVol = ctx.GetVolume().Clone();
             // The usable height runs from the volume's own floor to the plan height, so goods
             // already below YPos are not counted twice.
-            remainVol.YSize = ctx.GetHeight() - remainVol.YPos;
+            remainVol.YSize = ctx.GetYTarget() - remainVol.YPos;
 
             PackageList walletPkgs = ctx.GetPackages().Clone();
 
@@ -508,7 +508,7 @@ namespace PalletPacking3
                 var couple = dic.GetPackagePlacements()[pkg];
                 couple.SortByScore();
                 if (couple.Count > 0)
-                    return couple[0].GetSelfContainer();
+                    return couple[0].GetContainer();
             }
             return null;
         }
@@ -562,7 +562,7 @@ namespace PalletPacking3
             EncasePallet.SortByHeight();
             PackageList deliveriedWholePkgs = new PackageList();
             PackageList left = new PackageList();
-            float remainHeight = ctx.GetHeight() - vol.YPos;
+            float remainHeight = ctx.GetYTarget() - vol.YPos;
             while (EncasePallet.Count != 0)
             {
                 var light = EncasePallet[EncasePallet.Count - 1];

@@ -73,7 +73,7 @@ namespace Palletizing
             var looseCargoBackup = looseCargo.Clone();
             var placed = new BlockList();
             var frontBlocks = new BlockList();
-            var preOccupied = PackingContext.FindPreOccupiedVolumes(vol);
+            var preOccupied = PackingContext.GetOverlappingPreOccupiedVolumes(vol);
             PackageList palletizable;
             List<BlockListPackage> lowPallets;
             BlockList palletBlocks;
@@ -423,7 +423,7 @@ namespace Palletizing
 
                 if (p.Count > 0)
                 {
-                    return p[0].GetPallet();
+                    return p[0].GetContainer();
                 }
             }
             return null;
@@ -1094,7 +1094,7 @@ namespace Palletizing
                 int y = (int)((p / w.Height) + 0.00001f);
                 y = Math.Min((int)((o / w.Weight) + 0.00001f), y);
                 y = Math.Min(y, x);
-                var ab = new Block(w.CuboidsForUse[0], 1, y, 1, 0, 0, 0);
+                var ab = new Block(w.CuboidsForUse[0], 1, y, 1, 0f, 0f, 0f);
                 ab.YPos = s.MaxYOccupied;
                 r.SubtractScaledQuantities(w.Blocks.ToPackageList(), ab.CuboidNum);
                 p -= ab.YSize;
@@ -1177,7 +1177,7 @@ namespace Palletizing
                     x = 1;
                 }
                 r.SubtractScaledQuantities(w.Blocks.ExpandPackages(), x);
-                var aa = new Block(w.CuboidsForUse[0], 1, x, 1, 0, 0, 0);
+                var aa = new Block(w.CuboidsForUse[0], 1, x, 1, 0f, 0f, 0f);
                 aa.YPos = s.MaxYOccupied;
                 o -= aa.Weight;
                 p -= aa.YSize;
@@ -1327,7 +1327,7 @@ namespace Palletizing
             }
             // In pile mode 1, the reference package is kept for the next pallet so the same
             // pattern is repeated.
-            if (loadingOption.PileMode == 1) { referencePackage = w.GetReferencePackage(); }
+            if (loadingOption.PileMode == 1) { referencePackage = w.GetPackage(); }
             return res2;
         }
 
@@ -1844,7 +1844,7 @@ namespace Palletizing
             }
             var v2 = new VolumeList { e.Clone() };
             var lb = new BlockList();
-            var bl = LoadPlanner.PackVolumes(ref v2, ref varrs, ref lb, ref o);
+            var bl = LoadPlanner.PackBySequence(ref v2, ref varrs, ref lb, ref o);
             bl = bl.SplitIntoUnits();
             vb.ProcessAllGroups();
             return vb.SplitBlocks(bl);

@@ -31,7 +31,7 @@ namespace SectionPacking
             Volume volume = partitionBoard.GetVolume().Clone();
             //1.包装排序加载做出位
 
-            PackingLayoutPlanner singleBufferType = new PackingLayoutPlanner(partitionBoard.GetPackagesToUse(), new Comparison<Package>(PackingLayoutPlanner.CompareFitRotated), volume.YSize);
+            PackingLayoutPlanner singleBufferType = new PackingLayoutPlanner(partitionBoard.GetPackages(), new Comparison<Package>(PackingLayoutPlanner.CompareFitRotated), volume.YSize);
             // This list is the working stock: quantities are subtracted as sections take packages,
             // so it holds what is still unplaced.
             PackageList packageListSortedbySetup = singleBufferType.UniquePackages();
@@ -45,7 +45,7 @@ namespace SectionPacking
             partitionBoard.PlaceSections(sectionList);
             // finalTraction holds the value from the last CutStandardSections call that ran, not a
             // combination over all groups.
-            var blockList = sectionList.ProduceBlocks(finalTraction);
+            var blockList = sectionList.GetInnerBlocks(finalTraction);
             // Section coordinates are relative to the clone, so blocks are moved by the volume
             // origin to reach plan coordinates.
             blockList.ShiftBlocks(partitionBoard.GetVolume().XPos, partitionBoard.GetVolume().YPos, partitionBoard.GetVolume().ZPos);
@@ -200,7 +200,7 @@ namespace SectionPacking
             bool isAlpipackagesAllInChosedLayer = false;
             // If the first layout already holds every package of the group, the mixed attempt is
             // skipped.
-            if (packageListToCut.TotalNumber == sectionsOneLayer_1.ProduceBlocks(0f).TotalNumber)
+            if (packageListToCut.TotalNumber == sectionsOneLayer_1.GetInnerBlocks(0f).TotalNumber)
             {
                 isAlpipackagesAllInChosedLayer = true;
             }
@@ -624,7 +624,7 @@ namespace SectionPacking
 
             VolumeList cuboidSpaceListLeft;
             BlockList blockList = PackingHeuristics.PackGreedyByWeight(restPackage, valuReduced, weight, partitionBoard.GetBlocks(), true, false, out cuboidSpaceListLeft);
-            float contrain_1 = BlockPacker.GetSpaceUsageRatio(blockList, valuReduced);
+            float contrain_1 = BlockPacker.GetLoadingRate(blockList, valuReduced);
             // The alternative depth-based layout is tried only when the greedy fill uses less than
             // 0.618 of the space.
             if (contrain_1 < 0.618f)
@@ -632,7 +632,7 @@ namespace SectionPacking
                 VolumeList cuboidSpaceListLeft2 = new VolumeList();
 
                 BlockList blockList2 = ArrangeBackst(restPackage, valuReduced, weight, partitionBoard.GetBlocks(), out cuboidSpaceListLeft2);
-                if (BlockPacker.GetSpaceUsageRatio(blockList2, valuReduced) > BlockPacker.GetSpaceUsageRatio(blockList, valuReduced))
+                if (BlockPacker.GetLoadingRate(blockList2, valuReduced) > BlockPacker.GetLoadingRate(blockList, valuReduced))
                 {
                     blockList = blockList2;
                     cuboidSpaceListLeft = cuboidSpaceListLeft2;
@@ -705,10 +705,10 @@ namespace SectionPacking
                 }
                 // Each try works on its own clone of packages, weight and blocks, so the tries do
                 // not affect one another.
-                BlockList blockArrangetried = LoadPlanner.ArrangeUsingBayer(ref cuboidSpacingTryList, ref packagesToUseCuts, ref blockArrangeTryed, ref weightTry);
+                BlockList blockArrangetried = LoadPlanner.PackBySequence(ref cuboidSpacingTryList, ref packagesToUseCuts, ref blockArrangeTryed, ref weightTry);
 
 
-                float newUsage = BlockPacker.GetSpaceUsageRatio(blockArrangetried, cuboidSpacingPackage);
+                float newUsage = BlockPacker.GetLoadingRate(blockArrangetried, cuboidSpacingPackage);
 
                 if (newUsage > Usage)
                 {

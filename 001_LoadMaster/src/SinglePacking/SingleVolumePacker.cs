@@ -13,7 +13,7 @@ namespace SinglePacking
         public BlockList PlanBlocks(VolumeLoadPlan partitionBoard)
         {
             Volume volume = partitionBoard.GetVolume().Clone();
-            PackageList packageListSortedbySetup = partitionBoard.GetPackagesToUse().Clone();
+            PackageList packageListSortedbySetup = partitionBoard.GetPackages().Clone();
             // The clearance is used as the weight allowance.
             float weight = partitionBoard.GetClearance();
 

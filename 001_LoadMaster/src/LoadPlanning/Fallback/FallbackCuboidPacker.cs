@@ -24,7 +24,7 @@ namespace LoadPlanning.Fallback
         {
             this.plan = loadPlan;
             Volume volume = loadPlan.GetVolume().Clone();
-            PackageList packages = loadPlan.uRmRfMbtoW().Clone();
+            PackageList packages = loadPlan.GetPackages().Clone();
             float remainingWeight = loadPlan.GetClearance();
             BlockList q = this.PackBySequence(volume, packages, remainingWeight);
             return q;

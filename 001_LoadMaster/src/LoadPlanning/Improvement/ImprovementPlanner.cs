@@ -240,7 +240,7 @@ namespace LoadPlanning.Improvement
                     c.Containers.Single(r => r.ID.Equals(p.Container.ID)).Quantity += 1;
                     // The removed pair's packages go back to the pending list before the
                     // replacement is recorded, so recording can consume them again.
-                    c.Packages.AddQuantities(p.Blocks.ToPackages());                    
+                    c.Packages.AddQuantities(p.Blocks.ExpandPackages());                    
                     c.PackedContainers.Remove(p);                   
                 }
                 c.RecordPackedContainer(packReplace, false);
@@ -254,9 +254,9 @@ namespace LoadPlanning.Improvement
         /// </summary>
         private bool sameMin(PackedContainer a, PackedContainer b)
         {
-            int minA = a.Blocks.GetStatistics().MinOrder;
-            int maxB = b.Blocks.GetStatistics().MaxOrder;
-            int minB = b.Blocks.GetStatistics().MinOrder;
+            int minA = a.Blocks.ExpandPackages().MinOrder;
+            int maxB = b.Blocks.ExpandPackages().MaxOrder;
+            int minB = b.Blocks.ExpandPackages().MinOrder;
 
             if (minA == maxB && maxB == minB)
                 return true;
@@ -294,7 +294,7 @@ namespace LoadPlanning.Improvement
                     if (packedC == null)
                         continue;
 
-                    containerClone.SubtractQuantities(packedC.Blocks.GetStatistics());
+                    containerClone.SubtractQuantities(packedC.Blocks.ExpandPackages());
                     if (containerClone.TotalNumber<=0 && (totalCost-con.Cost)>max)
                     {
                         max = totalCost - con.Cost;

@@ -47,7 +47,7 @@ namespace PalletLoading.Greedy
                 pList.RemoveEmpty();
                 if (selectPackage == null || selectPackage.Quantity == 0)
                 {
-                    pList.SortForLoading();
+                    pList.SortByLoadLevelAndDimention();
                     selectPackage = pList[0];
                 }
 
@@ -119,7 +119,7 @@ namespace PalletLoading.Greedy
                 selectPackage = null;
             }
 
-            var bList5 = CargoPacker.FillRemainingSpace(Volume, selectPackage, pList, loadWeight, bList.Clone(), 5);
+            var bList5 = CargoPacker.PackCompactly(Volume, selectPackage, pList, loadWeight, bList.Clone(), 5);
             if (bList5 != null && bList5.Count > 0)
             {
                 bList.AddRange(bList5);
@@ -239,7 +239,7 @@ namespace PalletLoading.Greedy
             VolumePlanner.ApplyBlocksToVolumes(ref vList, blockList);
 
 
-            packageList.SortForLoading();
+            packageList.SortByLoadLevelAndDimention();
             // Weight here is a local copy; the weight already used by the grid is subtracted only
             // for this trial.
             loadWeight -= blockList.TotalWeight;
@@ -270,7 +270,7 @@ namespace PalletLoading.Greedy
                 //1个竖着放，剩下按照横向放
 
                 int ZNum = packageNum / (YNum * XNum);
-                Block block = new Block(c, YNum, XNum, ZNum, 0, 0, 0); //首个货物
+                Block block = new Block(c, YNum, XNum, ZNum, 0f, 0f, 0f); //首个货物
                 block.SetDepthIndex(0);
                 bList.Add(block);
                 packageNum -= block.CuboidNum;
@@ -301,7 +301,7 @@ namespace PalletLoading.Greedy
             {
                 //横着摆放
                 int YNum2 = (packageNum / XNum);
-                var block2 = new Block(c, YNum2, XNum, 1, 0, 0, 0);
+                var block2 = new Block(c, YNum2, XNum, 1, 0f, 0f, 0f);
                 packageNum -= block2.CuboidNum;
                 bList.Add(block2);
                 if (packageNum > 0)
@@ -317,7 +317,7 @@ namespace PalletLoading.Greedy
                 {
                     //竖着摆放
 
-                    var block2 = new Block(c, 1, packageNum, 1, 0, 0, 0);
+                    var block2 = new Block(c, 1, packageNum, 1, 0f, 0f, 0f);
                     bList.Add(block2);
                     packageNum -= block2.CuboidNum;
                 }

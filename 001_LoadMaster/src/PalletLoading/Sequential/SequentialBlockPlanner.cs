@@ -96,7 +96,7 @@ namespace PalletLoading.Sequential
                     continue;
                 }
 
-                var bList6 = CargoPacker.FillRemainingSpace(Volume, selectPackage, pList, loadWeight, bList.Clone(), 5);
+                var bList6 = CargoPacker.PackCompactly(Volume, selectPackage, pList, loadWeight, bList.Clone(), 5);
                 if (bList6 == null || bList6.Count <= 0)
                 {
                     break;

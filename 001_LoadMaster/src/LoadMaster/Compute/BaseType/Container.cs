@@ -214,7 +214,7 @@ namespace LoadMaster.Compute.BaseType
 		{
 			// This can go negative if the pre-occupied volumes add up to more than the available
 			// capacity.
-			get { return _avalilableVolume.Capacity - _preOccupiedVolumes.SumVolume(); }
+			get { return _avalilableVolume.Capacity - _preOccupiedVolumes.GetTotalCapacity(); }
 		}
 		#endregion
 

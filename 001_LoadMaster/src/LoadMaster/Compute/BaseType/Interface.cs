@@ -28,6 +28,7 @@ namespace LoadMaster.Compute.BaseType
         DirectPack,
         PartUnit,
         MixCase,
+        Spread,
     }
 
     public enum EncaseType
@@ -39,6 +40,8 @@ namespace LoadMaster.Compute.BaseType
         PartSKU,
         CombineSKU,
         InnerCase,
+        CombinePallet,
+        NestPallet,
     }
 
     public enum SectionDir

@@ -642,7 +642,7 @@ namespace LoadMaster.Compute.BaseType
                 // The base is raised by the highest ZEnd among the remaining volumes, so blocks
                 // are packed above the space that is already taken. When nothing remains, the base
                 // keeps its ZPos.
-                VolumeList remainingSpace = PackingContext.RemainingVolume(baseVolume);
+                VolumeList remainingSpace = PackingContext.GetOverlappingPreOccupiedVolumes(baseVolume);
 
                 Volume lowerHalf = baseVolume.Clone();
                 if (remainingSpace.Count > 0)

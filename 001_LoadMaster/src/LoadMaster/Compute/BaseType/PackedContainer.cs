@@ -335,7 +335,7 @@ namespace LoadMaster.Compute.BaseType
             // When sections exist they replace any existing block list.
             if (this._sections != null && this._sections.Count > 0)
             {
-                this._blocks = this._sections.ToBlockList(0f);
+                this._blocks = this._sections.GetInnerBlocks(0f);
             }
             this._packedPackages = this._blocks.ExpandPackages();
             this._contentVolume = this._blocks.TotalVolume;

@@ -547,6 +547,17 @@ namespace LoadMaster.Compute.BaseType
             }
         }
 
+        /// <summary>
+        /// The open volumes of the list, with neighbours of like size along Z and X joined.
+        /// </summary>
+        internal static VolumeList MergeGaps(VolumeList volumes)
+        {
+            VolumeList merged = GetValidVolumeList_AbandonZeroCapacity(volumes);
+            merged.MergeZSimilarNeighbours();
+            merged.MergeXDirSimilarNeighbourVolumes();
+            return merged;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static VolumeList GetValidVolumeList_AbandonZeroCapacity(VolumeList blankVols)
         {
