@@ -178,7 +178,7 @@ namespace GroupPacking
 
             // Only 95% of the free volume may be claimed, which leaves slack for space lost in
             // stacking. For example, 60 units of free volume gives a limit of 57.
-            float volumeLimit = volumes.RFiefG1mhv() * 0.95f;
+            float volumeLimit = volumes.GetTotalCapacity() * 0.95f;
             PackageGroupList selected = new PackageGroupList();
             float totalVolume = 0; float totalWeight = 0;
             for (int i = 0; i < groups.Count; i++)

@@ -119,7 +119,7 @@ namespace Packing2
             float totalLength = 0;
             if (c1CuboIDNum > 0)
             {
-                Block b1 = new Block(c1, n1, 1, c1CuboIDNum, 0, 0, 0);
+                Block b1 = new Block(c1, n1, 1, c1CuboIDNum, 0f, 0f, 0f);
                 bl.Add(b1);
                 totalLength += b1.XSize;
             }
@@ -142,7 +142,7 @@ namespace Packing2
             int cuboIDNum = (int)Math.Min((zLength / c.ZSize + TOLERANCE), (beltStretch / n));
             if (cuboIDNum > 0)
             {
-                Block b = new Block(c, n, 1, cuboIDNum, 0, 0, 0);
+                Block b = new Block(c, n, 1, cuboIDNum, 0f, 0f, 0f);
                 bl.Add(b);
 
                 beltStretch -= b.CuboidNum;
@@ -382,6 +382,23 @@ namespace p8ka2XkevlcEY3PepOD
                 searchResults.Add(new EnvelopeSearchResult(groups[t], groupRule.GetNextRule()));
             }
         }
+
+        /// <summary>
+        /// Returns the same packages and rule one level finer: the child groups are the children's
+        /// own child groups, so a child that has none drops out. Below the last rule the result
+        /// has no child groups.
+        /// </summary>
+        internal EnvelopeSearchResult Expand()
+        {
+            PackageGroupList finer = new PackageGroupList();
+            foreach (EnvelopeSearchResult child in GetChildGroups())
+            {
+                finer.AddRange(child.GetChildGroups());
+            }
+            EnvelopeSearchResult expanded = new EnvelopeSearchResult(packageList, rule);
+            expanded.SetChildGroups(finer);
+            return expanded;
+        }
     }
 }
 
@@ -389,5 +406,33 @@ namespace GroupCollections
 {
     internal class PackageGroupList : List<EnvelopeSearchResult>
     {
+        /// <summary>
+        /// Drops the groups that have no quantity left to pack.
+        /// </summary>
+        internal void Refresh()
+        {
+            RemoveAll(group => group.GetPackages().GetAvailablePackages().Count == 0);
+        }
+
+        /// <summary>
+        /// Returns each group's package list, in the order of the groups.
+        /// </summary>
+        internal List<PackageList> GetPackageLists()
+        {
+            List<PackageList> packageLists = new List<PackageList>();
+            foreach (EnvelopeSearchResult group in this)
+            {
+                packageLists.Add(group.GetPackages());
+            }
+            return packageLists;
+        }
+
+        /// <summary>
+        /// Returns the group at the head of the list, which must not be empty.
+        /// </summary>
+        internal EnvelopeSearchResult GetFirstGroup()
+        {
+            return this[0];
+        }
     }
 }
