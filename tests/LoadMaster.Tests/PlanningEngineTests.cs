@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LoadMaster.Compute;
+using LoadMaster.Compute.BaseType;
+using Xunit;
+
+namespace LoadMaster.Tests
+{
+    /// <summary>
+    /// Load plans computed through OptEngineFactory, as the program calls it.
+    /// </summary>
+    public class PlanningEngineTests
+    {
+        internal static PackConstrain[] Orientations(bool turnAllowed = true, int maxLayer = 100)
+        {
+            return Enumerable.Range(0, 6).Select(loc => new PackConstrain(loc, loc == 0 || loc == 1 || turnAllowed, true, maxLayer, 0.33f)).ToArray();
+        }
+
+        internal static Package Goods(string name, float length, float width, float height, float weight, int quantity,
+            int loadBearing = 5, bool bottomOnly = false, PackConstrain[] constrains = null)
+        {
+            var id = Guid.NewGuid();
+            return new Package(id, id, name, name, 0, length, width, height, weight, 0, loadBearing, bottomOnly,
+                1, quantity, 1, 0f, 0f, 0f, constrains ?? Orientations(), false, true, string.Empty, 0);
+        }
+
+        internal static BoxContainer Box(float length, float width, float height, int stock, float maxLoad = 20000f)
+        {
+            var id = Guid.NewGuid();
+            return new BoxContainer(id, "box", id, 100f, length, width, height, 2000f, maxLoad,
+                length, width, height, 0f, 0f, 0f, 0f, 0f, 0f) { Quantity = stock };
+        }
+
+        internal static PalletContainer Pallet(int stock)
+        {
+            var id = Guid.NewGuid();
+            return new PalletContainer(id, "pallet", id, 10f, 1200f, 1000f, 150f, 20f, 1000f, 0f, 0f, 1200f, 150f, 2) { Quantity = stock };
+        }
+
+        internal static LoadingOption Option()
+        {
+            return new LoadingOption { ContainerSelectMode = 1, MixGroups = true, AllowGoodsDirectlyIntoContainer = true, CombineDepth = 2f };
+        }
+
+        internal static PlanningResult Plan(int optType, PackageList goods, ContainerList containers, ContainerList interim = null, LoadingOption option = null)
+        {
+            return OptEngineFactory.CreateOptEngine(goods, containers, interim ?? new ContainerList(), option ?? Option(), Option(),
+                new ContainerList(), new Dictionary<Guid, PackedContainer>(), optType).ExecutePlanning();
+        }
+
+        /// <summary>
+        /// The goods loaded in the result, by goods type, with nested units counted through their
+        /// inner plans.
+        /// </summary>
+        internal static Dictionary<Guid, int> Loaded(PlanningResult result)
+        {
+            var counts = new Dictionary<Guid, int>();
+            foreach (var packed in result.PackedContainers)
+            {
+                foreach (var block in packed.Blocks)
+                {
+                    var unit = result.InerimPackedUnits.FirstOrDefault(u => u.ID == block.NestPackedUnitRef);
+                    var blocks = unit != null ? (IEnumerable<Block>)unit.Blocks : new[] { block };
+                    foreach (var inner in blocks)
+                    {
+                        var type = inner.CuboidType.PackageType.GoodsTypeID;
+                        counts.TryGetValue(type, out int n);
+                        counts[type] = n + inner.CuboidNum * packed.Quantity * (unit != null ? unit.Quantity : 1);
+                    }
+                }
+            }
+            return counts;
+        }
+
+        internal static void AssertInsideAndApart(PlanningResult result)
+        {
+            foreach (var packed in result.PackedContainers)
+            {
+                var room = packed.Container.AvailableVolume;
+                var blocks = packed.Blocks;
+                for (int i = 0; i < blocks.Count; i++)
+                {
+                    var b = blocks[i];
+                    Assert.True(b.XPos > -0.01f && b.YPos > -0.01f && b.ZPos > -0.01f, "block before the container's origin");
+                    Assert.True(b.XEnd < room.XEnd + 0.01f && b.YEnd < room.YEnd + 0.01f && b.ZEnd < room.ZEnd + 0.01f, "block outside the container");
+                    for (int j = i + 1; j < blocks.Count; j++)
+                    {
+                        var o = blocks[j];
+                        bool overlap = Math.Min(b.XEnd, o.XEnd) - Math.Max(b.XPos, o.XPos) > 0.01f
+                            && Math.Min(b.YEnd, o.YEnd) - Math.Max(b.YPos, o.YPos) > 0.01f
+                            && Math.Min(b.ZEnd, o.ZEnd) - Math.Max(b.ZPos, o.ZPos) > 0.01f;
+                        Assert.False(overlap, "blocks overlap");
+                    }
+                }
+            }
+        }
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(10)]
+        [InlineData(2)]
+        [InlineData(0)]
+        public void Each_engine_packs_every_good_that_fits_and_leaves_the_too_big_one(int optType)
+        {
+            var cartons = Goods("carton", 600f, 400f, 300f, 10f, 40);
+            var drums = Goods("drum", 500f, 500f, 800f, 30f, 12);
+            var beam = Goods("beam", 20000f, 300f, 300f, 50f, 2);
+            var goods = new PackageList { cartons, drums, beam };
+            var containers = new ContainerList { Box(5900f, 2350f, 2390f, 3) };
+            var interim = optType == 10 ? new ContainerList { Pallet(50) } : null;
+
+            var result = Plan(optType, goods, containers, interim);
+
+            Assert.NotEmpty(result.PackedContainers);
+            AssertInsideAndApart(result);
+            var loaded = Loaded(result);
+            Assert.Equal(40, loaded[cartons.GoodsTypeID]);
+            Assert.Equal(12, loaded[drums.GoodsTypeID]);
+            Assert.False(loaded.ContainsKey(beam.GoodsTypeID));
+            Assert.True(result.PackedContainers.Sum(p => p.Quantity) <= 3);
+        }
+    }
+}
