@@ -182,12 +182,6 @@ namespace PalletLoadPlanning
 						data.AddRange(tmpSectionList);
 					}
 
-					if (tmpSectionList != null && tmpSectionList.Count > 0)
-					{
-						volRest.ZPos += tmpSectionList.TotalLength;
-						volRest.ZSize -= tmpSectionList.TotalLength;
-						data.AddRange(tmpSectionList);
-					}
 					// Any quantity left in this sequence stops the loop, keeping lower sequences
 					// behind it.
 					if (packageList.TotalNumber > 0)
@@ -196,7 +190,7 @@ namespace PalletLoadPlanning
 					}
 				}
 			}
-			return null;
+			return new PackedContainer(container, data);
 		}
 
 		private void BottomLayerOnly(List<Package> packages)
@@ -528,7 +522,7 @@ namespace PalletLoadPlanning
 			PackageList output = new PackageList();
 			foreach (Package p in leftOvers)
 			{
-				if (p.CaseManner == EncaseManner.Normal)
+				if (p.CaseManner == EncaseManner.Naked)
 				{
 					output.Add(p);
 				}
