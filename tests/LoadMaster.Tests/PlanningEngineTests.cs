@@ -32,10 +32,10 @@ namespace LoadMaster.Tests
                 length, width, height, 0f, 0f, 0f, 0f, 0f, 0f) { Quantity = stock };
         }
 
-        internal static PalletContainer Pallet(int stock)
+        internal static PalletContainer Pallet(int stock, float packHeight = 1200f)
         {
             var id = Guid.NewGuid();
-            return new PalletContainer(id, "pallet", id, 10f, 1200f, 1000f, 150f, 20f, 1000f, 0f, 0f, 1200f, 150f, 2) { Quantity = stock };
+            return new PalletContainer(id, "pallet", id, 10f, 1200f, 1000f, 150f, 20f, 1000f, 0f, 0f, packHeight, 150f, 2) { Quantity = stock };
         }
 
         internal static LoadingOption Option()
@@ -99,7 +99,6 @@ namespace LoadMaster.Tests
         [Theory]
         [InlineData(1)]
         [InlineData(10)]
-        [InlineData(2)]
         [InlineData(0)]
         public void Each_engine_packs_every_good_that_fits_and_leaves_the_too_big_one(int optType)
         {
@@ -109,6 +108,8 @@ namespace LoadMaster.Tests
             var goods = new PackageList { cartons, drums, beam };
             var containers = new ContainerList { Box(5900f, 2350f, 2390f, 3) };
             var interim = optType == 10 ? new ContainerList { Pallet(50) } : null;
+            if (optType == 10)
+                cartons.CaseManner = EncaseManner.MixOnPallet;
 
             var result = Plan(optType, goods, containers, interim);
 
@@ -119,6 +120,21 @@ namespace LoadMaster.Tests
             Assert.Equal(12, loaded[drums.GoodsTypeID]);
             Assert.False(loaded.ContainsKey(beam.GoodsTypeID));
             Assert.True(result.PackedContainers.Sum(p => p.Quantity) <= 3);
+            Assert.Equal(optType == 10, result.InerimPackedUnits.Count > 0);
+        }
+    
+        [Fact]
+        public void The_simple_engine_lists_what_one_container_holds_of_each_good()
+        {
+            var cartons = Goods("carton", 600f, 400f, 300f, 10f, 40);
+            var beam = Goods("beam", 20000f, 300f, 300f, 50f, 2);
+
+            var result = Plan(2, new PackageList { cartons, beam }, new ContainerList { Box(5900f, 2350f, 2390f, 3) });
+
+            AssertInsideAndApart(result);
+            var single = Assert.Single(result.PackedContainers);
+            Assert.All(single.Blocks, b => Assert.Equal(cartons.GoodsTypeID, b.CuboidType.PackageType.GoodsTypeID));
+            Assert.True(single.Blocks.TotalNumber > 400);
         }
     }
 }

@@ -247,10 +247,10 @@ namespace B6uySWkAXCCSqxiW5Tg
                         break;
                     }
                     Block part = block.Clone();
-                    // Each piece takes floor(maxSize / unit height) + 1 layers. For example,
-                    // maxSize 100 with a unit height of 30 gives 4 layers per piece. The remainder
-                    // stays in block and is examined again on the next loop pass.
-                    part.ZNum = (int)(maxSize / block.CuboidType.ZSize) + 1;
+                    // Each piece takes floor(maxSize / unit height) layers, at least one. For
+                    // example, maxSize 100 with a unit height of 30 gives 3 layers per piece. The
+                    // remainder stays in block and is examined again on the next loop pass.
+                    part.ZNum = Math.Max(1, (int)(maxSize / block.CuboidType.ZSize));
                     block.ZPos += part.ZSize;
                     block.ZNum -= part.ZNum;
                     blocks.Add(part);
