@@ -142,7 +142,7 @@ namespace GroupedPlanning
 
         /// <summary>
         /// Plans the given packages on a fresh planning object. A null groupName means no group
-        /// filter, so the full set from YS53G9POtj is passed on; otherwise only entries whose
+        /// filter, so the full set from RestSourceItems is passed on; otherwise only entries whose
         /// GroupName equals groupName are kept.
         /// </summary>
         private PackedContainerList downBankPlanning(PackingLayoutPlanner cb, string groupName, List<Package> packages)

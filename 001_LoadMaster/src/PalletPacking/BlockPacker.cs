@@ -225,11 +225,11 @@ namespace PalletPacking {
                 }
                 BlockPacker.MergeFilledEntries(c, result, result2, s);
             } else {
-                // Runs once before the loop. The loop reads MDcui0HGRY() on entries while
+                // Runs once before the loop. The loop reads GetPosZ() on entries while
                 // inserting into and removing from c.
                 c.AssignLayerPositions();
                 foreach (StackEntry item2 in o) {
-                    // An entry is left alone only when r.Pos3 + MDcui0HGRY() + height × count ends
+                    // An entry is left alone only when r.Pos3 + GetPosZ() + height × count ends
                     // more than 0.0001 below e[0].Pos3.
                     if (!(r.Pos3 + item2.GetPosZ() + item2.Type.GetHeight() * item2.GetCount() + 0.0001f < e[0].Pos3)) {
                         StackLayer replacement = s.FindRankByItemId(item2.Type.ID);
@@ -241,9 +241,9 @@ namespace PalletPacking {
                         StackEntry upper = new StackEntry(replacement);
                         int index = c.IndexOf(item2);
                         // Whole layers of the entry that stay below e[0].Pos3. Example: e[0].Pos3
-                        // = 100, r.Pos3 = 0, MDcui0HGRY() = 40, height 25, count 5 gives
+                        // = 100, r.Pos3 = 0, GetPosZ() = 40, height 25, count 5 gives
                         // int(60.0001 / 25 + 0.0001) = 2 kept and 3 moved to the replacement. If
-                        // r.Pos3 + MDcui0HGRY() already exceeds e[0].Pos3, Max clamps keep to 0.
+                        // r.Pos3 + GetPosZ() already exceeds e[0].Pos3, Max clamps keep to 0.
                         int keep = (int)(Math.Max(0f, e[0].Pos3 - (item2.GetPosZ() + r.Pos3) + 0.0001f) / item2.Type.GetHeight() + 0.0001f);
                         int rest = item2.GetCount() - keep;
                         // The replacement is inserted right after the split entry before any
@@ -1509,7 +1509,7 @@ namespace PalletPacking {
             // The two allocations take the same pair in opposite order.
             CargoAllocation firstBelow = new CargoAllocation(first, second, o, p, r, s);
             CargoAllocation secondBelow = new CargoAllocation(second, first, o, p, r, s);
-            // vvfZL5Rr0Q runs on both allocations before any GMoZimJeXh value is read.
+            // Compute runs on both allocations before any GetVolume value is read.
             firstBelow.Compute();
             secondBelow.Compute();
             CargoAllocation chosen;
@@ -1577,7 +1577,7 @@ namespace PalletPacking {
             }
             if (candidates.Count > 1) {
                 foreach (CargoAllocation candidate in candidates) {
-                    // The key passed to wLkZnFss9q is the negated GMoZimJeXh scaled by 1e9. After
+                    // The key passed to SetEfficiency is the negated GetVolume scaled by 1e9. After
                     // Sort, candidates[0]'s value is the reference, and every candidate within
                     // 0.0001 of it goes on to the tie-break.
                     candidate.SetEfficiency(-candidate.GetVolume() * 1e+09f);
