@@ -111,7 +111,7 @@ namespace LoadMaster.DalEf
             // Registers the seeding initializer for this context type. CreateDatabaseIfNotExists
             // seeds only when it creates the database, so changing the seed data never alters an
             // existing database.
-            Database.SetInitializer(new BusinessDBInializer());
+            System.Data.Entity.Database.SetInitializer(new BusinessDBInializer());
         }
 
         /// <summary>

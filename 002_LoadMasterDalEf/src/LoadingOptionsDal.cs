@@ -80,8 +80,7 @@ namespace LoadMaster.DalEf
         }
 
         /// <summary>
-        /// Adds one settings row. LoadStage is not copied from the DTO, so the stored stage comes
-        /// from the entity's default or the database.
+        /// Adds one settings row, for the stage that the DTO names.
         /// </summary>
         public void Insert(LoadingOptionsDto item)
         {
@@ -91,6 +90,7 @@ namespace LoadMaster.DalEf
                 {
                     TaskRef = item.TaskRef,
                     ID = item.ID,                  
+                    LoadStage = item.LoadStage,
                     ContainerSelectMode = item.ContainerSelectMode,
                     PileMode = item.PileMode,
                     CombineDepth = item.CombineDepth,                    

@@ -57,9 +57,9 @@ namespace LoadMaster.DalEf {
                     errors.Add(ex.Message);
                 }
             }
-            // Success needs SaveChanges to report exactly one written entry; any other count
-            // returns false, even when no error was added.
-            return result == 1;
+            // SaveChanges reports every written entry (user, company, profile, role links), so any
+            // count above zero is success.
+            return result > 0;
         }
     }
 }

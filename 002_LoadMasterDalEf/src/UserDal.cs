@@ -59,7 +59,7 @@ namespace LoadMaster.DalEf
                 {
                     errors.Add(e.Message);
                 }
-                return status.Equals(1);
+                return status > 0;
             }
         }
 

@@ -37,7 +37,7 @@ namespace LoadMaster.DalEf.Migrations
                 Key = SysConfigItemKeys.LoadingOptions.ToString(),
                 Value = JsonConvert.SerializeObject(new LoadingOptionsDto
                 {                    
-                    ContainerSelectMode = LoadMaster.DataAccess.ContainerSelectMode.SelectMostSuitable,
+                    ContainerSelectMode = (int)LoadMaster.DataAccess.ContainerSelectMode.SelectMostSuitable,
                     RequiredMinVolRateForMakeUnitLoad = 85,
                     CombineDepth = 2,
                     AllowPalletPileEachOther = true,
@@ -69,7 +69,7 @@ namespace LoadMaster.DalEf.Migrations
                 Key = SysConfigItemKeys.LoadingOptionForSimulate.ToString(),
                 Value = JsonConvert.SerializeObject(new LoadingOptionsDto
                 {
-                    ContainerSelectMode = LoadMaster.DataAccess.ContainerSelectMode.SelectMostSuitable,
+                    ContainerSelectMode = (int)LoadMaster.DataAccess.ContainerSelectMode.SelectMostSuitable,
                     MaxDiscrepancyCanIgnore = 0.05f,
 
                     RequiredMinLayerAreaRate = 80,

@@ -1,6 +1,0 @@
-namespace LoadMaster.DataAccess
-{
-    public class PackingGoodsDto
-    {
-    }
-}
