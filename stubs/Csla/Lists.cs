@@ -105,6 +105,10 @@ namespace Csla
             return DataPortal.Update((T)this);
         }
 
+        protected virtual void Child_Create()
+        {
+        }
+
         protected virtual void DataPortal_Update()
         {
             Child_Update();

@@ -1,7 +1,6 @@
 using LoadMaster.BusinessObject;
 using LoadMaster.DataAccess;
 using LoadMaster.Dto;
-using LoadMaster.Win.UserControls;
 using System;
 using System.Windows.Forms;
 

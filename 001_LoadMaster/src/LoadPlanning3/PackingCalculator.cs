@@ -4,6 +4,7 @@ namespace LoadPlanning3
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
     using System.Text;
+    using System.Numerics;
     using LoadMaster.BusinessObject;
     using LoadMaster.Graphic;
     using LoadMaster.Localization;
@@ -152,45 +153,45 @@ namespace LoadPlanning3
                 if (RenderInforDict.DisplayInformationDict[TextureType.ShowName])
                 {
                     builder.Append(block.GoodsName);
-                    builder.Append(ColumnKeys.StringTable.eQo2cF0Pbl(61694));
+                    builder.Append(ColumnKeys.StringTable.GetString(61694));
                 }
                 if (RenderInforDict.DisplayInformationDict[TextureType.ShowLocateMode])
                 {
                     builder.Append(block.LocMode);
-                    builder.Append(ColumnKeys.StringTable.eQo2cF0Pbl(61694));
+                    builder.Append(ColumnKeys.StringTable.GetString(61694));
                 }
                 if (RenderInforDict.DisplayInformationDict[TextureType.ShowPackedSize])
                 {
                     builder.Append(block.PackSize);
-                    builder.Append(ColumnKeys.StringTable.eQo2cF0Pbl(61694));
+                    builder.Append(ColumnKeys.StringTable.GetString(61694));
                 }
                 if (RenderInforDict.DisplayInformationDict[TextureType.ShowPileMode])
                 {
                     builder.Append(block.PileMode);
-                    builder.Append(ColumnKeys.StringTable.eQo2cF0Pbl(61694));
+                    builder.Append(ColumnKeys.StringTable.GetString(61694));
                 }
                 if (RenderInforDict.DisplayInformationDict[TextureType.ShowPosition])
                 {
                     builder.Append(block.Position);
-                    builder.Append(ColumnKeys.StringTable.eQo2cF0Pbl(61694));
+                    builder.Append(ColumnKeys.StringTable.GetString(61694));
                 }
                 if (RenderInforDict.DisplayInformationDict[TextureType.ShowOccupiedDimention])
                 {
                     builder.Append(block.VolumeOccupied);
-                    builder.Append(ColumnKeys.StringTable.eQo2cF0Pbl(61694));
+                    builder.Append(ColumnKeys.StringTable.GetString(61694));
                 }
                 if (RenderInforDict.DisplayInformationDict[TextureType.ShowDescription])
                 {
                     builder.Append(block.GoodsDescription);
-                    builder.Append(ColumnKeys.StringTable.eQo2cF0Pbl(61694));
+                    builder.Append(ColumnKeys.StringTable.GetString(61694));
                 }
                 if (RenderInforDict.DisplayInformationDict[TextureType.ShowWeight])
                 {
-                    builder.Append(ApplicationStrings.Weight + ColumnKeys.StringTable.eQo2cF0Pbl(64034));
+                    builder.Append(ApplicationStrings.Weight + ColumnKeys.StringTable.GetString(64034));
                     // The weight shown is per item: the block's total weight divided by
                     // GoodsNumber.
                     builder.Append(SmartUnit.Instance.GetWeightWithFitAccuacy(block.Weight/block.GoodsNumber));
-                    builder.Append(ColumnKeys.StringTable.eQo2cF0Pbl(61694));
+                    builder.Append(ColumnKeys.StringTable.GetString(61694));
                 }
             }
             return builder.ToString();

@@ -44,13 +44,14 @@ namespace LoadMaster.DataAccess
     }
 
     /// <summary>
-    /// Kinds of container type, stored as int in ContainerTypes.Type.
+    /// Kinds of container type, stored as int in ContainerTypes.Type. The values are those of
+    /// the program's CategoryOfContainer (Container, Flatform, FlatPallet).
     /// </summary>
     public enum ContainerTypeKeys
     {
-        Container,
-        Platform,
-        Pallet
+        Container = 3,
+        Platform = 6,
+        Pallet = 1
     }
 
     /// <summary>
@@ -63,9 +64,16 @@ namespace LoadMaster.DataAccess
         Pallet = ContainerTypeKeys.Pallet
     }
 
+    /// <summary>
+    /// How the containers of a plan are chosen; the value is the planner the engine uses
+    /// (LoadingOptionContainerSelectMode).
+    /// </summary>
     public enum ContainerSelectMode
     {
-        SelectMostSuitable = 1
+        StandardFirst = 0,
+        SelectMostSuitable = 1,
+        AssistFirst = 2,
+        OnlyAssistbox = 3
     }
 
     /// <summary>

@@ -40,6 +40,14 @@ namespace LoadMaster.BusinessObject
         /// Called by the constructor, this method should be overridden in any
         /// class that implements business rules for itself.
         /// </remarks>
+        /// <summary>
+        /// The list the goods type belongs to, if any.
+        /// </summary>
+        internal GoodsTypeList ParentList
+        {
+            get { return Parent as GoodsTypeList; }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void AddBusinessRules()
         {

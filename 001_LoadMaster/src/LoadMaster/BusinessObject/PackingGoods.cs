@@ -1377,6 +1377,7 @@ namespace LoadMaster.BusinessObject
         /// <param name="e">The <see cref="Csla.Core.ChildChangedEventArgs"/> instance containing the event data.</param>
         protected override void OnChildChanged(ChildChangedEventArgs e)
         {
+            base.OnChildChanged(e);
             // Only constraint children trigger the checks; other child changes are ignored here.
             if(e.ChildObject is PackConstrain)
             {

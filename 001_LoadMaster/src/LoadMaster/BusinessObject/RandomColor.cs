@@ -57,9 +57,9 @@ namespace LoadMaster.BusinessObject
         /// <returns>Color</returns>
         public static Color GetColor()
         {
-            // The upper bound is exclusive, so only indexes 0 to 29 are picked and the last colour
-            // is never returned; Cyan appears twice.
-            return colorCollection[ran.Next(0, 30)];
+            // The upper bound is exclusive, so every colour of the collection can be picked;
+            // Cyan appears twice.
+            return colorCollection[ran.Next(0, colorCollection.Count)];
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace LoadMaster.BusinessObject
         public static int GetIntColor()
         {
             // Draws only from the first twelve, more saturated colours.
-            Color t = colorCollection[ran.Next(0, 11)];
+            Color t = colorCollection[ran.Next(0, 12)];
 
             // Packs ARGB into one int, e.g. opaque Blue gives 0xFF0000FF. With A at 255 the sum
             // goes past int.MaxValue and wraps to a negative value unless the build checks

@@ -79,7 +79,7 @@ namespace LoadMaster.BusinessObject
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void DeleteSysConfig(string configKey)
         {
-            DataPortal.Delete<SysConfig>(configKey);
+            DataPortal.Delete<SysConfig>(GetSysConfig(configKey).Id);
 
         }
 
@@ -138,7 +138,9 @@ namespace LoadMaster.BusinessObject
                     Description = Description,
                 };
                 cmd.Insert(dto);
-                // Keeps the stamp set by the insert so a later update on this object carries it.
+                // Keeps the id and the stamp set by the insert, so a later update or delete on
+                // this object finds the row.
+                Id = dto.ID;
                 TimeStamp = dto.LastChanged;
             }
 

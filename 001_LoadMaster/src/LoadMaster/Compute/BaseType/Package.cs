@@ -59,12 +59,31 @@ namespace LoadMaster.Compute.BaseType
         protected float _width;
         #endregion Property declare
 
+        /// <summary>
+        /// A goods line of a task. Its six orientation rules give the cuboids; overhangs are
+        /// stored in percent.
+        /// </summary>
         public Package(PackingGoodsDto data)
+            : this(data.ID, data.TypeRef ?? data.ID, data.GoodsName, data.Description, data.Shape, data.Length, data.Width, data.Height,
+                data.Weight, data.Color, data.BearingLevel, data.BottomOnly, data.InnerNumber, data.Quantity, data.Sequence, 0f, 0f, 0f,
+                new[]
+                {
+                    new PackConstrain(0, data.C0Allow, data.C0Support, data.C0MaxLayer, data.C0MaxNoSupportRatio / 100f),
+                    new PackConstrain(1, data.C1Allow, data.C1Support, data.C1MaxLayer, data.C1MaxNoSupportRatio / 100f),
+                    new PackConstrain(2, data.C2Allow, data.C2Support, data.C2MaxLayer, data.C2MaxNoSupportRatio / 100f),
+                    new PackConstrain(3, data.C3Allow, data.C3Support, data.C3MaxLayer, data.C3MaxNoSupportRatio / 100f),
+                    new PackConstrain(4, data.C4Allow, data.C4Support, data.C4MaxLayer, data.C4MaxNoSupportRatio / 100f),
+                    new PackConstrain(5, data.C5Allow, data.C5Support, data.C5MaxLayer, data.C5MaxNoSupportRatio / 100f)
+                },
+                data.Priority > 0, true, data.SuiteName ?? string.Empty, data.QuantityInSuite)
         {
-            _cuboidsForUse = new List<Cuboid>();
-            _groupName = string.Empty;
-            _stackCode = string.Empty;
-            _layerKey = -1;
+            _groupName = data.GroupName ?? string.Empty;
+            _stackCode = data.StackCode ?? string.Empty;
+            _pointedContainerName = data.PointedContainerName;
+            _preferUnitLoading = data.PreferUnitLoad;
+            _caseManner = (EncaseManner)data.InterimCase;
+            _dealRemainder = (RemainderDeal)data.RemainderDeal;
+            _caseType = (EncaseType)data.CaseType;
         }
 
         public Package()
@@ -74,9 +93,7 @@ namespace LoadMaster.Compute.BaseType
             _stackCode = string.Empty;
             _layerKey = -1;
             _id = Guid.NewGuid();
-            // Each instance built by the parameterless, Guid or full constructor takes the next
-            // value of the shared counter; the constructor taking a data object takes none and
-            // keeps sequence number 0, an empty ID and a null cuboid owner list.
+            // Each instance takes the next value of the shared counter.
             _sequenceNo = ConfigCore.PackingOrders.SequenceCounter++; 
             _quantity = 1;
         }
