@@ -83,6 +83,8 @@ namespace Bootstrap
             {
                 _ct = ContainerTypeList.GetContainerTypeList();
             }
+            // New goods types take their orientation rules from this cache.
+            Csla.ApplicationContext.LocalContext[SysConfigItemKeys.PackConstrain.ToString()] = SysConfig.GetSysConfig(SysConfigItemKeys.PackConstrain.ToString()).ConfigValue;
         }
         #endregion
     }
