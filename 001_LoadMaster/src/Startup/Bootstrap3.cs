@@ -4,7 +4,6 @@ using System;
 using System.ComponentModel;
 using System.Resources;
 using System.Xml.Serialization;
-using System.Data.SqlServerCe;
 using System.Runtime.CompilerServices;
 using System.Runtime.Remoting.Messaging;
 namespace Startup

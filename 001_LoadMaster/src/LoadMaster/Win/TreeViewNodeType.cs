@@ -5,7 +5,6 @@ using LoadMaster.BusinessObject.UserManagement;
 using LoadMaster.BusinessObject;
 using LoadMaster.Dto;
 using LoadMaster.Compute;
-using Telerik.WinControls;
 
 namespace LoadMaster.Win
 {

@@ -1,0 +1,272 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+using LoadMaster.BusinessObject;
+using LoadMaster.BusinessObject.Security;
+using LoadMaster.DataAccess;
+using LoadMaster.Localization;
+using LoadMaster.Win;
+using Xunit;
+
+namespace LoadMaster.Tests
+{
+    /// <summary>
+    /// Drives the program's windows: a timer acts on a modal dialog once it is open.
+    /// </summary>
+    internal static class Ui
+    {
+        internal static void OnNextDialog(Action<Form> act)
+        {
+            When(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible), act);
+        }
+
+        internal static void When<T>(Func<T> find, Action<T> act) where T : class
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                T found = find();
+                if (found == null)
+                    return;
+                timer.Stop();
+                timer.Dispose();
+                act(found);
+            };
+            timer.Start();
+        }
+
+        internal static T Find<T>(Control root, string name) where T : Control
+        {
+            return root.Controls.Find(name, true).OfType<T>().First();
+        }
+
+        internal static void Click(Control root, string name)
+        {
+            Find<Button>(root, name).PerformClick();
+        }
+
+        internal static void Menu(MainForm main, string name)
+        {
+            main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>())
+                .Single(item => item.Name == name).PerformClick();
+        }
+
+        /// <summary>
+        /// Starts the main window as Main does, behind the licence check, and logs the
+        /// administrator of a new company in through the log-in dialog.
+        /// </summary>
+        internal static MainForm OpenMainWindow(out string user)
+        {
+            Program.StartAsMainDoes();
+            string name = "admin-" + Guid.NewGuid().ToString("N") + "@firm.example";
+            Assert.True(RegisterCommand.DoRegister(name, "secret1", "Firm", "Boss").Succeeded);
+            var main = new MainForm();
+            OnNextDialog(login =>
+            {
+                Find<TextBox>(login, "UserName").Text = name;
+                Find<TextBox>(login, "Password").Text = "secret1";
+                Click(login, "OkButton");
+            });
+            main.Show();
+            user = name;
+            return main;
+        }
+    }
+
+    [Collection("data")]
+    public class WindowTests
+    {
+        [Fact]
+        public void The_start_stops_at_the_licence_check_and_behind_it_a_company_registers_and_logs_in()
+        {
+            var refused = Assert.Throws<LicenseException>(() => LicenseManager.Validate(typeof(Startup.Bootstrap3)));
+            Assert.Contains("not licensed", refused.Message);
+
+            Program.StartAsMainDoes();
+            string user = "boss-" + Guid.NewGuid().ToString("N") + "@firm.example";
+            string wrongLogin = null;
+            var main = new MainForm();
+            Ui.OnNextDialog(login =>
+            {
+                Ui.OnNextDialog(register =>
+                {
+                    Ui.Find<TextBox>(register, "Email").Text = user;
+                    Ui.Find<TextBox>(register, "Password").Text = "secret1";
+                    Ui.Find<TextBox>(register, "Company").Text = "Firm";
+                    Ui.Click(register, "OkButton");
+                });
+                Ui.Click(login, "RegisterButton");
+                Ui.Find<TextBox>(login, "Password").Text = "wrong";
+                Ui.Click(login, "OkButton");
+                wrongLogin = Ui.Find<Label>(login, "Message").Text;
+                Ui.Find<TextBox>(login, "Password").Text = "secret1";
+                Ui.Click(login, "OkButton");
+            });
+            main.Show();
+
+            Assert.Equal(ApplicationStrings.LoginFailed, wrongLogin);
+            Assert.True(main.Visible);
+            Assert.Equal(user, Csla.ApplicationContext.User.Identity.Name);
+            Assert.NotNull(Bootstrap.ReferenceDataCache.GetGoodsTypeList());
+            Assert.NotNull(Bootstrap.ReferenceDataCache.GetContainerTypeList());
+            Assert.NotNull(main.TaskTree);
+            main.Close();
+        }
+
+        [Fact]
+        public void The_settings_window_keeps_what_OK_saves_and_drops_what_Cancel_leaves()
+        {
+            MainForm main = Ui.OpenMainWindow(out _);
+            Func<Form, string, NumericUpDown> depth = (form, page) => Ui.Find<NumericUpDown>(Ui.Find<Control>(form, page), "CombineDepth");
+            Ui.OnNextDialog(form =>
+            {
+                depth(form, "radPageViewPage1").Value = 4;
+                Ui.Find<TabControl>(form, "radPageView1").SelectedIndex = 1;
+                depth(form, "radPageViewPage2").Value = 3;
+                Ui.Find<DataGridView>(form, "radGridView1").Rows[2].Cells["LmDefAllowed"].Value = false;
+                Ui.Click(form, "btnOk");
+            });
+            Ui.Menu(main, "SystemSetting");
+
+            decimal final = 0, interim = 0;
+            object allowed = null;
+            Ui.OnNextDialog(form =>
+            {
+                final = depth(form, "radPageViewPage1").Value;
+                Ui.Find<TabControl>(form, "radPageView1").SelectedIndex = 1;
+                interim = depth(form, "radPageViewPage2").Value;
+                allowed = Ui.Find<DataGridView>(form, "radGridView1").Rows[2].Cells["LmDefAllowed"].Value;
+                depth(form, "radPageViewPage1").Value = 9;
+                Ui.Click(form, "btnCancel");
+            });
+            Ui.Menu(main, "SystemSetting");
+            Assert.Equal(4, final);
+            Assert.Equal(3, interim);
+            Assert.Equal(false, allowed);
+            Assert.Equal(4f, ((LoadingOptionsDto)SysConfig.GetSysConfig(SysConfigItemKeys.DefaultLoadingOptions.ToString()).ConfigValue).CombineDepth);
+            main.Close();
+        }
+
+        [Fact]
+        public void Goods_types_and_container_types_are_added_edited_and_deleted_from_the_window()
+        {
+            MainForm main = Ui.OpenMainWindow(out _);
+            string refused = null, rowError = null;
+            Ui.OnNextDialog(form =>
+            {
+                var editor = (ListEditorForm)form;
+                Ui.Click(editor, "AddButton");
+                var goods = (GoodsType)editor.List[0];
+                goods.Name = string.Empty;
+                Ui.Click(editor, "SaveButton");
+                refused = editor.Message.Text;
+                rowError = ((IDataErrorInfo)goods)["Name"];
+                goods.Name = "carton";
+                Ui.Click(editor, "SaveButton");
+                ((GoodsType)editor.List[0]).Description = "boxed";
+                Ui.Click(editor, "SaveButton");
+                Ui.Click(editor, "CloseButton");
+            });
+            Ui.Menu(main, "GoodsTypes");
+            Assert.NotEmpty(refused);
+            Assert.NotEmpty(rowError);
+            Assert.Equal("boxed", GoodsTypeList.GetGoodsTypeList().Single(g => g.Name == "carton").Description);
+
+            Ui.OnNextDialog(form =>
+            {
+                var editor = (ListEditorForm)form;
+                editor.Grid.CurrentCell = editor.Grid.Rows[0].Cells[0];
+                Ui.Click(editor, "DeleteButton");
+                Ui.Click(editor, "SaveButton");
+                Ui.Click(editor, "CloseButton");
+            });
+            Ui.Menu(main, "GoodsTypes");
+            Assert.Empty(GoodsTypeList.GetGoodsTypeList());
+
+            Ui.OnNextDialog(form =>
+            {
+                var editor = (ListEditorForm)form;
+                Ui.Click(editor, "AddButton");
+                var box = (ContainerType)editor.List[0];
+                box.Name = "20GP";
+                box.InnerX = box.InnerY = box.InnerZ = 2;
+                box.Maxload = 20000;
+                Ui.Click(editor, "SaveButton");
+                Ui.Click(editor, "CloseButton");
+            });
+            Ui.Menu(main, "ContainerTypes");
+            Assert.Equal("20GP", ContainerTypeList.GetContainerTypeList().Single().Name);
+            main.Close();
+        }
+
+        [Fact]
+        public void A_task_is_created_filled_saved_and_computed_from_the_window()
+        {
+            MainForm main = Ui.OpenMainWindow(out _);
+            ContainerTypeList types = Bootstrap.ReferenceDataCache.GetContainerTypeList();
+            ContainerType box = ContainerType.NewContainerType();
+            box.Name = "20GP";
+            box.InnerX = box.OutX = 2.35f;
+            box.InnerY = box.OutY = 2.39f;
+            box.InnerZ = box.OutZ = 5.9f;
+            box.Maxload = 28000;
+            types.Add(box);
+            Bootstrap.ReferenceDataCache.SetContainerTypeList(types.Save());
+
+            Ui.OnNextDialog(form =>
+            {
+                Ui.Find<TextBox>(form, "TaskName").Text = "shipment";
+                Ui.Click(form, "OkButton");
+            });
+            Ui.Menu(main, "NewTask");
+            Ui.Menu(main, "AddGoods");
+            PackingGoods line = main.Task.PackingGoodsList.Single();
+            line.Name = "carton";
+            line.Length = 0.6f;
+            line.Width = 0.4f;
+            line.Height = 0.3f;
+            line.Quantity = 40;
+            Ui.OnNextDialog(form =>
+            {
+                Ui.Find<NumericUpDown>(form, "Quantity").Value = 2;
+                Ui.Click(form, "OkButton");
+            });
+            Ui.Menu(main, "AddContainer");
+            Ui.Menu(main, "SaveTask");
+            Ui.Menu(main, "Compute");
+            Ui.Menu(main, "SaveTask");
+
+            TreeNode units = main.TaskTree.Nodes.Find(TreeViewNodeType.PackedUnitList.ToString(), true).Single();
+            Assert.NotEmpty(units.Nodes);
+            main.TaskTree.SelectedNode = units.Nodes[0];
+            var blocks = Ui.Find<DataGridView>(main.Detail, "DetailView");
+            Assert.True(blocks.Rows.Count > 0);
+            Assert.Equal(40, LoadingTask.GetLoadingTask(main.Task.ID).PackedUnits.Sum(u => u.GQuantity * u.Quantity));
+            main.Close();
+        }
+
+        [Fact]
+        public void A_password_is_changed_from_the_window_only_with_the_right_old_one()
+        {
+            MainForm main = Ui.OpenMainWindow(out string user);
+            string refused = null;
+            Ui.OnNextDialog(form =>
+            {
+                Ui.Find<TextBox>(form, "OldPassword").Text = "wrong";
+                Ui.Find<TextBox>(form, "NewPassword").Text = "secret2";
+                Ui.Click(form, "OkButton");
+                Ui.When(() => Ui.Find<Label>(form, "Message").Text.Length > 0 ? form : null, f =>
+                {
+                    refused = Ui.Find<Label>(f, "Message").Text;
+                    Ui.Find<TextBox>(f, "OldPassword").Text = "secret1";
+                    Ui.Click(f, "OkButton");
+                });
+            });
+            Ui.Menu(main, "ChangePassword");
+            Assert.Equal(ApplicationStrings.OldPasswordWrong, refused);
+            Assert.Equal(LoginState.Success, LoginCommand.DoLogin(user, "secret2").State);
+            main.Close();
+        }
+    }
+}
