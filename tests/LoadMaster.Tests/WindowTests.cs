@@ -54,13 +54,19 @@ namespace LoadMaster.Tests
 
         /// <summary>
         /// Starts the main window as Main does, behind the licence check, and logs the
-        /// administrator of a new company in through the log-in dialog.
+        /// administrator of a new company in through the log-in dialog; what the company has before
+        /// is prepared first.
         /// </summary>
-        internal static MainForm OpenMainWindow(out string user)
+        internal static MainForm OpenMainWindow(out string user, Action prepare = null)
         {
             Program.StartAsMainDoes();
             string name = "admin-" + Guid.NewGuid().ToString("N") + "@firm.example";
             Assert.True(RegisterCommand.DoRegister(name, "secret1", "Firm", "Boss").Succeeded);
+            if (prepare != null)
+            {
+                Program.LogIn(name, "secret1");
+                prepare();
+            }
             var main = new MainForm();
             OnNextDialog(login =>
             {
@@ -240,7 +246,7 @@ namespace LoadMaster.Tests
             TreeNode units = main.TaskTree.Nodes.Find(TreeViewNodeType.PackedUnitList.ToString(), true).Single();
             Assert.NotEmpty(units.Nodes);
             main.TaskTree.SelectedNode = units.Nodes[0];
-            var blocks = Ui.Find<DataGridView>(main.Detail, "DetailView");
+            var blocks = Ui.Find<DataGridView>(main.Detail, "Blocks");
             Assert.True(blocks.Rows.Count > 0);
             Assert.Equal(40, LoadingTask.GetLoadingTask(main.Task.ID).PackedUnits.Sum(u => u.GQuantity * u.Quantity));
             main.Close();

@@ -153,7 +153,7 @@ namespace LoadRendering
             //---------------------------------------------
             //线框模式
             if (CurrentRenderTarget == RenderTarget.Screen ||
-                (CurrentRenderTarget == RenderTarget.ReportImage && loadBlock.Equals(renderState.ActivateBlock)))
+                (CurrentRenderTarget == RenderTarget.Image && loadBlock.Equals(renderState.ActivateBlock)))
             {
                 //取积载块颜色值
                 OpenGL.glColor3ub(Color.FromArgb(loadBlock.GColor).R, Color.FromArgb(loadBlock.GColor).G, Color.FromArgb(loadBlock.GColor).B);
@@ -168,8 +168,8 @@ namespace LoadRendering
 
             //---------------------------------------------高保真积载图
             //判断该积载块是否为被选中的积载块（新画方式）
-            if (renderState.SelectedList.Contains(loadBlock) || (CurrentRenderTarget == RenderTarget.ReportImage &&
-                                               !OpenglDrawImage.StepView) || (CurrentRenderTarget == RenderTarget.ReportImage &&
+            if (renderState.SelectedList.Contains(loadBlock) || (CurrentRenderTarget == RenderTarget.Image &&
+                                               !OpenglDrawImage.StepView) || (CurrentRenderTarget == RenderTarget.Image &&
                                                                               OpenglDrawImage.ShowNoActiveBlockInformationInReportImage))
             {
                 //积载块形状为异型件
@@ -1555,7 +1555,7 @@ namespace LoadRendering
             byte[] array;
             SizeF sizeF;
             //定义显示的字体
-            Font font = new Font(ColumnKeys.StringTable.eQo2cF0Pbl(8190), 10);
+            Font font = new Font(ColumnKeys.StringTable.GetString(8190), 10);
             Color color = Color.Black;
             RenderTextToBitmap(str, font, color, out array, out sizeF);
             //***********************************************************
@@ -1610,7 +1610,7 @@ namespace LoadRendering
             byte[] array;
             SizeF sizeF;
             //定义显示的字体
-            Font font = new Font(ColumnKeys.StringTable.eQo2cF0Pbl(8190), 10);
+            Font font = new Font(ColumnKeys.StringTable.GetString(8190), 10);
             Color color = Color.Black;
             RenderTextToBitmap(str, font, color, out array, out sizeF);
             //***********************************************************
@@ -1700,7 +1700,7 @@ namespace LoadRendering
             SizeF sizeF;
             //打印试用版字符串
             Font font =
-                new Font(ColumnKeys.StringTable.eQo2cF0Pbl(8190), 80, FontStyle.Bold);
+                new Font(ColumnKeys.StringTable.GetString(8190), 80, FontStyle.Bold);
             Color black = Color.Black;
             RenderTextToBitmap(ApplicationStrings.Trialversion, font, black, out array, out sizeF);
 
@@ -1741,7 +1741,7 @@ namespace LoadRendering
             byte[] array;
             SizeF sizeF;
             //定义显示的字体
-            Font font = new Font(ColumnKeys.StringTable.eQo2cF0Pbl(8190), size, FontStyle.Regular);
+            Font font = new Font(ColumnKeys.StringTable.GetString(8190), size, FontStyle.Regular);
             Color color = Color.Black;
             RenderTextToBitmap(str, font, color, out array, out sizeF);
             //***********************************************************

@@ -8,7 +8,6 @@ using System.Drawing.Imaging;
 using LoadMaster.Graphic;
 using Csla;
 using Csla.Rules;
-using LoadMaster.BusinessLogicLayer;
 
 using Telerik.WinControls.UI;
 using LoadMaster.Properties;
@@ -207,7 +206,7 @@ namespace LoadMaster.Imaging
 		{
 			if (System.IO.Directory.Exists(Application.LocalUserAppDataPath))
 			{
-				Pack3DImagesDir = Application.LocalUserAppDataPath + "\\PackImages";
+				Pack3DImagesDir = System.IO.Path.Combine(Application.LocalUserAppDataPath, "PackImages");
 
 			}
 			else
@@ -257,9 +256,9 @@ namespace LoadMaster.Imaging
 
 			String fileName = Guid.NewGuid().ToString() + ".png";
 
-			aImg.Save(Pack3DImagesDir + fileName, System.Drawing.Imaging.ImageFormat.Png);
+			aImg.Save(System.IO.Path.Combine(Pack3DImagesDir, fileName), System.Drawing.Imaging.ImageFormat.Png);
 			//写进映射文件中
-			aUnit.GlobalImage = Convert.ToString(Pack3DImagesDir + fileName);
+			aUnit.GlobalImage = Convert.ToString(System.IO.Path.Combine(Pack3DImagesDir, fileName));
 
 			List<Image> vImgAry = OpenglDrawImage.DrawStep3DImagesWithControl(aUnit, length, width, true);
 			for (int i = 0; i < vImgAry.Count; i++)
@@ -268,7 +267,7 @@ namespace LoadMaster.Imaging
 				// block. Image i is paired with LoadBlocks[i], so the drawn images must follow
 				// block order.
 				String stepFilename = String.Format(Thread.CurrentThread.CurrentUICulture.NumberFormat, "{0}-{1}.png", aUnit.ID, aUnit.LoadBlocks[i].BlockNo);
-				String fullStepFilename = Pack3DImagesDir + stepFilename;
+				String fullStepFilename = System.IO.Path.Combine(Pack3DImagesDir, stepFilename);
 				vImgAry[i].Save(fullStepFilename, System.Drawing.Imaging.ImageFormat.Png);
 			}
 		}
@@ -281,7 +280,7 @@ namespace LoadMaster.Imaging
 			{
 				if (System.IO.Directory.Exists(Application.LocalUserAppDataPath))
 				{
-					Pack3DImagesDir = Application.LocalUserAppDataPath + "\\PackImages";
+					Pack3DImagesDir = System.IO.Path.Combine(Application.LocalUserAppDataPath, "PackImages");
 
 				}
 				else
@@ -298,9 +297,9 @@ namespace LoadMaster.Imaging
 
 			String fileName = Guid.NewGuid().ToString() + ".png";
 
-			aImg.Save(Pack3DImagesDir + fileName, System.Drawing.Imaging.ImageFormat.Png);
+			aImg.Save(System.IO.Path.Combine(Pack3DImagesDir, fileName), System.Drawing.Imaging.ImageFormat.Png);
 			//写进映射文件中
-			aUnit.GlobalImage = @"file:///" + Pack3DImagesDir + fileName;
+			aUnit.GlobalImage = @"file:///" + System.IO.Path.Combine(Pack3DImagesDir, fileName);
 			#endregion
 
 			#region StepImages
@@ -310,8 +309,8 @@ namespace LoadMaster.Imaging
 			for (int i = 0; i < aUnit.LoadBlocks.Count; i++)
 			{
 				string stepFileName = Guid.NewGuid().ToString() + ".png";
-				vImgAry[i].Save(Pack3DImagesDir + stepFileName, System.Drawing.Imaging.ImageFormat.Png);
-				aUnit.LoadBlocks[i].StepImage = @"file:///" + Pack3DImagesDir + stepFileName;
+				vImgAry[i].Save(System.IO.Path.Combine(Pack3DImagesDir, stepFileName), System.Drawing.Imaging.ImageFormat.Png);
+				aUnit.LoadBlocks[i].StepImage = @"file:///" + System.IO.Path.Combine(Pack3DImagesDir, stepFileName);
 			}
 			#endregion
 		}

@@ -288,16 +288,18 @@ namespace LoadMaster.Win
                     break;
                 case TreeViewNodeType.PackedUnit:
                 case TreeViewNodeType.InterimPackedBox:
-                    view = Grid(((PackedUnit)node.Tag).LoadBlocks);
+                    view = new PackedUnitView((PackedUnit)node.Tag);
                     break;
                 case TreeViewNodeType.LoadingSulution:
                 case TreeViewNodeType.TaskReport:
-                case TreeViewNodeType.AllReport:
                     view = Grid(Summary(task.PackedUnits.Concat(task.InterimPackedUnits)));
                     break;
                 case TreeViewNodeType.PackedUnitListReport:
                 case TreeViewNodeType.InterimPackedBoxListReport:
-                    view = Grid(Summary((PackedUnitList)node.Tag));
+                    view = new ReportView(task, node.Text, (PackedUnitList)node.Tag);
+                    break;
+                case TreeViewNodeType.AllReport:
+                    view = new ReportView(task, node.Text, task.PackedUnits.Concat(task.InterimPackedUnits));
                     break;
                 default:
                     view = Grid((IList)node.Tag);
