@@ -29,8 +29,8 @@ namespace Telerik.WinControls.UI
     }
 
     /// <summary>
-    /// A data grid. With no rows it shows the text that the current grid localization provider
-    /// gives for "NoDataText".
+    /// A data grid. Its own texts come from the current grid localization provider: with no rows
+    /// it shows "NoDataText", and its context menu copies cells and deletes the current row.
     /// </summary>
     public class RadGridView : DataGridView
     {
@@ -38,6 +38,20 @@ namespace Telerik.WinControls.UI
         {
             RowsAdded += (s, e) => Invalidate();
             RowsRemoved += (s, e) => Invalidate();
+            ContextMenuStrip = new ContextMenuStrip();
+            ContextMenuStrip.Items.Add(new ToolStripMenuItem { Name = RadGridStringId.Copy });
+            ContextMenuStrip.Items.Add(new ToolStripMenuItem { Name = RadGridStringId.DeleteRow });
+            ContextMenuStrip.Items[0].Click += (s, e) => Clipboard.SetDataObject(GetClipboardContent());
+            ContextMenuStrip.Items[1].Click += (s, e) =>
+            {
+                if (CurrentRow != null && AllowUserToDeleteRows && !ReadOnly)
+                    Rows.Remove(CurrentRow);
+            };
+            ContextMenuStrip.Opening += (s, e) =>
+            {
+                foreach (ToolStripItem item in ContextMenuStrip.Items)
+                    item.Text = RadGridLocalizationProvider.CurrentProvider.GetLocalizedString(item.Name);
+            };
         }
 
         /// <summary>
@@ -101,6 +115,8 @@ namespace Telerik.WinControls.UI.Localization
     public static class RadGridStringId
     {
         public const string NoDataText = "NoDataText";
+        public const string Copy = "Copy";
+        public const string DeleteRow = "DeleteRow";
     }
 
     /// <summary>
@@ -119,7 +135,17 @@ namespace Telerik.WinControls.UI.Localization
 
         public virtual string GetLocalizedString(string id)
         {
-            return id == RadGridStringId.NoDataText ? "No data to display" : string.Empty;
+            switch (id)
+            {
+                case RadGridStringId.NoDataText:
+                    return "No data to display";
+                case RadGridStringId.Copy:
+                    return "Copy";
+                case RadGridStringId.DeleteRow:
+                    return "Delete Row";
+                default:
+                    return string.Empty;
+            }
         }
     }
 }

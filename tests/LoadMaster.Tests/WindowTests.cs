@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using LoadMaster.BusinessObject;
@@ -7,6 +8,7 @@ using LoadMaster.BusinessObject.Security;
 using LoadMaster.DataAccess;
 using LoadMaster.Localization;
 using LoadMaster.Win;
+using Telerik.WinControls.UI;
 using Xunit;
 
 namespace LoadMaster.Tests
@@ -272,6 +274,113 @@ namespace LoadMaster.Tests
             Ui.Menu(main, "ChangePassword");
             Assert.Equal(ApplicationStrings.OldPasswordWrong, refused);
             Assert.Equal(LoginState.Success, LoginCommand.DoLogin(user, "secret2").State);
+            main.Close();
+        }
+
+        private static string[] GridTexts(RadGridView grid)
+        {
+            grid.ContextMenuStrip.Show(grid, System.Drawing.Point.Empty);
+            grid.ContextMenuStrip.Close();
+            return grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text).Concat(new[] { grid.NoDataText }).ToArray();
+        }
+
+        [Fact]
+        public void The_grids_show_their_own_texts_in_English_and_after_the_switch_in_Traditional_Chinese()
+        {
+            MainForm main = Ui.OpenMainWindow(out string user);
+            string[] english = null, chinese = null;
+            Ui.OnNextDialog(form =>
+            {
+                english = GridTexts(((ListEditorForm)form).Grid);
+                Ui.Click(form, "CloseButton");
+            });
+            Ui.Menu(main, "GoodsTypes");
+            Ui.Menu(main, "zh-TW");
+            Ui.OnNextDialog(form =>
+            {
+                chinese = GridTexts(((ListEditorForm)form).Grid);
+                Ui.Click(form, "CloseButton");
+            });
+            Ui.Menu(main, "GoodsTypes");
+            Ui.Menu(main, "en-US");
+
+            Assert.Equal(new[] { "Copy", "Delete row", "" }, english);
+            Assert.Equal(new[] { "複製", "刪除列", "沒有資料可顯示" }, chinese);
+            Assert.Equal("en-US", FreshData.Dal<IUserProfileDal>(1).Fetch(user).Culture);
+            // Each of these ids has a text of its own.
+            var provider = new MyTraditionalChineseRadGridLocalizationProvider();
+            Assert.NotEqual(provider.GetLocalizedString("FilterFunctionGreaterThan"), provider.GetLocalizedString("DragToGroupingLabel"));
+            Assert.NotEqual(provider.GetLocalizedString("FilterFunctionIsNotEmpty"), provider.GetLocalizedString("RowIndent"));
+            Assert.NotEqual(provider.GetLocalizedString("SortAscending"), provider.GetLocalizedString("GroupLabel"));
+            main.Close();
+        }
+
+        [Fact]
+        public void Sizes_and_weights_show_and_are_entered_in_the_chosen_units_and_are_stored_in_metres_and_kilograms()
+        {
+            MainForm main = Ui.OpenMainWindow(out string user, () =>
+            {
+                GoodsTypeList list = GoodsTypeList.GetGoodsTypeList();
+                GoodsType carton = GoodsType.NewGoodsType();
+                carton.Name = "carton";
+                carton.Length = 0.6f;
+                carton.Weight = 12;
+                list.Add(carton);
+                list.Save();
+            });
+            Action<int, int> choose = (size, weight) =>
+            {
+                Ui.OnNextDialog(form =>
+                {
+                    Ui.Find<ComboBox>(form, "SizeUnit").SelectedIndex = size;
+                    Ui.Find<ComboBox>(form, "WeightUnit").SelectedIndex = weight;
+                    Ui.Click(form, "OkButton");
+                });
+                Ui.Menu(main, "Units");
+            };
+            choose(Array.IndexOf(SmartUnit.SizeUnitNames, "cm"), Array.IndexOf(SmartUnit.WeightUnitNames, "t"));
+            object shown = null;
+            Ui.OnNextDialog(form =>
+            {
+                var editor = (ListEditorForm)form;
+                shown = editor.Grid.Rows[0].Cells["DisplayLength"].Value;
+                ((GoodsType)editor.List[0]).DisplayLength = 50;
+                ((GoodsType)editor.List[0]).DisplayWeight = 0.02f;
+                Ui.Click(editor, "SaveButton");
+                Ui.Click(editor, "CloseButton");
+            });
+            Ui.Menu(main, "GoodsTypes");
+            UserProfileDto profile = FreshData.Dal<IUserProfileDal>(1).Fetch(user);
+            choose(1, 1);
+
+            Assert.Equal(60f, shown);
+            GoodsType stored = GoodsTypeList.GetGoodsTypeList().Single();
+            Assert.Equal(0.5f, stored.Length, 4);
+            Assert.Equal(20f, stored.Weight, 3);
+            Assert.Equal(new[] { "cm", "t" }, new[] { SmartUnit.SizeUnitNames[profile.SizeUnitIndex], SmartUnit.WeightUnitNames[profile.WeightUnitIndex] });
+            Assert.Equal("m", SmartUnit.Instance.CurrentSizeUnitName);
+            main.Close();
+        }
+
+        [Fact]
+        public void Mail_to_the_vendor_from_the_window_lands_with_the_users_text()
+        {
+            MainForm main = Ui.OpenMainWindow(out string user);
+            string folder = Path.Combine(Path.GetTempPath(), "lm-mail-" + Guid.NewGuid().ToString("N"));
+            using (var sink = new MailSink(2525, folder))
+            {
+                Ui.OnNextDialog(form =>
+                {
+                    Ui.Find<TextBox>(form, "MailTitle").Text = "Question";
+                    Ui.Find<TextBox>(form, "Details").Text = "How are drums stacked?";
+                    Ui.Click(form, "OkButton");
+                });
+                Ui.Menu(main, "ContactVendor");
+                sink.WaitForMail();
+            }
+            string mail = File.ReadAllText(Directory.GetFiles(folder).Single());
+            Assert.Contains("Question", mail);
+            Assert.Contains(GetSubscribeIDCommand.GetSubscribeId(user) + "<>" + user + "<>How are drums stacked?", mail);
             main.Close();
         }
     }

@@ -57,7 +57,7 @@ namespace LoadMasterDataImport
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ImportCaseRelations(DataSet dataSet)
         {
-            foreach (DataRow dr in dataSet.Tables[StringTable.eQo2cF0Pbl(9110)].Rows)
+            foreach (DataRow dr in dataSet.Tables[StringTable.GetString(9110)].Rows)
             {
                 // Each relation row is saved on its own straight away. No duplicate check is made,
                 // so importing again adds the same pairs again.
@@ -71,59 +71,59 @@ namespace LoadMasterDataImport
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ImportRootPackedUnits(DataSet dataSet)
         {
-            foreach (DataRow dr in dataSet.Tables[StringTable.eQo2cF0Pbl(9138)].Rows)
+            foreach (DataRow dr in dataSet.Tables[StringTable.GetString(9138)].Rows)
             {
                 // Only rows with an empty parent reference are imported here as stand-alone units.
                 // Rows whose ID already exists in the store are skipped, so running the import
                 // twice does not duplicate them.
-                if (((Guid)dr[StringTable.eQo2cF0Pbl(9162)]).Equals(Guid.Empty) && (!PackedUnitExistsCommand.IsExists((Guid)dr[StringTable.eQo2cF0Pbl(9180)])))
+                if (((Guid)dr[StringTable.GetString(9162)]).Equals(Guid.Empty) && (!PackedUnitExistsCommand.IsExists((Guid)dr[StringTable.GetString(9180)])))
                 {
-                    PackedUnit PackedUnit = PackedUnit.NewRootPackedUnit((Guid)dr[StringTable.eQo2cF0Pbl(9180)]);
+                    PackedUnit PackedUnit = PackedUnit.NewRootPackedUnit((Guid)dr[StringTable.GetString(9180)]);
 
-                    PackedUnit.Name = (string)dr[StringTable.eQo2cF0Pbl(426)];
-                    PackedUnit.Description = (string)dr[StringTable.eQo2cF0Pbl(1036)];
-                    PackedUnit.LoadStage = (int)dr[StringTable.eQo2cF0Pbl(9188)];
-                    PackedUnit.Quantity = (int)dr[StringTable.eQo2cF0Pbl(510)];
-                    PackedUnit.SequenceNumber = (int)dr[StringTable.eQo2cF0Pbl(9210)];
-                    if (!Convert.IsDBNull(dr[StringTable.eQo2cF0Pbl(9242)]))
+                    PackedUnit.Name = (string)dr[StringTable.GetString(426)];
+                    PackedUnit.Description = (string)dr[StringTable.GetString(1036)];
+                    PackedUnit.LoadStage = (int)dr[StringTable.GetString(9188)];
+                    PackedUnit.Quantity = (int)dr[StringTable.GetString(510)];
+                    PackedUnit.SequenceNumber = (int)dr[StringTable.GetString(9210)];
+                    if (!Convert.IsDBNull(dr[StringTable.GetString(9242)]))
                     {
-                        PackedUnit.OutX = (float)dr[StringTable.eQo2cF0Pbl(9242)];
+                        PackedUnit.OutX = (float)dr[StringTable.GetString(9242)];
                     }
 
-                    if (!Convert.IsDBNull(dr[StringTable.eQo2cF0Pbl(9254)]))
+                    if (!Convert.IsDBNull(dr[StringTable.GetString(9254)]))
                     {
-                        PackedUnit.OutY = (float)dr[StringTable.eQo2cF0Pbl(9254)];
+                        PackedUnit.OutY = (float)dr[StringTable.GetString(9254)];
                     }
 
-                    if (!Convert.IsDBNull(dr[StringTable.eQo2cF0Pbl(9266)]))
+                    if (!Convert.IsDBNull(dr[StringTable.GetString(9266)]))
                     {
-                        PackedUnit.OutZ = (float)dr[StringTable.eQo2cF0Pbl(9266)];
+                        PackedUnit.OutZ = (float)dr[StringTable.GetString(9266)];
                     }
-                    PackedUnit.ContainerName = (string)dr[StringTable.eQo2cF0Pbl(9278)];
-                    PackedUnit.CType = (int)dr[StringTable.eQo2cF0Pbl(1916)];
-                    PackedUnit.ContainerOutX = (float)dr[StringTable.eQo2cF0Pbl(9308)];
-                    PackedUnit.ContainerOutY = (float)dr[StringTable.eQo2cF0Pbl(9338)];
-                    PackedUnit.ContainerOutZ = (float)dr[StringTable.eQo2cF0Pbl(9368)];
-                    PackedUnit.ContainerWeight = (float)dr[StringTable.eQo2cF0Pbl(9398)];
-                    PackedUnit.Maxload = (float)dr[StringTable.eQo2cF0Pbl(9432)];
-                    PackedUnit.InnerX = (float)dr[StringTable.eQo2cF0Pbl(9450)];
-                    PackedUnit.InnerY = (float)dr[StringTable.eQo2cF0Pbl(9466)];
-                    PackedUnit.InnerZ = (float)dr[StringTable.eQo2cF0Pbl(9482)];
-                    PackedUnit.ExtendX = (float)dr[StringTable.eQo2cF0Pbl(9498)];
-                    PackedUnit.ExtendZ = (float)dr[StringTable.eQo2cF0Pbl(9524)];
-                    PackedUnit.MaxPackHeight = (float)dr[StringTable.eQo2cF0Pbl(9550)];
-                    PackedUnit.ForkliftWays = (int)dr[StringTable.eQo2cF0Pbl(9580)];
-                    PackedUnit.CornerX = (float)dr[StringTable.eQo2cF0Pbl(9608)];
-                    PackedUnit.CornerY = (float)dr[StringTable.eQo2cF0Pbl(9626)];
-                    PackedUnit.CornerZ = (float)dr[StringTable.eQo2cF0Pbl(9644)];
-                    PackedUnit.DoorX = (float)dr[StringTable.eQo2cF0Pbl(9662)];
-                    PackedUnit.DoorY = (float)dr[StringTable.eQo2cF0Pbl(9676)];
-                    PackedUnit.HathZ = (float)dr[StringTable.eQo2cF0Pbl(9690)];
-                    PackedUnit.HathY = (float)dr[StringTable.eQo2cF0Pbl(9704)];
+                    PackedUnit.ContainerName = (string)dr[StringTable.GetString(9278)];
+                    PackedUnit.CType = (int)dr[StringTable.GetString(1916)];
+                    PackedUnit.ContainerOutX = (float)dr[StringTable.GetString(9308)];
+                    PackedUnit.ContainerOutY = (float)dr[StringTable.GetString(9338)];
+                    PackedUnit.ContainerOutZ = (float)dr[StringTable.GetString(9368)];
+                    PackedUnit.ContainerWeight = (float)dr[StringTable.GetString(9398)];
+                    PackedUnit.Maxload = (float)dr[StringTable.GetString(9432)];
+                    PackedUnit.InnerX = (float)dr[StringTable.GetString(9450)];
+                    PackedUnit.InnerY = (float)dr[StringTable.GetString(9466)];
+                    PackedUnit.InnerZ = (float)dr[StringTable.GetString(9482)];
+                    PackedUnit.ExtendX = (float)dr[StringTable.GetString(9498)];
+                    PackedUnit.ExtendZ = (float)dr[StringTable.GetString(9524)];
+                    PackedUnit.MaxPackHeight = (float)dr[StringTable.GetString(9550)];
+                    PackedUnit.ForkliftWays = (int)dr[StringTable.GetString(9580)];
+                    PackedUnit.CornerX = (float)dr[StringTable.GetString(9608)];
+                    PackedUnit.CornerY = (float)dr[StringTable.GetString(9626)];
+                    PackedUnit.CornerZ = (float)dr[StringTable.GetString(9644)];
+                    PackedUnit.DoorX = (float)dr[StringTable.GetString(9662)];
+                    PackedUnit.DoorY = (float)dr[StringTable.GetString(9676)];
+                    PackedUnit.HathZ = (float)dr[StringTable.GetString(9690)];
+                    PackedUnit.HathY = (float)dr[StringTable.GetString(9704)];
 
                     // Blocks are linked through the unit's own ID, the same ID the unit is created
                     // with.
-                    ImportLoadBlocks(PackedUnit.LoadBlocks, dataSet, (Guid)dr[StringTable.eQo2cF0Pbl(9180)]);
+                    ImportLoadBlocks(PackedUnit.LoadBlocks, dataSet, (Guid)dr[StringTable.GetString(9180)]);
 
                     ((Csla.Core.ICheckRules)(PackedUnit)).ResumeRuleChecking();
                     ((Csla.Core.ICheckRules)(PackedUnit)).CheckRules();
@@ -141,7 +141,7 @@ namespace LoadMasterDataImport
             // once per row. They are turned back on before Save.
             GoodsTypeList.RaiseListChangedEvents = false;
 
-            foreach (DataRow dr in dataSet.Tables[StringTable.eQo2cF0Pbl(9718)].Rows)
+            foreach (DataRow dr in dataSet.Tables[StringTable.GetString(9718)].Rows)
             {
                 Guid gId = (Guid)dr[0];
 
@@ -197,7 +197,7 @@ namespace LoadMasterDataImport
             ContainerTypeList ContainerTypeList = ReferenceDataCache.GetContainerTypeList();
             ContainerTypeList.RaiseListChangedEvents = false;
 
-            foreach (DataRow dr in dataSet.Tables[StringTable.eQo2cF0Pbl(9740)].Rows)
+            foreach (DataRow dr in dataSet.Tables[StringTable.GetString(9740)].Rows)
             {
                 Guid gId = (Guid)dr[0];
 
@@ -290,7 +290,7 @@ namespace LoadMasterDataImport
             List<String> l = ReferenceDataCache.GetGoodsTypeList().Select(r => r.Name).ToList();
 
             #region GoodsType
-            foreach (DataRow dr in dataSet.Tables[StringTable.eQo2cF0Pbl(9718)].Rows)
+            foreach (DataRow dr in dataSet.Tables[StringTable.GetString(9718)].Rows)
             {
                 String name = Convert.ToString(dr[1]);
                 // Suffixes are appended until the name matches no existing name and no name
@@ -298,7 +298,7 @@ namespace LoadMasterDataImport
                 // get distinct names.
                 while (l.Contains(name))
                 {
-                    name += StringTable.eQo2cF0Pbl(9770);
+                    name += StringTable.GetString(9770);
                 }
                 dr[1] = name;
                 // The new name is recorded so later rows in the same table cannot reuse it. This
@@ -311,12 +311,12 @@ namespace LoadMasterDataImport
 
             l = ReferenceDataCache.GetContainerTypeList().Select(r => r.Name).ToList();
 
-            foreach (DataRow dr in dataSet.Tables[StringTable.eQo2cF0Pbl(9740)].Rows)
+            foreach (DataRow dr in dataSet.Tables[StringTable.GetString(9740)].Rows)
             {
                 String name = Convert.ToString(dr[1]);
                 while (l.Contains(name))
                 {
-                    name += StringTable.eQo2cF0Pbl(9770);
+                    name += StringTable.GetString(9770);
                 }
                 dr[1] = name;
                 l.Add(name);
@@ -327,12 +327,12 @@ namespace LoadMasterDataImport
             // Loading task names are checked against the full stored task list, not the cache,
             // since tasks are not cached reference data.
             l = LoadingTaskList.GetLoadingTaskList().Select(r => r.Name).ToList();
-            foreach (DataRow dr in dataSet.Tables[StringTable.eQo2cF0Pbl(9792)].Rows)
+            foreach (DataRow dr in dataSet.Tables[StringTable.GetString(9792)].Rows)
             {
                 String name = Convert.ToString(dr[1]);
                 while (l.Contains(name))
                 {
-                    name += StringTable.eQo2cF0Pbl(9770);
+                    name += StringTable.GetString(9770);
                 }
                 dr[1] = name;
                 l.Add(name);
@@ -346,49 +346,49 @@ namespace LoadMasterDataImport
         {
             // The connection string prefix is followed directly by the file path. The adapter's
             // Fill opens and closes the connection itself.
-            OleDbConnection connection = new OleDbConnection(StringTable.eQo2cF0Pbl(9804) + filePath);
+            OleDbConnection connection = new OleDbConnection(StringTable.GetString(9804) + filePath);
             OleDbDataAdapter adapter = new OleDbDataAdapter();
             OleDbCommand cmd = connection.CreateCommand();
             cmd.CommandType = CommandType.Text;
-            cmd.CommandText = string.Format(StringTable.eQo2cF0Pbl(9926), StringTable.eQo2cF0Pbl(9718));
+            cmd.CommandText = string.Format(StringTable.GetString(9926), StringTable.GetString(9718));
             adapter.SelectCommand = cmd;
             // Each table is filled under its source name, and the Import methods look tables up by
             // these same names.
-            adapter.Fill(dataSet, StringTable.eQo2cF0Pbl(9718));
+            adapter.Fill(dataSet, StringTable.GetString(9718));
 
-            cmd.CommandText = string.Format(StringTable.eQo2cF0Pbl(9926), StringTable.eQo2cF0Pbl(9740));
-            adapter.Fill(dataSet, StringTable.eQo2cF0Pbl(9740));
-
-
-            cmd.CommandText = string.Format(StringTable.eQo2cF0Pbl(9926), StringTable.eQo2cF0Pbl(9110));
-            adapter.Fill(dataSet, StringTable.eQo2cF0Pbl(9110));
-
-            cmd.CommandText = string.Format(StringTable.eQo2cF0Pbl(9926), StringTable.eQo2cF0Pbl(9792));
-            adapter.Fill(dataSet, StringTable.eQo2cF0Pbl(9792));
-
-            cmd.CommandText = string.Format(StringTable.eQo2cF0Pbl(9926), StringTable.eQo2cF0Pbl(9964));
-            adapter.Fill(dataSet, StringTable.eQo2cF0Pbl(9964));
-
-            cmd.CommandText = string.Format(StringTable.eQo2cF0Pbl(9926), StringTable.eQo2cF0Pbl(9992));
-            adapter.Fill(dataSet, StringTable.eQo2cF0Pbl(9992));
-
-            cmd.CommandText = string.Format(StringTable.eQo2cF0Pbl(9926), StringTable.eQo2cF0Pbl(10028));
-            adapter.Fill(dataSet, StringTable.eQo2cF0Pbl(10028));
+            cmd.CommandText = string.Format(StringTable.GetString(9926), StringTable.GetString(9740));
+            adapter.Fill(dataSet, StringTable.GetString(9740));
 
 
-            cmd.CommandText = string.Format(StringTable.eQo2cF0Pbl(9926), StringTable.eQo2cF0Pbl(9138));
-            adapter.Fill(dataSet, StringTable.eQo2cF0Pbl(9138));
+            cmd.CommandText = string.Format(StringTable.GetString(9926), StringTable.GetString(9110));
+            adapter.Fill(dataSet, StringTable.GetString(9110));
 
-            cmd.CommandText = string.Format(StringTable.eQo2cF0Pbl(9926), StringTable.eQo2cF0Pbl(10054));
-            adapter.Fill(dataSet, StringTable.eQo2cF0Pbl(10054));
+            cmd.CommandText = string.Format(StringTable.GetString(9926), StringTable.GetString(9792));
+            adapter.Fill(dataSet, StringTable.GetString(9792));
+
+            cmd.CommandText = string.Format(StringTable.GetString(9926), StringTable.GetString(9964));
+            adapter.Fill(dataSet, StringTable.GetString(9964));
+
+            cmd.CommandText = string.Format(StringTable.GetString(9926), StringTable.GetString(9992));
+            adapter.Fill(dataSet, StringTable.GetString(9992));
+
+            cmd.CommandText = string.Format(StringTable.GetString(9926), StringTable.GetString(10028));
+            adapter.Fill(dataSet, StringTable.GetString(10028));
+
+
+            cmd.CommandText = string.Format(StringTable.GetString(9926), StringTable.GetString(9138));
+            adapter.Fill(dataSet, StringTable.GetString(9138));
+
+            cmd.CommandText = string.Format(StringTable.GetString(9926), StringTable.GetString(10054));
+            adapter.Fill(dataSet, StringTable.GetString(10054));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ImportLoadingTasks(DataSet dataSet)
         {
-            foreach (DataRow dr in dataSet.Tables[StringTable.eQo2cF0Pbl(9792)].Rows)
+            foreach (DataRow dr in dataSet.Tables[StringTable.GetString(9792)].Rows)
             {
-                Guid taskId = (Guid)dr[StringTable.eQo2cF0Pbl(9180)];
+                Guid taskId = (Guid)dr[StringTable.GetString(9180)];
 
                 // Tasks whose ID already exists are skipped whole, including their goods,
                 // containers and units.
@@ -396,18 +396,18 @@ namespace LoadMasterDataImport
                 {
                     // The task type is fixed at creation, and it decides below whether the interim
                     // stage is imported.
-                    int type = Convert.ToInt32(dr[StringTable.eQo2cF0Pbl(2278)]);
+                    int type = Convert.ToInt32(dr[StringTable.GetString(2278)]);
                     LoadingTask task = LoadingTask.NewLoadingTask(taskId, type);
 
 
                     ((Csla.Core.ICheckRules)(task)).SuppressRuleChecking();
 
-                    task.Name = (string)dr[StringTable.eQo2cF0Pbl(426)];
-                    task.Description = (string)dr[StringTable.eQo2cF0Pbl(1036)];
-                    task.DeparturePoint = (string)dr[StringTable.eQo2cF0Pbl(10080)];
-                    task.Destination = (string)dr[StringTable.eQo2cF0Pbl(10092)];
-                    task.ShippingDate = Convert.ToDateTime(dr[StringTable.eQo2cF0Pbl(10100)]);
-                    Guid taskRef = (Guid)dr[StringTable.eQo2cF0Pbl(9180)];
+                    task.Name = (string)dr[StringTable.GetString(426)];
+                    task.Description = (string)dr[StringTable.GetString(1036)];
+                    task.DeparturePoint = (string)dr[StringTable.GetString(10080)];
+                    task.Destination = (string)dr[StringTable.GetString(10092)];
+                    task.ShippingDate = Convert.ToDateTime(dr[StringTable.GetString(10100)]);
+                    Guid taskRef = (Guid)dr[StringTable.GetString(9180)];
                     ImportPackingGoods(task.PackingGoodsList, dataSet, taskRef);
                     // Stage 0 covers the main containers and units. Stage 1, below, covers interim
                     // boxes and their units.
@@ -439,58 +439,58 @@ namespace LoadMasterDataImport
         private void ImportPackingGoods(PackingGoodsList goodsList, 
             DataSet dataSet, Guid parentId)
         {
-            DataRow[] drv = dataSet.Tables[StringTable.eQo2cF0Pbl(9964)].Select(string.Format(StringTable.eQo2cF0Pbl(10128), parentId));
+            DataRow[] drv = dataSet.Tables[StringTable.GetString(9964)].Select(string.Format(StringTable.GetString(10128), parentId));
             foreach (DataRow dr in drv)
             {
-                PackingGoods PackingGoods = PackingGoods.CreateNewPackingGoods((Guid)dr[StringTable.eQo2cF0Pbl(9180)]);
+                PackingGoods PackingGoods = PackingGoods.CreateNewPackingGoods((Guid)dr[StringTable.GetString(9180)]);
 
 
 
                 ((Csla.Core.ICheckRules)(PackingGoods)).SuppressRuleChecking();
-                PackingGoods.Name = (string)dr[StringTable.eQo2cF0Pbl(10162)];
-                PackingGoods.Description = (string)dr[StringTable.eQo2cF0Pbl(1036)];
-                PackingGoods.Quantity = (int)dr[StringTable.eQo2cF0Pbl(510)];
-                PackingGoods.Sequence = (int)dr[StringTable.eQo2cF0Pbl(10184)];
-                PackingGoods.Cost = (float)dr[StringTable.eQo2cF0Pbl(10198)];
+                PackingGoods.Name = (string)dr[StringTable.GetString(10162)];
+                PackingGoods.Description = (string)dr[StringTable.GetString(1036)];
+                PackingGoods.Quantity = (int)dr[StringTable.GetString(510)];
+                PackingGoods.Sequence = (int)dr[StringTable.GetString(10184)];
+                PackingGoods.Cost = (float)dr[StringTable.GetString(10198)];
                 // The stored boolean priority maps to 1 for true and 0 for false.
-                PackingGoods.Priority = ((bool)dr[StringTable.eQo2cF0Pbl(10210)]) ? 1 : 0;
-                PackingGoods.SuiteName = (string)dr[StringTable.eQo2cF0Pbl(10232)];
-                PackingGoods.QuantityInSuite = (int)dr[StringTable.eQo2cF0Pbl(10254)];
-                PackingGoods.GroupName = (string)dr[StringTable.eQo2cF0Pbl(10288)];
-                PackingGoods.CaseInterim = (InterimCaseMode)(int)dr[StringTable.eQo2cF0Pbl(10310)];
+                PackingGoods.Priority = ((bool)dr[StringTable.GetString(10210)]) ? 1 : 0;
+                PackingGoods.SuiteName = (string)dr[StringTable.GetString(10232)];
+                PackingGoods.QuantityInSuite = (int)dr[StringTable.GetString(10254)];
+                PackingGoods.GroupName = (string)dr[StringTable.GetString(10288)];
+                PackingGoods.CaseInterim = (InterimCaseMode)(int)dr[StringTable.GetString(10310)];
                 // PointPalletOrBox is folded into PointPackageType, so the lookup below runs for
                 // both modes.
                 if (PackingGoods.CaseInterim == InterimCaseMode.PointPalletOrBox) PackingGoods.CaseInterim = InterimCaseMode.PointPackageType;
                 if (PackingGoods.CaseInterim == InterimCaseMode.PointPackageType)
                 {
-                    Guid typeRef = (Guid)dr[StringTable.eQo2cF0Pbl(10338)];
+                    Guid typeRef = (Guid)dr[StringTable.GetString(10338)];
                     // The referenced goods type must be in the cache. Single() throws if it is
                     // missing or present more than once.
                     GoodsType ge = ReferenceDataCache.GetGoodsTypeList().Single(c => c.ID.Equals(typeRef));
                     PackingGoods.UpcaseName = ge.Name;
                 }
-                PackingGoods.RemainderDeal = (RemanderDealManner)(int)dr[StringTable.eQo2cF0Pbl(10368)];
-                PackingGoods.Shape = (int)dr[StringTable.eQo2cF0Pbl(10398)];
-                PackingGoods.Length = (float)dr[StringTable.eQo2cF0Pbl(10412)];
-                PackingGoods.Width = (float)dr[StringTable.eQo2cF0Pbl(10428)];
-                PackingGoods.Height = (float)dr[StringTable.eQo2cF0Pbl(10442)];
-                PackingGoods.Weight = (float)dr[StringTable.eQo2cF0Pbl(10458)];
-                PackingGoods.GColor = (int)dr[StringTable.eQo2cF0Pbl(10474)];
-                PackingGoods.BearingLevel = (int)dr[StringTable.eQo2cF0Pbl(10488)];
-                PackingGoods.InnerNumber = (int)dr[StringTable.eQo2cF0Pbl(8894)];
-                PackingGoods.NetWeight = (float)dr[StringTable.eQo2cF0Pbl(10524)];
+                PackingGoods.RemainderDeal = (RemanderDealManner)(int)dr[StringTable.GetString(10368)];
+                PackingGoods.Shape = (int)dr[StringTable.GetString(10398)];
+                PackingGoods.Length = (float)dr[StringTable.GetString(10412)];
+                PackingGoods.Width = (float)dr[StringTable.GetString(10428)];
+                PackingGoods.Height = (float)dr[StringTable.GetString(10442)];
+                PackingGoods.Weight = (float)dr[StringTable.GetString(10458)];
+                PackingGoods.GColor = (int)dr[StringTable.GetString(10474)];
+                PackingGoods.BearingLevel = (int)dr[StringTable.GetString(10488)];
+                PackingGoods.InnerNumber = (int)dr[StringTable.GetString(8894)];
+                PackingGoods.NetWeight = (float)dr[StringTable.GetString(10524)];
                 // This column is optional in the source file, and when it is absent BottomOnly
                 // keeps its default.
-                if (dataSet.Tables[StringTable.eQo2cF0Pbl(9964)].Columns.Contains(StringTable.eQo2cF0Pbl(8920)))
-                    PackingGoods.BottomOnly = (bool)dr[StringTable.eQo2cF0Pbl(8920)];
-                PackingGoods.TypeRef = (Guid)dr[StringTable.eQo2cF0Pbl(10546)];
+                if (dataSet.Tables[StringTable.GetString(9964)].Columns.Contains(StringTable.GetString(8920)))
+                    PackingGoods.BottomOnly = (bool)dr[StringTable.GetString(8920)];
+                PackingGoods.TypeRef = (Guid)dr[StringTable.GetString(10546)];
                 for (int i = 0; i < 6; i++)
                 {
                     PackConstrain PackConstrain = PackingGoods.PackConstrains[i];
-                    PackConstrain.Allow = (bool)dr[string.Format(StringTable.eQo2cF0Pbl(10564), i)];
-                    PackConstrain.Support = (bool)dr[string.Format(StringTable.eQo2cF0Pbl(10584), i)];
-                    PackConstrain.MaxLayer = (int)dr[string.Format(StringTable.eQo2cF0Pbl(10608), i)];
-                    PackConstrain.MaxOverhang = (float)dr[string.Format(StringTable.eQo2cF0Pbl(10634), i)];
+                    PackConstrain.Allow = (bool)dr[string.Format(StringTable.GetString(10564), i)];
+                    PackConstrain.Support = (bool)dr[string.Format(StringTable.GetString(10584), i)];
+                    PackConstrain.MaxLayer = (int)dr[string.Format(StringTable.GetString(10608), i)];
+                    PackConstrain.MaxOverhang = (float)dr[string.Format(StringTable.GetString(10634), i)];
                 }
 
                 ((Csla.Core.ICheckRules)(PackingGoods)).ResumeRuleChecking();
@@ -506,39 +506,39 @@ namespace LoadMasterDataImport
         {
             // The filter selects a parent's containers for a single stage, so stage 0 and stage 1
             // rows end up in different lists.
-            DataRow[] drv = dataSet.Tables[StringTable.eQo2cF0Pbl(9992)].Select(string.Format(StringTable.eQo2cF0Pbl(10678), parentId, stage));
+            DataRow[] drv = dataSet.Tables[StringTable.GetString(9992)].Select(string.Format(StringTable.GetString(10678), parentId, stage));
             foreach (DataRow dr in drv)
             {
-                PackingContainer PackingContainer = PackingContainer.CreateNewPackingContainer((Guid)dr[StringTable.eQo2cF0Pbl(9180)]);
+                PackingContainer PackingContainer = PackingContainer.CreateNewPackingContainer((Guid)dr[StringTable.GetString(9180)]);
 
                 ((Csla.Core.ICheckRules)(PackingContainer)).SuppressRuleChecking();
-                PackingContainer.Name = (string)dr[StringTable.eQo2cF0Pbl(9278)];
-                PackingContainer.Description = (string)dr[StringTable.eQo2cF0Pbl(1036)];
-                PackingContainer.XSave = (float)dr[StringTable.eQo2cF0Pbl(10752)];
-                PackingContainer.YSave = (float)dr[StringTable.eQo2cF0Pbl(10766)];
-                PackingContainer.ZSave = (float)dr[StringTable.eQo2cF0Pbl(10780)];
-                PackingContainer.Cost = (float)dr[StringTable.eQo2cF0Pbl(10198)];
-                PackingContainer.LoadStage = (int)dr[StringTable.eQo2cF0Pbl(9188)];
-                PackingContainer.Type = (CategoryOfContainer)(int)dr[StringTable.eQo2cF0Pbl(1916)];
-                PackingContainer.OutX = (float)dr[StringTable.eQo2cF0Pbl(9242)];
-                PackingContainer.OutY = (float)dr[StringTable.eQo2cF0Pbl(9254)];
-                PackingContainer.OutZ = (float)dr[StringTable.eQo2cF0Pbl(9266)];
-                PackingContainer.Weight = (float)dr[StringTable.eQo2cF0Pbl(10458)];
-                PackingContainer.Maxload = (float)dr[StringTable.eQo2cF0Pbl(9432)];
-                PackingContainer.InnerX = (float)dr[StringTable.eQo2cF0Pbl(9450)];
-                PackingContainer.InnerY = (float)dr[StringTable.eQo2cF0Pbl(9466)];
-                PackingContainer.InnerZ = (float)dr[StringTable.eQo2cF0Pbl(9482)];
-                PackingContainer.ExtendSizeXwize = (float)dr[StringTable.eQo2cF0Pbl(9498)];
-                PackingContainer.ExtendSizeZwize = (float)dr[StringTable.eQo2cF0Pbl(9524)];
-                PackingContainer.MaxPackHeight = (float)dr[StringTable.eQo2cF0Pbl(9550)];
-                PackingContainer.ForkliftWays = (int)dr[StringTable.eQo2cF0Pbl(9580)];
-                PackingContainer.CornerX = (float)dr[StringTable.eQo2cF0Pbl(10794)];
-                PackingContainer.CornerY = (float)dr[StringTable.eQo2cF0Pbl(10832)];
-                PackingContainer.CornerZ = (float)dr[StringTable.eQo2cF0Pbl(10870)];
-                PackingContainer.DoorX = (float)dr[StringTable.eQo2cF0Pbl(9662)];
-                PackingContainer.DoorY = (float)dr[StringTable.eQo2cF0Pbl(9676)];
-                PackingContainer.HathpaceHeight = (float)dr[StringTable.eQo2cF0Pbl(9704)];
-                PackingContainer.HathpaceLength = (float)dr[StringTable.eQo2cF0Pbl(9690)];
+                PackingContainer.Name = (string)dr[StringTable.GetString(9278)];
+                PackingContainer.Description = (string)dr[StringTable.GetString(1036)];
+                PackingContainer.XSave = (float)dr[StringTable.GetString(10752)];
+                PackingContainer.YSave = (float)dr[StringTable.GetString(10766)];
+                PackingContainer.ZSave = (float)dr[StringTable.GetString(10780)];
+                PackingContainer.Cost = (float)dr[StringTable.GetString(10198)];
+                PackingContainer.LoadStage = (int)dr[StringTable.GetString(9188)];
+                PackingContainer.Type = (CategoryOfContainer)(int)dr[StringTable.GetString(1916)];
+                PackingContainer.OutX = (float)dr[StringTable.GetString(9242)];
+                PackingContainer.OutY = (float)dr[StringTable.GetString(9254)];
+                PackingContainer.OutZ = (float)dr[StringTable.GetString(9266)];
+                PackingContainer.Weight = (float)dr[StringTable.GetString(10458)];
+                PackingContainer.Maxload = (float)dr[StringTable.GetString(9432)];
+                PackingContainer.InnerX = (float)dr[StringTable.GetString(9450)];
+                PackingContainer.InnerY = (float)dr[StringTable.GetString(9466)];
+                PackingContainer.InnerZ = (float)dr[StringTable.GetString(9482)];
+                PackingContainer.ExtendSizeXwize = (float)dr[StringTable.GetString(9498)];
+                PackingContainer.ExtendSizeZwize = (float)dr[StringTable.GetString(9524)];
+                PackingContainer.MaxPackHeight = (float)dr[StringTable.GetString(9550)];
+                PackingContainer.ForkliftWays = (int)dr[StringTable.GetString(9580)];
+                PackingContainer.CornerX = (float)dr[StringTable.GetString(10794)];
+                PackingContainer.CornerY = (float)dr[StringTable.GetString(10832)];
+                PackingContainer.CornerZ = (float)dr[StringTable.GetString(10870)];
+                PackingContainer.DoorX = (float)dr[StringTable.GetString(9662)];
+                PackingContainer.DoorY = (float)dr[StringTable.GetString(9676)];
+                PackingContainer.HathpaceHeight = (float)dr[StringTable.GetString(9704)];
+                PackingContainer.HathpaceLength = (float)dr[StringTable.GetString(9690)];
 
                 ((Csla.Core.ICheckRules)(PackingContainer)).ResumeRuleChecking();
                 ((Csla.Core.ICheckRules)(PackingContainer)).CheckRules();
@@ -551,7 +551,7 @@ namespace LoadMasterDataImport
         private void ImportLoadingControl(LoadingControlList controls, 
             DataSet dataSet, Guid parentId)
         {
-            DataRow[] drv = dataSet.Tables[StringTable.eQo2cF0Pbl(10028)].Select(string.Format(StringTable.eQo2cF0Pbl(10128), parentId));
+            DataRow[] drv = dataSet.Tables[StringTable.GetString(10028)].Select(string.Format(StringTable.GetString(10128), parentId));
 
             // A task without a control row keeps its default control settings.
             if (drv.Length == 0)
@@ -562,8 +562,8 @@ namespace LoadMasterDataImport
             LoadingControl control = controls[0];
             ((Csla.Core.ICheckRules)(control)).SuppressRuleChecking();
 
-            int useStandardAssisted = (int)dr[StringTable.eQo2cF0Pbl(10908)];
-            int standardForbidden = (int)dr[StringTable.eQo2cF0Pbl(10938)];
+            int useStandardAssisted = (int)dr[StringTable.GetString(10908)];
+            int standardForbidden = (int)dr[StringTable.GetString(10938)];
 
             // StandardFirst wins over the forbidden flag when both are set. Both flags clear gives
             // AssistFirst.
@@ -575,26 +575,26 @@ namespace LoadMasterDataImport
                 control.ContainerSelectMode = ContainerSelectMode.AssistFirst;
 
             // Only the value 1 selects Pyramid, and any other value gives Normal.
-            if ((int)dr[StringTable.eQo2cF0Pbl(10966)] == 1)
+            if ((int)dr[StringTable.GetString(10966)] == 1)
                 control.PileMode = PileMode.Pyramid;
             else control.PileMode = PileMode.Normal;
-            control.CombineDepth = (float)dr[StringTable.eQo2cF0Pbl(11004)];
-            control.PreferStand = (bool)dr[StringTable.eQo2cF0Pbl(11032)];
-            control.LimitSectionSize = (bool)dr[StringTable.eQo2cF0Pbl(11058)];
-            control.MaxSectionSize = (float)dr[StringTable.eQo2cF0Pbl(11094)];
-            control.PreferUnitLoading = (bool)dr[StringTable.eQo2cF0Pbl(11126)];
-            control.AllowPalletPileEachOther = (bool)dr[StringTable.eQo2cF0Pbl(11162)];
-            control.PreferPileSameTypePalletFirst = (bool)dr[StringTable.eQo2cF0Pbl(11186)];
-            control.PilePalletRequiredOverlapRate = (float)dr[StringTable.eQo2cF0Pbl(11236)];
-            control.MinPalletHeight = (float)dr[StringTable.eQo2cF0Pbl(11308)];
-            control.MinAreaRateRequired = (float)dr[StringTable.eQo2cF0Pbl(11348)];
-            control.MixDifferentGroupInOneContainer = (bool)dr[StringTable.eQo2cF0Pbl(11384)];
-            control.DefaultLoadBearingLevelOfMixPallet = (int)dr[StringTable.eQo2cF0Pbl(11422)];
-            control.AllowPackGoodsDirectlyToContainer = (bool)dr[StringTable.eQo2cF0Pbl(11476)];
-            control.PutNakedGoodsOnTheTopOfThePallet = (bool)dr[StringTable.eQo2cF0Pbl(11500)];
+            control.CombineDepth = (float)dr[StringTable.GetString(11004)];
+            control.PreferStand = (bool)dr[StringTable.GetString(11032)];
+            control.LimitSectionSize = (bool)dr[StringTable.GetString(11058)];
+            control.MaxSectionSize = (float)dr[StringTable.GetString(11094)];
+            control.PreferUnitLoading = (bool)dr[StringTable.GetString(11126)];
+            control.AllowPalletPileEachOther = (bool)dr[StringTable.GetString(11162)];
+            control.PreferPileSameTypePalletFirst = (bool)dr[StringTable.GetString(11186)];
+            control.PilePalletRequiredOverlapRate = (float)dr[StringTable.GetString(11236)];
+            control.MinPalletHeight = (float)dr[StringTable.GetString(11308)];
+            control.MinAreaRateRequired = (float)dr[StringTable.GetString(11348)];
+            control.MixDifferentGroupInOneContainer = (bool)dr[StringTable.GetString(11384)];
+            control.DefaultLoadBearingLevelOfMixPallet = (int)dr[StringTable.GetString(11422)];
+            control.AllowPackGoodsDirectlyToContainer = (bool)dr[StringTable.GetString(11476)];
+            control.PutNakedGoodsOnTheTopOfThePallet = (bool)dr[StringTable.GetString(11500)];
             // RestLayerMode is optional, and a null cell leaves the default in place.
-            if (!Convert.IsDBNull(dr[StringTable.eQo2cF0Pbl(11518)]))
-                control.RestLayerMode = (int)dr[StringTable.eQo2cF0Pbl(11518)];
+            if (!Convert.IsDBNull(dr[StringTable.GetString(11518)]))
+                control.RestLayerMode = (int)dr[StringTable.GetString(11518)];
             
             ((Csla.Core.ICheckRules)(control)).ResumeRuleChecking();
             ((Csla.Core.ICheckRules)(control)).CheckRules();
@@ -605,57 +605,57 @@ namespace LoadMasterDataImport
             DataSet dataSet, Guid parentId, int stage)
         {
             // Like containers, units are filtered by parent and stage.
-            DataRow[] drv = dataSet.Tables[StringTable.eQo2cF0Pbl(9138)].Select(string.Format(StringTable.eQo2cF0Pbl(11548), parentId, stage));
+            DataRow[] drv = dataSet.Tables[StringTable.GetString(9138)].Select(string.Format(StringTable.GetString(11548), parentId, stage));
             foreach (DataRow dr in drv)
             {
-                PackedUnit PackedUnit = PackedUnit.CreateNewPackedUnit((Guid)dr[StringTable.eQo2cF0Pbl(9180)]);
+                PackedUnit PackedUnit = PackedUnit.CreateNewPackedUnit((Guid)dr[StringTable.GetString(9180)]);
 
-                PackedUnit.Name = (string)dr[StringTable.eQo2cF0Pbl(426)];
-                PackedUnit.Description = (string)dr[StringTable.eQo2cF0Pbl(1036)];
-                PackedUnit.LoadStage = (int)dr[StringTable.eQo2cF0Pbl(9188)];
-                PackedUnit.Quantity = (int)dr[StringTable.eQo2cF0Pbl(510)];
-                PackedUnit.SequenceNumber = (int)dr[StringTable.eQo2cF0Pbl(9210)];
+                PackedUnit.Name = (string)dr[StringTable.GetString(426)];
+                PackedUnit.Description = (string)dr[StringTable.GetString(1036)];
+                PackedUnit.LoadStage = (int)dr[StringTable.GetString(9188)];
+                PackedUnit.Quantity = (int)dr[StringTable.GetString(510)];
+                PackedUnit.SequenceNumber = (int)dr[StringTable.GetString(9210)];
                 // A null outer size is skipped so the unit keeps its default. Every other field
                 // here is cast directly and throws on DBNull.
-                if (!Convert.IsDBNull(dr[StringTable.eQo2cF0Pbl(9242)]))
+                if (!Convert.IsDBNull(dr[StringTable.GetString(9242)]))
                 {
-                    PackedUnit.OutX = (float)dr[StringTable.eQo2cF0Pbl(9242)];
+                    PackedUnit.OutX = (float)dr[StringTable.GetString(9242)];
                 }
 
-                if (!Convert.IsDBNull(dr[StringTable.eQo2cF0Pbl(9254)]))
+                if (!Convert.IsDBNull(dr[StringTable.GetString(9254)]))
                 {
-                    PackedUnit.OutY = (float)dr[StringTable.eQo2cF0Pbl(9254)];
+                    PackedUnit.OutY = (float)dr[StringTable.GetString(9254)];
                 }
 
-                if (!Convert.IsDBNull(dr[StringTable.eQo2cF0Pbl(9266)]))
+                if (!Convert.IsDBNull(dr[StringTable.GetString(9266)]))
                 {
-                    PackedUnit.OutZ = (float)dr[StringTable.eQo2cF0Pbl(9266)];
+                    PackedUnit.OutZ = (float)dr[StringTable.GetString(9266)];
                 }
-                PackedUnit.ContainerName = (string)dr[StringTable.eQo2cF0Pbl(9278)];
-                PackedUnit.CType = (int)dr[StringTable.eQo2cF0Pbl(1916)];
-                PackedUnit.ContainerOutX = (float)dr[StringTable.eQo2cF0Pbl(9308)];
-                PackedUnit.ContainerOutY = (float)dr[StringTable.eQo2cF0Pbl(9338)];
-                PackedUnit.ContainerOutZ = (float)dr[StringTable.eQo2cF0Pbl(9368)];
-                PackedUnit.ContainerWeight = (float)dr[StringTable.eQo2cF0Pbl(9398)];
-                PackedUnit.Maxload = (float)dr[StringTable.eQo2cF0Pbl(9432)];
-                PackedUnit.InnerX = (float)dr[StringTable.eQo2cF0Pbl(9450)];
-                PackedUnit.InnerY = (float)dr[StringTable.eQo2cF0Pbl(9466)];
-                PackedUnit.InnerZ = (float)dr[StringTable.eQo2cF0Pbl(9482)];
-                PackedUnit.ExtendX = (float)dr[StringTable.eQo2cF0Pbl(9498)];
-                PackedUnit.ExtendZ = (float)dr[StringTable.eQo2cF0Pbl(9524)];
-                PackedUnit.MaxPackHeight = (float)dr[StringTable.eQo2cF0Pbl(9550)];
-                PackedUnit.ForkliftWays = (int)dr[StringTable.eQo2cF0Pbl(9580)];
-                PackedUnit.CornerX = (float)dr[StringTable.eQo2cF0Pbl(9608)];
-                PackedUnit.CornerY = (float)dr[StringTable.eQo2cF0Pbl(9626)];
-                PackedUnit.CornerZ = (float)dr[StringTable.eQo2cF0Pbl(9644)];
-                PackedUnit.DoorX = (float)dr[StringTable.eQo2cF0Pbl(9662)];
-                PackedUnit.DoorY = (float)dr[StringTable.eQo2cF0Pbl(9676)];
-                PackedUnit.HathZ = (float)dr[StringTable.eQo2cF0Pbl(9690)];
-                PackedUnit.HathY = (float)dr[StringTable.eQo2cF0Pbl(9704)];
+                PackedUnit.ContainerName = (string)dr[StringTable.GetString(9278)];
+                PackedUnit.CType = (int)dr[StringTable.GetString(1916)];
+                PackedUnit.ContainerOutX = (float)dr[StringTable.GetString(9308)];
+                PackedUnit.ContainerOutY = (float)dr[StringTable.GetString(9338)];
+                PackedUnit.ContainerOutZ = (float)dr[StringTable.GetString(9368)];
+                PackedUnit.ContainerWeight = (float)dr[StringTable.GetString(9398)];
+                PackedUnit.Maxload = (float)dr[StringTable.GetString(9432)];
+                PackedUnit.InnerX = (float)dr[StringTable.GetString(9450)];
+                PackedUnit.InnerY = (float)dr[StringTable.GetString(9466)];
+                PackedUnit.InnerZ = (float)dr[StringTable.GetString(9482)];
+                PackedUnit.ExtendX = (float)dr[StringTable.GetString(9498)];
+                PackedUnit.ExtendZ = (float)dr[StringTable.GetString(9524)];
+                PackedUnit.MaxPackHeight = (float)dr[StringTable.GetString(9550)];
+                PackedUnit.ForkliftWays = (int)dr[StringTable.GetString(9580)];
+                PackedUnit.CornerX = (float)dr[StringTable.GetString(9608)];
+                PackedUnit.CornerY = (float)dr[StringTable.GetString(9626)];
+                PackedUnit.CornerZ = (float)dr[StringTable.GetString(9644)];
+                PackedUnit.DoorX = (float)dr[StringTable.GetString(9662)];
+                PackedUnit.DoorY = (float)dr[StringTable.GetString(9676)];
+                PackedUnit.HathZ = (float)dr[StringTable.GetString(9690)];
+                PackedUnit.HathY = (float)dr[StringTable.GetString(9704)];
 
                 // Load blocks are attached before rules are checked, so validation sees the
                 // complete unit.
-                ImportLoadBlocks(PackedUnit.LoadBlocks, dataSet, (Guid)dr[StringTable.eQo2cF0Pbl(9180)]);
+                ImportLoadBlocks(PackedUnit.LoadBlocks, dataSet, (Guid)dr[StringTable.GetString(9180)]);
 
                 ((Csla.Core.ICheckRules)(PackedUnit)).ResumeRuleChecking();
                 ((Csla.Core.ICheckRules)(PackedUnit)).CheckRules();
@@ -670,35 +670,35 @@ namespace LoadMasterDataImport
             DataSet dataSet, Guid parentId)
         {
             // Blocks are matched to their unit by the unit's ID.
-            DataRow[] drv = dataSet.Tables[StringTable.eQo2cF0Pbl(10054)].Select(string.Format(StringTable.eQo2cF0Pbl(11620), parentId));
+            DataRow[] drv = dataSet.Tables[StringTable.GetString(10054)].Select(string.Format(StringTable.GetString(11620), parentId));
             foreach (DataRow dr in drv)
             {
                 LoadBlock block = LoadBlock.CreateLoadBlock();
 
                 ((Csla.Core.ICheckRules)(block)).SuppressRuleChecking();
-                block.BlockNo = (int)dr[StringTable.eQo2cF0Pbl(11646)];
-                block.GoodsName = (string)dr[StringTable.eQo2cF0Pbl(11664)];
-                block.GWidth = (float)dr[StringTable.eQo2cF0Pbl(11694)];
-                block.GHeight = (float)dr[StringTable.eQo2cF0Pbl(11708)];
-                block.GLength = (float)dr[StringTable.eQo2cF0Pbl(11722)];
-                block.LocType = (int)dr[StringTable.eQo2cF0Pbl(11736)];
-                block.XInterstice = (float)dr[StringTable.eQo2cF0Pbl(11754)];
-                block.ZInterstice = (float)dr[StringTable.eQo2cF0Pbl(11780)];
-                block.XPos = (float)dr[StringTable.eQo2cF0Pbl(11806)];
-                block.YPos = (float)dr[StringTable.eQo2cF0Pbl(11818)];
-                block.ZPos = (float)dr[StringTable.eQo2cF0Pbl(11830)];
-                block.XNum = (int)dr[StringTable.eQo2cF0Pbl(11842)];
-                block.YNum = (int)dr[StringTable.eQo2cF0Pbl(11854)];
-                block.ZNum = (int)dr[StringTable.eQo2cF0Pbl(11866)];
-                block.GColor = (int)dr[StringTable.eQo2cF0Pbl(10474)];
-                block.GoodsDescription = (string)dr[StringTable.eQo2cF0Pbl(11878)];
+                block.BlockNo = (int)dr[StringTable.GetString(11646)];
+                block.GoodsName = (string)dr[StringTable.GetString(11664)];
+                block.GWidth = (float)dr[StringTable.GetString(11694)];
+                block.GHeight = (float)dr[StringTable.GetString(11708)];
+                block.GLength = (float)dr[StringTable.GetString(11722)];
+                block.LocType = (int)dr[StringTable.GetString(11736)];
+                block.XInterstice = (float)dr[StringTable.GetString(11754)];
+                block.ZInterstice = (float)dr[StringTable.GetString(11780)];
+                block.XPos = (float)dr[StringTable.GetString(11806)];
+                block.YPos = (float)dr[StringTable.GetString(11818)];
+                block.ZPos = (float)dr[StringTable.GetString(11830)];
+                block.XNum = (int)dr[StringTable.GetString(11842)];
+                block.YNum = (int)dr[StringTable.GetString(11854)];
+                block.ZNum = (int)dr[StringTable.GetString(11866)];
+                block.GColor = (int)dr[StringTable.GetString(10474)];
+                block.GoodsDescription = (string)dr[StringTable.GetString(11878)];
                 // Each row holds the weight of the whole block, and this spreads it over its
                 // XNum*YNum*ZNum items. For example, 120 over a 2x3x4 block gives 5 per item. If
                 // any count is 0, float division yields Infinity or NaN instead of throwing.
-                block.GWeight = ((float)dr[StringTable.eQo2cF0Pbl(10458)]) / (block.XNum * block.YNum * block.ZNum);
-                block.NestUnitRef = (Guid)dr[StringTable.eQo2cF0Pbl(11922)];
+                block.GWeight = ((float)dr[StringTable.GetString(10458)]) / (block.XNum * block.YNum * block.ZNum);
+                block.NestUnitRef = (Guid)dr[StringTable.GetString(11922)];
 
-                block.IsSimple = (bool)dr[StringTable.eQo2cF0Pbl(11960)];
+                block.IsSimple = (bool)dr[StringTable.GetString(11960)];
 
                 ((Csla.Core.ICheckRules)(block)).ResumeRuleChecking();
                 ((Csla.Core.ICheckRules)(block)).CheckRules();

@@ -1,4 +1,5 @@
 using System;
+using LoadMaster.DataAccess;
 
 namespace LoadMaster.BusinessObject
 {
@@ -9,20 +10,34 @@ namespace LoadMaster.BusinessObject
     /// </summary>
     public sealed class SmartUnit
     {
+        /// <summary>
+        /// The units a user can choose, by the index that the user profile keeps. Index 1, metres
+        /// and kilograms, is a new profile's.
+        /// </summary>
+        public static readonly string[] SizeUnitNames = { "mm", "m", "cm", "in", "ft" };
+
+        private static readonly float[] SizeMultiplies = { 1000f, 1f, 100f, 39.3700787f, 3.2808399f };
+
+        public static readonly string[] WeightUnitNames = { "g", "kg", "t", "lb" };
+
+        private static readonly float[] WeightMultiplies = { 1000f, 1f, 0.001f, 2.20462262f };
+
         private static readonly SmartUnit _instance = new SmartUnit();
 
         private SmartUnit()
         {
-            CurrentSizeUnitName = "m";
-            CurrentSizeMultiply = 1f;
-            CurrentWeightUnitName = "kg";
-            CurrentWeightMultiply = 1f;
+            Apply(new UserProfileDto { SizeUnitIndex = 1, WeightUnitIndex = 1 });
         }
 
         public static SmartUnit Instance
         {
             get { return _instance; }
         }
+
+        /// <summary>
+        /// The signed-in user's profile: units, language and theme.
+        /// </summary>
+        public UserProfileDto Profile { get; private set; }
 
         public string CurrentSizeUnitName { get; private set; }
 
@@ -33,7 +48,41 @@ namespace LoadMaster.BusinessObject
         public float CurrentWeightMultiply { get; private set; }
 
         /// <summary>
-        /// A stored size in the current unit, to the millimetre.
+        /// Reads the user's profile and takes its units.
+        /// </summary>
+        public void LoadProfile(string userName)
+        {
+            using (IDalManager dalManager = DalFactory.GetManager(DataAccess.Database.CompanyFrameWork))
+            {
+                UserProfileDto profile = dalManager.GetProvider<IUserProfileDal>().Fetch(userName);
+                profile.UserName = userName;
+                Apply(profile);
+            }
+        }
+
+        /// <summary>
+        /// Stores the profile as changed and takes its units.
+        /// </summary>
+        public void SaveProfile()
+        {
+            using (IDalManager dalManager = DalFactory.GetManager(DataAccess.Database.CompanyFrameWork))
+            {
+                dalManager.GetProvider<IUserProfileDal>().Update(Profile);
+            }
+            Apply(Profile);
+        }
+
+        private void Apply(UserProfileDto profile)
+        {
+            Profile = profile;
+            CurrentSizeUnitName = SizeUnitNames[profile.SizeUnitIndex];
+            CurrentSizeMultiply = SizeMultiplies[profile.SizeUnitIndex];
+            CurrentWeightUnitName = WeightUnitNames[profile.WeightUnitIndex];
+            CurrentWeightMultiply = WeightMultiplies[profile.WeightUnitIndex];
+        }
+
+        /// <summary>
+        /// A stored size in the current unit, to three decimals.
         /// </summary>
         public float GetSizeWithFitAccuacy(float size)
         {
@@ -41,7 +90,7 @@ namespace LoadMaster.BusinessObject
         }
 
         /// <summary>
-        /// A stored weight in the current unit, to the gram.
+        /// A stored weight in the current unit, to three decimals.
         /// </summary>
         public float GetWeightWithFitAccuacy(float weight)
         {

@@ -186,6 +186,55 @@ namespace LoadMaster.Win
     }
 
     /// <summary>
+    /// Chooses the units that sizes and weights are shown and entered in; the user's profile keeps
+    /// them.
+    /// </summary>
+    public class UnitsForm : DialogForm
+    {
+        private readonly ComboBox size;
+        private readonly ComboBox weight;
+
+        public UnitsForm() : base(ApplicationStrings.Units.Replace("&", string.Empty).TrimEnd('.'))
+        {
+            size = AddField("SizeUnit", ApplicationStrings.SizeUnit, new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList });
+            weight = AddField("WeightUnit", ApplicationStrings.WeightUnit, new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList });
+            size.Items.AddRange(SmartUnit.SizeUnitNames);
+            weight.Items.AddRange(SmartUnit.WeightUnitNames);
+            size.SelectedIndex = SmartUnit.Instance.Profile.SizeUnitIndex;
+            weight.SelectedIndex = SmartUnit.Instance.Profile.WeightUnitIndex;
+        }
+
+        protected override bool Apply()
+        {
+            SmartUnit.Instance.Profile.SizeUnitIndex = size.SelectedIndex;
+            SmartUnit.Instance.Profile.WeightUnitIndex = weight.SelectedIndex;
+            SmartUnit.Instance.SaveProfile();
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Mails a question or a remark to the vendor.
+    /// </summary>
+    public class VendorMailForm : DialogForm
+    {
+        private readonly TextBox title;
+        private readonly TextBox details;
+
+        public VendorMailForm() : base(ApplicationStrings.ContactVendor.Replace("&", string.Empty).TrimEnd('.'))
+        {
+            title = AddText("MailTitle", ApplicationStrings.Subject);
+            details = AddField("Details", ApplicationStrings.Details, new TextBox { Multiline = true, Height = 100 });
+        }
+
+        protected override bool Apply()
+        {
+            InformVendorCommand.Inform(title.Text, details.Text);
+            return true;
+        }
+    }
+
+    /// <summary>
     /// Adds a member with roles to the signed-in member's company.
     /// </summary>
     public class MemberForm : DialogForm

@@ -1,12 +1,16 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Bootstrap;
 using LoadMaster.BusinessObject;
 using LoadMaster.DataAccess;
 using LoadMaster.Localization;
+using LoadMasterDataImport;
 using Telerik.WinControls.UI;
+using Telerik.WinControls.UI.Localization;
 
 namespace LoadMaster.Win
 {
@@ -30,6 +34,7 @@ namespace LoadMaster.Win
             ClientSize = new System.Drawing.Size(1100, 700);
             var menu = new MenuStrip { Name = "Menu" };
             menu.Items.Add(Menu(ApplicationStrings.File,
+                Item("ImportOldData", ApplicationStrings.ImportOldData, ImportOldData),
                 Item("Exit", ApplicationStrings.Exit, Close)));
             menu.Items.Add(Menu(ApplicationStrings.Data,
                 Item("GoodsTypes", ApplicationStrings.GoodsTypes, EditGoodsTypes),
@@ -45,7 +50,16 @@ namespace LoadMaster.Win
                 Item("DeleteTask", ApplicationStrings.DeleteTask, DeleteTask)));
             menu.Items.Add(Menu(ApplicationStrings.UserMenu,
                 Item("ChangePassword", ApplicationStrings.ChangePassword, () => ShowDialog(new ChangePasswordForm())),
-                Item("AddMember", ApplicationStrings.AddMember, () => ShowDialog(new MemberForm()))));
+                Item("AddMember", ApplicationStrings.AddMember, () => ShowDialog(new MemberForm())),
+                Item("Units", ApplicationStrings.Units, () =>
+                {
+                    ShowDialog(new UnitsForm());
+                    if (taskTree.SelectedNode != null)
+                        ShowDetail(taskTree.SelectedNode);
+                }),
+                Item("en-US", new CultureInfo("en-US").NativeName, () => ChooseLanguage("en-US")),
+                Item("zh-TW", new CultureInfo("zh-TW").NativeName, () => ChooseLanguage("zh-TW")),
+                Item("ContactVendor", ApplicationStrings.ContactVendor, () => ShowDialog(new VendorMailForm()))));
             var status = new StatusStrip();
             status.Items.Add(label);
             taskTree.AfterSelect += (s, e) => ShowDetail(e.Node);
@@ -99,6 +113,48 @@ namespace LoadMaster.Win
                 }
             }
             ReferenceDataCache.InitGoodsType();
+            SmartUnit.Instance.LoadProfile(Csla.ApplicationContext.User.Identity.Name);
+            SetLanguage(SmartUnit.Instance.Profile.Culture);
+            LoadTasks();
+        }
+
+        /// <summary>
+        /// The user's language, kept in the profile.
+        /// </summary>
+        private void ChooseLanguage(string culture)
+        {
+            SmartUnit.Instance.Profile.Culture = culture;
+            SmartUnit.Instance.SaveProfile();
+            SetLanguage(culture);
+        }
+
+        /// <summary>
+        /// The grids show their own texts in the language; Traditional Chinese has its own texts,
+        /// every other language the English ones.
+        /// </summary>
+        private void SetLanguage(string culture)
+        {
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo(culture);
+            RadGridLocalizationProvider.CurrentProvider = culture == "zh-TW"
+                ? new MyTraditionalChineseRadGridLocalizationProvider()
+                : (RadGridLocalizationProvider)new MyEnglishRadGridLocalizationProvider();
+            detail.Invalidate(true);
+        }
+
+        /// <summary>
+        /// Imports the goods types, container types and tasks of an old database file.
+        /// </summary>
+        private void ImportOldData()
+        {
+            using (var dialog = new OpenFileDialog())
+            {
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                using (new StatusBusy(ApplicationStrings.Importing))
+                {
+                    new DataImporter(dialog.FileName).ImportAll();
+                }
+            }
             LoadTasks();
         }
 

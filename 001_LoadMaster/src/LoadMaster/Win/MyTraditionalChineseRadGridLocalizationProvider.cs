@@ -149,20 +149,14 @@ namespace LoadMaster.Win
           return Resources.MyTraditionalChineseRadGridLocalizationProvider024;
         case "AcceptText":
           return Resources.MyTraditionalChineseRadGridLocalizationProvider025;
-        // RowIndent reuses the resource returned for FilterFunctionIsNotEmpty, so editing that
-        // resource changes both texts.
         case "RowIndent":
-          return Resources.MyTraditionalChineseRadGridLocalizationProvider017;
+          return Resources.MyTraditionalChineseRadGridLocalizationProvider242;
         case "ClearGrouping":
           return Resources.MyTraditionalChineseRadGridLocalizationProvider191;
-        // DragToGroupingLabel reuses the resource returned for FilterFunctionGreaterThan, so the
-        // two texts always match unless one case is pointed at a different resource.
         case "DragToGroupingLabel":
-          return Resources.MyTraditionalChineseRadGridLocalizationProvider003;
-        // GroupLabel reuses the resource returned for SortAscending, so editing that resource
-        // changes both texts.
+          return Resources.MyTraditionalChineseRadGridLocalizationProvider241;
         case "GroupLabel":
-          return Resources.MyTraditionalChineseRadGridLocalizationProvider187;
+          return Resources.MyTraditionalChineseRadGridLocalizationProvider243;
         case "NextPage":
           return Resources.MyTraditionalChineseRadGridLocalizationProvider210;
         case "Of":
