@@ -22,7 +22,7 @@ namespace LoadMaster.Win
 
         public DialogForm(string title)
         {
-            Text = title;
+            Text = Caption(title);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;
             MinimizeBox = MaximizeBox = false;
@@ -46,6 +46,21 @@ namespace LoadMaster.Win
         public RadButton OkButton { get; }
 
         protected FlowLayoutPanel Buttons { get; }
+
+        /// <summary>
+        /// A menu text as a window title: without its access key and its trailing dots.
+        /// </summary>
+        internal static string Caption(string menuText)
+        {
+            return menuText.Replace("&", string.Empty).TrimEnd('.');
+        }
+
+        internal static RadButton Button(string name, string text, Action act)
+        {
+            var button = new RadButton { Name = name, Text = text, AutoSize = true };
+            button.Click += (s, e) => act();
+            return button;
+        }
 
         protected T AddField<T>(string name, string caption, T editor) where T : Control
         {
@@ -162,7 +177,7 @@ namespace LoadMaster.Win
         private readonly TextBox oldPassword;
         private readonly TextBox newPassword;
 
-        public ChangePasswordForm() : base(ApplicationStrings.ChangePassword.Replace("&", string.Empty).TrimEnd('.'))
+        public ChangePasswordForm() : base(ApplicationStrings.ChangePassword)
         {
             oldPassword = AddText("OldPassword", ApplicationStrings.OldPassword, true);
             newPassword = AddText("NewPassword", ApplicationStrings.NewPassword, true);
@@ -194,7 +209,7 @@ namespace LoadMaster.Win
         private readonly ComboBox size;
         private readonly ComboBox weight;
 
-        public UnitsForm() : base(ApplicationStrings.Units.Replace("&", string.Empty).TrimEnd('.'))
+        public UnitsForm() : base(ApplicationStrings.Units)
         {
             size = AddField("SizeUnit", ApplicationStrings.SizeUnit, new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList });
             weight = AddField("WeightUnit", ApplicationStrings.WeightUnit, new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList });
@@ -221,7 +236,7 @@ namespace LoadMaster.Win
         private readonly TextBox title;
         private readonly TextBox details;
 
-        public VendorMailForm() : base(ApplicationStrings.ContactVendor.Replace("&", string.Empty).TrimEnd('.'))
+        public VendorMailForm() : base(ApplicationStrings.ContactVendor)
         {
             title = AddText("MailTitle", ApplicationStrings.Subject);
             details = AddField("Details", ApplicationStrings.Details, new TextBox { Multiline = true, Height = 100 });
@@ -242,7 +257,7 @@ namespace LoadMaster.Win
         private readonly NewClientMemberData member = NewClientMemberData.CreateNewClientMemberData();
         private readonly BindingSource binding = new BindingSource();
 
-        public MemberForm() : base(ApplicationStrings.AddMember.Replace("&", string.Empty).TrimEnd('.'))
+        public MemberForm() : base(ApplicationStrings.AddMember)
         {
             binding.DataSource = member;
             var provider = new ErrorProvider { DataSource = binding };
@@ -268,7 +283,7 @@ namespace LoadMaster.Win
         private readonly TextBox name;
         private readonly ComboBox type;
 
-        public TaskForm() : base(ApplicationStrings.NewTask.Replace("&", string.Empty).TrimEnd('.'))
+        public TaskForm() : base(ApplicationStrings.NewTask)
         {
             name = AddText("TaskName", ApplicationStrings.Name);
             type = AddField("TaskType", ApplicationStrings.TaskType, new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, DataSource = Enum.GetValues(typeof(TaskType)) });
@@ -328,17 +343,17 @@ namespace LoadMaster.Win
         public ListEditorForm(string title, IBindingList list, Func<IBindingList, IBindingList> save)
         {
             this.save = save;
-            Text = title.Replace("&", string.Empty).TrimEnd('.');
+            Text = DialogForm.Caption(title);
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new System.Drawing.Size(900, 480);
             binding.DataSource = list;
             Grid = new RadGridView { Name = "Grid", Dock = DockStyle.Fill, DataSource = binding, AllowUserToAddRows = false };
             Message = new Label { Name = "Message", Dock = DockStyle.Bottom, Height = 40, ForeColor = System.Drawing.Color.Firebrick };
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36 };
-            buttons.Controls.Add(Button("AddButton", ApplicationStrings.Add, () => binding.AddNew()));
-            buttons.Controls.Add(Button("DeleteButton", ApplicationStrings.Delete, () => { if (binding.Current != null) binding.RemoveCurrent(); }));
-            buttons.Controls.Add(Button("SaveButton", ApplicationStrings.Save, Save));
-            buttons.Controls.Add(Button("CloseButton", ApplicationStrings.Close, Close));
+            buttons.Controls.Add(DialogForm.Button("AddButton", ApplicationStrings.Add, () => binding.AddNew()));
+            buttons.Controls.Add(DialogForm.Button("DeleteButton", ApplicationStrings.Delete, () => { if (binding.Current != null) binding.RemoveCurrent(); }));
+            buttons.Controls.Add(DialogForm.Button("SaveButton", ApplicationStrings.Save, Save));
+            buttons.Controls.Add(DialogForm.Button("CloseButton", ApplicationStrings.Close, Close));
             Controls.Add(Grid);
             Controls.Add(Message);
             Controls.Add(buttons);
@@ -364,13 +379,6 @@ namespace LoadMaster.Win
                 binding.DataSource = null;
             }
             base.Dispose(disposing);
-        }
-
-        private RadButton Button(string name, string text, Action act)
-        {
-            var button = new RadButton { Name = name, Text = text, AutoSize = true };
-            button.Click += (s, e) => act();
-            return button;
         }
 
         private void Save()

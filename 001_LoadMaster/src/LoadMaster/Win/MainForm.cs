@@ -384,9 +384,17 @@ namespace LoadMaster.Win
                 u.Quantity,
                 Goods = u.GQuantity,
                 Weight = u.GWeightKg,
-                VolumeUtilization = u.InnerX * u.InnerY * u.InnerZ > 0
-                    ? u.LoadBlocks.Sum(b => b.XSize * b.YSize * b.ZSize) / (u.InnerX * u.InnerY * u.InnerZ) : 0f
+                VolumeUtilization = VolumeUtilization(u)
             }).ToList();
+        }
+
+        /// <summary>
+        /// The share of the unit's room that its blocks take.
+        /// </summary>
+        internal static float VolumeUtilization(PackedUnit unit)
+        {
+            float room = unit.InnerX * unit.InnerY * unit.InnerZ;
+            return room > 0 ? unit.LoadBlocks.Sum(b => b.XSize * b.YSize * b.ZSize) / room : 0f;
         }
 
         private static ToolStripMenuItem Menu(string text, params ToolStripItem[] items)

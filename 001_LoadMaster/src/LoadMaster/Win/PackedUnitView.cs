@@ -40,9 +40,9 @@ namespace LoadMaster.Win
             tools.Controls.Add(step);
             tools.Controls.Add(new Label { Text = ApplicationStrings.Orientation, AutoSize = true });
             tools.Controls.Add(orientation);
-            tools.Controls.Add(Button("TurnButton", ApplicationStrings.Turn, Turn));
-            tools.Controls.Add(Button("UndoButton", ApplicationStrings.Undo, () => Move(done, undone, c => c.UnDo())));
-            tools.Controls.Add(Button("RedoButton", ApplicationStrings.Redo, () => Move(undone, done, c => c.ReDo())));
+            tools.Controls.Add(DialogForm.Button("TurnButton", ApplicationStrings.Turn, Turn));
+            tools.Controls.Add(DialogForm.Button("UndoButton", ApplicationStrings.Undo, () => Move(done, undone, c => c.UnDo())));
+            tools.Controls.Add(DialogForm.Button("RedoButton", ApplicationStrings.Redo, () => Move(undone, done, c => c.ReDo())));
             Controls.Add(picture);
             Controls.Add(Blocks);
             Controls.Add(tools);
@@ -99,13 +99,6 @@ namespace LoadMaster.Win
             ICommand command = from.Pop();
             act(command);
             to.Push(command);
-        }
-
-        private static RadButton Button(string name, string text, Action act)
-        {
-            var button = new RadButton { Name = name, Text = text, AutoSize = true };
-            button.Click += (s, e) => act();
-            return button;
         }
     }
 }

@@ -26,10 +26,9 @@ namespace LoadMaster.Win
             Add(title, 14);
             foreach (PackedUnit unit in units)
             {
-                float room = unit.InnerX * unit.InnerY * unit.InnerZ;
                 Add(captions.Name + ": " + unit.Name, 11);
                 Add(string.Format("{0}: {1}   {2}: {3:0.00}%   {4}: {5} {6}", captions.PackedGoodsQuantity, unit.GQuantity, captions.VolUseRate,
-                    room > 0 ? unit.LoadBlocks.Sum(b => b.XSize * b.YSize * b.ZSize) / room * 100 : 0, captions.Weight, unit.GWeightKg, captions.UnitOfWeight), 9);
+                    MainForm.VolumeUtilization(unit) * 100, captions.Weight, unit.GWeightKg, captions.UnitOfWeight), 9);
                 AddPicture(unit.GlobalImage);
                 foreach (LoadBlock block in unit.LoadBlocks)
                 {
