@@ -1,5 +1,7 @@
 // Stand-in for Telerik UI for WinForms: each Rad* control is the matching Windows Forms control.
+using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Telerik.WinControls.UI.Localization;
 
@@ -60,6 +62,28 @@ namespace Telerik.WinControls.UI
         public string NoDataText
         {
             get { return RadGridLocalizationProvider.CurrentProvider.GetLocalizedString(RadGridStringId.NoDataText); }
+        }
+
+        /// <summary>
+        /// An enum property is chosen from a drop-down of the enum's names.
+        /// </summary>
+        protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
+        {
+            foreach (DataGridViewColumn column in Columns.Cast<DataGridViewColumn>().Where(c => c.ValueType != null && c.ValueType.IsEnum && !(c is DataGridViewComboBoxColumn)).ToList())
+            {
+                int index = column.Index;
+                Columns.Remove(column);
+                Columns.Insert(index, new DataGridViewComboBoxColumn
+                {
+                    Name = column.Name,
+                    HeaderText = column.HeaderText,
+                    DataPropertyName = column.DataPropertyName,
+                    ValueType = column.ValueType,
+                    DataSource = Enum.GetValues(column.ValueType),
+                    ReadOnly = column.ReadOnly
+                });
+            }
+            base.OnDataBindingComplete(e);
         }
 
         protected override void OnPaint(PaintEventArgs e)

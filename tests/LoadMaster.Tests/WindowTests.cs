@@ -161,6 +161,7 @@ namespace LoadMaster.Tests
         {
             MainForm main = Ui.OpenMainWindow(out _);
             string refused = null, rowError = null;
+            string[] kindNames = null;
             Ui.OnNextDialog(form =>
             {
                 var editor = (ListEditorForm)form;
@@ -197,6 +198,12 @@ namespace LoadMaster.Tests
                 var editor = (ListEditorForm)form;
                 Ui.Click(editor, "AddButton");
                 var box = (ContainerType)editor.List[0];
+                editor.Grid.CurrentCell = editor.Grid.Rows[0].Cells["Type"];
+                editor.Grid.BeginEdit(true);
+                var kinds = (ComboBox)editor.Grid.EditingControl;
+                kindNames = kinds.Items.Cast<object>().Select(kind => kinds.GetItemText(kind)).ToArray();
+                kinds.SelectedItem = CategoryOfContainer.Container;
+                editor.Grid.EndEdit();
                 box.Name = "20GP";
                 box.InnerX = box.InnerY = box.InnerZ = 2;
                 box.Maxload = 20000;
@@ -204,14 +211,24 @@ namespace LoadMaster.Tests
                 Ui.Click(editor, "CloseButton");
             });
             Ui.Menu(main, "ContainerTypes");
-            Assert.Equal("20GP", ContainerTypeList.GetContainerTypeList().Single().Name);
+            Assert.Equal(Enum.GetNames(typeof(CategoryOfContainer)), kindNames);
+            Assert.Equal(new[] { "20GP", "Container" }, ContainerTypeList.GetContainerTypeList().Select(t => new[] { t.Name, t.Type.ToString() }).Single());
             main.Close();
         }
 
         [Fact]
         public void A_task_is_created_filled_saved_and_computed_from_the_window()
         {
-            MainForm main = Ui.OpenMainWindow(out _);
+            MainForm main = Ui.OpenMainWindow(out _, () =>
+            {
+                GoodsTypeList goodsTypes = GoodsTypeList.GetGoodsTypeList();
+                GoodsType drum = GoodsType.NewGoodsType();
+                drum.Name = "drum";
+                drum.Length = drum.Width = 0.5f;
+                drum.Height = 1.0f;
+                goodsTypes.Add(drum);
+                goodsTypes.Save();
+            });
             ContainerTypeList types = Bootstrap.ReferenceDataCache.GetContainerTypeList();
             ContainerType box = ContainerType.NewContainerType();
             box.Name = "20GP";
@@ -219,12 +236,34 @@ namespace LoadMaster.Tests
             box.InnerY = box.OutY = 2.39f;
             box.InnerZ = box.OutZ = 5.9f;
             box.Maxload = 28000;
+            ContainerType pallet = ContainerType.NewContainerType();
+            pallet.Name = "pallet";
+            pallet.Type = CategoryOfContainer.FlatPallet;
+            pallet.InnerX = pallet.OutX = 1.0f;
+            pallet.InnerY = pallet.OutY = 0.12f;
+            pallet.InnerZ = pallet.OutZ = 1.2f;
+            pallet.Maxload = 1000;
+            pallet.MaxPackHeight = 1.5f;
+            pallet.ForkliftWays = 2;
             types.Add(box);
+            types.Add(pallet);
             Bootstrap.ReferenceDataCache.SetContainerTypeList(types.Save());
+            Action<string, int, bool> pick = (name, quantity, interim) =>
+            {
+                Ui.OnNextDialog(form =>
+                {
+                    var items = Ui.Find<ComboBox>(form, "Item");
+                    items.SelectedIndex = items.FindStringExact(name);
+                    Ui.Find<NumericUpDown>(form, "Quantity").Value = quantity;
+                    Ui.Find<CheckBox>(form, "Interim").Checked = interim;
+                    Ui.Click(form, "OkButton");
+                });
+            };
 
             Ui.OnNextDialog(form =>
             {
                 Ui.Find<TextBox>(form, "TaskName").Text = "shipment";
+                Ui.Find<ComboBox>(form, "TaskType").SelectedItem = TaskType.TwoStepLoading;
                 Ui.Click(form, "OkButton");
             });
             Ui.Menu(main, "NewTask");
@@ -233,24 +272,32 @@ namespace LoadMaster.Tests
             line.Name = "carton";
             line.Length = 0.6f;
             line.Width = 0.4f;
-            line.Height = 0.3f;
-            line.Quantity = 40;
-            Ui.OnNextDialog(form =>
-            {
-                Ui.Find<NumericUpDown>(form, "Quantity").Value = 2;
-                Ui.Click(form, "OkButton");
-            });
+            line.Height = 1.0f;
+            line.Quantity = 10;
+            pick("drum", 30, false);
+            Ui.Menu(main, "AddGoodsOfType");
+            foreach (PackingGoods goods in main.Task.PackingGoodsList)
+                goods.CaseInterim = InterimCaseMode.AutoSelectPalletOrBox;
+            pick("20GP", 1, false);
+            Ui.Menu(main, "AddContainer");
+            pick("pallet", 10, true);
             Ui.Menu(main, "AddContainer");
             Ui.Menu(main, "SaveTask");
+            main.TaskTree.SelectedNode = main.TaskTree.Nodes.Find(TreeViewNodeType.LoadingSulution.ToString(), true).Single();
             Ui.Menu(main, "Compute");
+            Assert.Equal(TreeViewNodeType.LoadingSulution.ToString(), main.TaskTree.SelectedNode?.Name);
+            var results = Ui.Find<RadGridView>(main.Detail, "DetailView");
             Ui.Menu(main, "SaveTask");
 
+            Assert.Equal(new[] { "carton", "drum" }, main.Task.PackingGoodsList.Select(g => g.Name));
+            Assert.NotEmpty(main.Task.InterimPackedUnits);
+            Assert.Equal(main.Task.PackedUnits.Count + main.Task.InterimPackedUnits.Count, results.Rows.Count);
+            Assert.All(results.Rows.Cast<DataGridViewRow>(), row => Assert.InRange((float)row.Cells["VolumeUtilization"].Value, 0.01f, 1f));
             TreeNode units = main.TaskTree.Nodes.Find(TreeViewNodeType.PackedUnitList.ToString(), true).Single();
-            Assert.NotEmpty(units.Nodes);
             main.TaskTree.SelectedNode = units.Nodes[0];
             var blocks = Ui.Find<DataGridView>(main.Detail, "Blocks");
             Assert.True(blocks.Rows.Count > 0);
-            Assert.Equal(40, LoadingTask.GetLoadingTask(main.Task.ID).PackedUnits.Sum(u => u.GQuantity * u.Quantity));
+            Assert.Equal(40, LoadingTask.GetLoadingTask(main.Task.ID).PackedUnits.Sum(u => u.Quantity * u.LoadBlocks.Sum(b => b.GoodsNumber * (b.NestPackedUnit == null ? 1 : b.NestPackedUnit.GQuantity))));
             main.Close();
         }
 

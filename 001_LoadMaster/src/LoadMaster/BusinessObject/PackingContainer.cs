@@ -270,7 +270,8 @@ namespace LoadMaster.BusinessObject
 
         /// <summary>
         /// The container as the planning engine takes it: a pallet, a high-low platform, a rail
-        /// car or a box, with the stock as its quantity.
+        /// car or a box, with the stock as its quantity. A container type holds no wrapping, so a
+        /// pallet's unit loads get none.
         /// </summary>
         public Container ToContainer()
         {
@@ -279,7 +280,7 @@ namespace LoadMaster.BusinessObject
             {
                 case CategoryOfContainer.FlatPallet:
                     container = new PalletContainer(ID, Name, ID, Cost, OutZ, OutX, OutY, Weight, Maxload,
-                        ExtendSizeZwize, ExtendSizeXwize, MaxPackHeight, OutY, ForkliftWays);
+                        ExtendSizeZwize, ExtendSizeXwize, MaxPackHeight, 0f, ForkliftWays);
                     break;
                 case CategoryOfContainer.Flatform:
                     container = new HighLowPlatformContainer(ID, Name, ID, Cost, OutZ, OutX, OutY, Weight, Maxload,

@@ -310,7 +310,7 @@ namespace LoadMaster.Win
 
         public PickForm(string title, IList choices, bool withStage) : base(title)
         {
-            items = AddField("Item", ApplicationStrings.Name, new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, DataSource = choices });
+            items = AddField("Item", ApplicationStrings.Name, new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, DataSource = choices, DisplayMember = "Name" });
             quantity = AddField("Quantity", ApplicationStrings.Quantity, new NumericUpDown { Minimum = 1, Maximum = 1000000, Value = 1 });
             interim = AddField("Interim", ApplicationStrings.InterimStage, new CheckBox { Enabled = withStage });
         }

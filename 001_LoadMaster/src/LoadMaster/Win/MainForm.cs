@@ -262,7 +262,8 @@ namespace LoadMaster.Win
         }
 
         /// <summary>
-        /// Runs a change on the open task and shows the task again.
+        /// Runs a change on the open task and shows the task again, with the node selected before
+        /// showing its part as it is now.
         /// </summary>
         private void WithTask(Action<LoadingTask> change)
         {
@@ -272,8 +273,20 @@ namespace LoadMaster.Win
             TreeNode node = taskTree.Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Tag is LoadingTask current && current.ID == task.ID);
             if (node != null)
             {
+                var place = new System.Collections.Generic.Stack<int>();
+                TreeNode selected = taskTree.SelectedNode;
+                for (; selected != null && selected != node; selected = selected.Parent)
+                    place.Push(selected.Index);
                 node.Text = task.Name;
                 FillTaskNode(node);
+                if (selected == null)
+                    return;
+                while (place.Count > 0 && place.Peek() < selected.Nodes.Count)
+                    selected = selected.Nodes[place.Pop()];
+                if (taskTree.SelectedNode == selected)
+                    ShowDetail(selected);
+                else
+                    taskTree.SelectedNode = selected;
             }
         }
 
@@ -383,17 +396,19 @@ namespace LoadMaster.Win
                 u.ContainerName,
                 u.Quantity,
                 Goods = u.GQuantity,
-                Weight = u.GWeightKg,
+                Weight = SmartUnit.Instance.GetWeightWithFitAccuacy(u.GWeightKg),
                 VolumeUtilization = VolumeUtilization(u)
             }).ToList();
         }
 
         /// <summary>
-        /// The share of the unit's room that its blocks take.
+        /// The share of the unit's room that its blocks take; a pallet's room goes up to its max
+        /// pack height.
         /// </summary>
         internal static float VolumeUtilization(PackedUnit unit)
         {
-            float room = unit.InnerX * unit.InnerY * unit.InnerZ;
+            float height = unit.CType == (int)CategoryOfContainer.FlatPallet ? unit.MaxPackHeight : unit.InnerY;
+            float room = unit.InnerX * height * unit.InnerZ;
             return room > 0 ? unit.LoadBlocks.Sum(b => b.XSize * b.YSize * b.ZSize) / room : 0f;
         }
 

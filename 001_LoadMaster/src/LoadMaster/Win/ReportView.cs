@@ -28,7 +28,7 @@ namespace LoadMaster.Win
             {
                 Add(captions.Name + ": " + unit.Name, 11);
                 Add(string.Format("{0}: {1}   {2}: {3:0.00}%   {4}: {5} {6}", captions.PackedGoodsQuantity, unit.GQuantity, captions.VolUseRate,
-                    MainForm.VolumeUtilization(unit) * 100, captions.Weight, unit.GWeightKg, captions.UnitOfWeight), 9);
+                    MainForm.VolumeUtilization(unit) * 100, captions.Weight, SmartUnit.Instance.GetWeightWithFitAccuacy(unit.GWeightKg), captions.UnitOfWeight), 9);
                 AddPicture(unit.GlobalImage);
                 foreach (LoadBlock block in unit.LoadBlocks)
                 {
