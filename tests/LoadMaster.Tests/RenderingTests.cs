@@ -138,16 +138,7 @@ namespace LoadMaster.Tests
         {
             MainForm main = OpenComputedUnit(out _);
             PackedUnit unit = Unit(main);
-            Action<string> weightUnit = name =>
-            {
-                Ui.OnNextDialog(form =>
-                {
-                    Ui.Find<ComboBox>(form, "WeightUnit").SelectedIndex = Array.IndexOf(SmartUnit.WeightUnitNames, name);
-                    Ui.Click(form, "OkButton");
-                });
-                Ui.Menu(main, "Units");
-            };
-            weightUnit("lb");
+            Ui.ChooseUnits(main, "m", "lb");
             float pounds = (float)Math.Round(unit.GWeightKg * 2.20462262f, 3);
             main.TaskTree.SelectedNode = main.TaskTree.Nodes.Find(TreeViewNodeType.TaskReport.ToString(), true).Single();
             Assert.Equal(pounds, Ui.Find<DataGridView>(main.Detail, "DetailView").Rows[0].Cells["Weight"].Value);
@@ -168,7 +159,7 @@ namespace LoadMaster.Tests
             Assert.Equal(1 + unit.LoadBlocks.Count, report.Controls.OfType<PictureBox>().Count());
             Assert.Contains(report.Controls.OfType<Label>(), l => l.Text == new ReportStringResources().ContainerLoadResultList);
             Assert.Contains(report.Controls.OfType<Label>(), l => l.Text.Contains(new ReportStringResources().Weight + ": " + pounds + " lb"));
-            weightUnit("kg");
+            Ui.ChooseUnits(main, "m", "kg");
             main.Close();
         }
     }

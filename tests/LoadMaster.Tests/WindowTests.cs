@@ -55,6 +55,20 @@ namespace LoadMaster.Tests
         }
 
         /// <summary>
+        /// Chooses the size and weight units in the Units dialog.
+        /// </summary>
+        internal static void ChooseUnits(MainForm main, string size, string weight)
+        {
+            OnNextDialog(form =>
+            {
+                Find<ComboBox>(form, "SizeUnit").SelectedIndex = Array.IndexOf(SmartUnit.SizeUnitNames, size);
+                Find<ComboBox>(form, "WeightUnit").SelectedIndex = Array.IndexOf(SmartUnit.WeightUnitNames, weight);
+                Click(form, "OkButton");
+            });
+            Menu(main, "Units");
+        }
+
+        /// <summary>
         /// Starts the main window as Main does, behind the licence check, and logs the
         /// administrator of a new company in through the log-in dialog; what the company has before
         /// is prepared first.
@@ -375,17 +389,7 @@ namespace LoadMaster.Tests
                 list.Add(carton);
                 list.Save();
             });
-            Action<int, int> choose = (size, weight) =>
-            {
-                Ui.OnNextDialog(form =>
-                {
-                    Ui.Find<ComboBox>(form, "SizeUnit").SelectedIndex = size;
-                    Ui.Find<ComboBox>(form, "WeightUnit").SelectedIndex = weight;
-                    Ui.Click(form, "OkButton");
-                });
-                Ui.Menu(main, "Units");
-            };
-            choose(Array.IndexOf(SmartUnit.SizeUnitNames, "cm"), Array.IndexOf(SmartUnit.WeightUnitNames, "t"));
+            Ui.ChooseUnits(main, "cm", "t");
             object shown = null;
             Ui.OnNextDialog(form =>
             {
@@ -398,7 +402,7 @@ namespace LoadMaster.Tests
             });
             Ui.Menu(main, "GoodsTypes");
             UserProfileDto profile = FreshData.Dal<IUserProfileDal>(1).Fetch(user);
-            choose(1, 1);
+            Ui.ChooseUnits(main, "m", "kg");
 
             Assert.Equal(60f, shown);
             GoodsType stored = GoodsTypeList.GetGoodsTypeList().Single();
