@@ -163,7 +163,8 @@ using global::MixPallets; namespace Packing.Blocks {
 
         [SuppressMessage("ReSharper", "BaseObjectGetHashCodeCallInGetHashCode")]
         public override int GetHashCode() {
-            return base.GetHashCode();
+            // Equality compares block contents, so every instance shares one hash value.
+            return 0;
         }
 
         public BlockListPackage Clone3() {
