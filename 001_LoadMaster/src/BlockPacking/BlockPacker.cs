@@ -39,8 +39,8 @@ namespace BlockPacking
             foreach (Package package in packages)
             {
                 // Each pass either removes cuboids from the quantity, closes the side space, or
-                // breaks. That is what ends the loop. A zero count still gets a one-cuboid-wide
-                // attempt through the side space before the base path breaks out.
+                // breaks. That is what ends the loop. A zero count closes the side space before
+                // the base path breaks out.
                 while (package.Quantity != 0)
                 {
                     // The small epsilon keeps an exact weight ratio from truncating one short when
@@ -312,7 +312,7 @@ namespace BlockPacking
         {
             // The side space is narrower than the package's smaller footprint side, so no
             // orientation can fit and the search is skipped.
-            if (sideVolume.XSize < Math.Min(package.Length, package.Width) - 0.0001f)
+            if (count < 1 || sideVolume.XSize < Math.Min(package.Length, package.Width) - 0.0001f)
             {
                 return null;
             }
@@ -376,7 +376,7 @@ namespace BlockPacking
         {
             // A side space at the left wall gets the block at its start. Otherwise the block is
             // pushed to the far end of the side space.
-            if (sideVolume.XPos < 0.0001f)
+            if (sideVolume.XPos < remainingVolume.XPos + 0.0001f)
             {
                 block.Translate(sideVolume.XPos, sideVolume.YPos, sideVolume.ZPos);
             }
@@ -393,7 +393,7 @@ namespace BlockPacking
                 return;
             }
             bool atRightWall = true;
-            if (sideVolume.XPos < 0.0001f)
+            if (sideVolume.XPos < remainingVolume.XPos + 0.0001f)
             {
                 atRightWall = false;
             }
@@ -458,7 +458,7 @@ namespace BlockPacking
                 }
                 sideVolume = remainingVolume.Clone();
                 sideVolume.ZSize = blocks[1].ZSize - blocks[0].ZSize;
-                sideVolume.XSize = remainingVolume.XEnd - blocks[1].XSize;
+                sideVolume.XSize = remainingVolume.XSize - blocks[1].XSize;
                 sideVolume.ZPos = blocks[0].ZEnd;
                 remainingVolume.ZPos += blocks[1].ZSize;
                 remainingVolume.ZSize -= blocks[1].ZSize;
