@@ -84,9 +84,9 @@ namespace BlockSlicing
                         min = tempVolume.ZSize + targetVolume.ZPos;
                     }
                 }
-                // If the search never produced a layout holding the full order quantity, the
+                // If the search never produced a layout holding the capped item count, the
                 // unlimited layout is used instead.
-                if (blockList2 == null || blockList2.TotalNumber < pack.Quantity)
+                if (blockList2 == null || blockList2.TotalNumber < maxNum)
                 {
                     blockList2 = totalBlockList;
                 }
@@ -665,10 +665,9 @@ namespace BlockSlicing
                     else
                     {
                         Volume restVolume = tempSubVolume2.Clone();
-                        // ZSize is reduced twice by the top block's depth; any change alters the
-                        // residual volume handed back.
-                        restVolume.ZSize -= topBlock.ZSize;
-                        restVolume.ZSize -= topBlock.ZSize;
+                        // The residual is the part of the above space behind the top block in Z.
+                        restVolume.ZPos = topBlock.ZEnd;
+                        restVolume.ZSize = tempSubVolume2.ZEnd - restVolume.ZPos;
                         resVolList.Add(restVolume);
                     }
                 }
