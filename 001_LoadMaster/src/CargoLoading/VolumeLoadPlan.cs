@@ -172,7 +172,7 @@ namespace CargoLoading
             var rest = volume.Clone();
             rest.ZPos = volume.ZPos + sections.TotalLength;
             rest.ZSize = remainingLength;
-            var zPos = volume.ZPos;
+            var zPos = 0f;
             foreach (var section in sections)
             {
                 if (section.Acompanys != null)
