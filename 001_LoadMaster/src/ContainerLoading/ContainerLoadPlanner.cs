@@ -129,9 +129,10 @@ namespace ContainerLoading
         private void LeftGoodsToLoad(ref BlockList blockOutput, ref PackageList allGoodsToLoad, ref PackageList goodsToLoad, ref Dictionary<int, PackageList> surplusInnerCase, ref VolumeList innerAvailableVolumes, ref VolumeList outerAvailableVolumes, ref VolumeList topAvailableVolumes, float remainingWeight)
         {
             // Inner-case goods are placed first, while their weight is passed by value.
-            // LoadLeftGoods therefore starts from the same remaining weight and does not see what
-            // inner cases used.
+            // The weight of the blocks they add is then deducted before LoadLeftGoods runs.
+            float weightBeforeInnerCases = blockOutput.TotalWeight;
             LoadInnerCasePackages(ref blockOutput, ref goodsToLoad, ref innerAvailableVolumes, ref topAvailableVolumes, ref outerAvailableVolumes, remainingWeight);
+            remainingWeight -= blockOutput.TotalWeight - weightBeforeInnerCases;
             LoadLeftGoods(ref blockOutput, ref allGoodsToLoad, ref outerAvailableVolumes, ref topAvailableVolumes, ref innerAvailableVolumes, ref remainingWeight);
         }
 
