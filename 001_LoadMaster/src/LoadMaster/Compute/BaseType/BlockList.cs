@@ -557,11 +557,15 @@ namespace LoadMaster.Compute.BaseType
                 {
                     for (int j = 0; j < item.ZNum; j++)
                     {
-                        // Each unit keeps the original YPos and gets a thickness of 1 in X, Y and
-                        // Z. Stacking in Y is not expanded.
-                        float x = item.XPos + i * item.CuboidType.XSize;
-                        float z = item.ZPos + j * item.CuboidType.ZSize;
-                        result.Add(new Block(item.CuboidType, 1, 1, 1, x, item.YPos, z));
+                        for (int k = 0; k < item.YNum; k++)
+                        {
+                            // Each unit gets a thickness of 1 in X, Y and Z. Stacking in Y is
+                            // expanded one unit per cuboid height.
+                            float x = item.XPos + i * item.CuboidType.XSize;
+                            float y = item.YPos + k * item.CuboidType.YSize;
+                            float z = item.ZPos + j * item.CuboidType.ZSize;
+                            result.Add(new Block(item.CuboidType, 1, 1, 1, x, y, z));
+                        }
                     }
                 }
             }
@@ -685,7 +689,7 @@ namespace LoadMaster.Compute.BaseType
 
             number -= topList.TotalNumber;
 
-            if (number > 0)
+            if (number > 0 && shortage.Count > 0)
             {
                 BlockList newTopList = getTopNBlocks(shortage, number);
                 if (newTopList.TotalNumber > 0)
