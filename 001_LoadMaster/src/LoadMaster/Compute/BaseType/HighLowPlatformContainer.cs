@@ -190,6 +190,10 @@ namespace LoadMaster.Compute.BaseType
         internal override void ApplyHeight(float tryHeight)
         {
             base.ApplyHeight(tryHeight);
+            // The base replaces the available volume; the front and back volumes are replaced too
+            // before they are resized, so a clone does not share them with the original.
+            _frontVol = _frontVol.Clone();
+            _backVol = _backVol.Clone();
             // The front volume must stay HathpaceHeight lower than the back volume to keep the
             // same offset as in the constructor.
             this.FrontVolume.YSize = tryHeight - this.HathpaceHeight;
@@ -204,8 +208,8 @@ namespace LoadMaster.Compute.BaseType
         /// <returns>克隆后的新集装箱</returns>
         public HighLowPlatformContainer Clone()
         {
-            // This is a shallow copy, so the clone shares the same front, back and available
-            // Volume objects, and ApplyHeight on one changes the other.
+            // This is a shallow copy; ApplyHeight gives a container its own volumes before it
+            // changes them.
             HighLowPlatformContainer gottenContainer = (HighLowPlatformContainer)this.MemberwiseClone();
             return gottenContainer;
         }
