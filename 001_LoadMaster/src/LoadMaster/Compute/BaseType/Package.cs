@@ -715,8 +715,12 @@ namespace LoadMaster.Compute.BaseType
 
         internal void ResetCuboidsForUse()
         {
-            // When the in-use list is still the same object as the owned list, Clear empties both
-            // and AddRange then adds nothing, leaving both lists empty.
+            // When the in-use list is still the same object as the owned list, it is first given
+            // its own list so that Clear does not empty the owned list.
+            if (ReferenceEquals(_cuboidsForUse, _ownedCuboids))
+            {
+                _cuboidsForUse = new List<Cuboid>();
+            }
             _cuboidsForUse.Clear();
             _cuboidsForUse.AddRange(_ownedCuboids);
         }
