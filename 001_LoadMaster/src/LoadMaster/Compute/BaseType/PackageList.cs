@@ -463,11 +463,11 @@ namespace LoadMaster.Compute.BaseType
             }
             else
             {
-                // The package object itself is added and its Quantity is scaled in place. The
-                // caller's instance is therefore changed, unlike MergeScaledPackages, which adds a
-                // clone.
-                this.Add(package);
-                package.Quantity *= coefficient;
+                // A clone is added and its Quantity is scaled, so the caller's instance is not
+                // changed, as in MergeScaledPackages.
+                Package newPackage = package.Clone();
+                newPackage.Quantity *= coefficient;
+                this.Add(newPackage);
             }
         }
 
@@ -514,7 +514,7 @@ namespace LoadMaster.Compute.BaseType
         {
             foreach (Package package in this)
             {
-                package.SortKey = -package.PackSequence * 100000000000000F - Math.Max(package.Length, Math.Max(package.Width, package.Height)) * 1000000F - package.TotalVolume;
+                package.SortKey = -package.PackSequence * 100000000000000D - Math.Max(package.Length, Math.Max(package.Width, package.Height)) * 1000000D - package.TotalVolume;
 
                 // Subtracting 1e11 moves bottom-only packages ahead of other packages in the same
                 // sequence. This stays below the 1e14 sequence step, so a higher sequence still
@@ -1083,7 +1083,7 @@ namespace LoadMaster.Compute.BaseType
         {
             foreach (Package package in this)
             {
-                package.SortKey = -package.PackSequence * 1000000000000F - Math.Max(package.Length, package.Width) * 1000000F - package.TotalVolume;
+                package.SortKey = -package.PackSequence * 1000000000000D - Math.Max(package.Length, package.Width) * 1000000D - package.TotalVolume;
 
                 // The extra -1e9 moves packages that do not allow partition ahead of partitionable
                 // ones with the same sequence. This term is 1000 times smaller than the 1e12
