@@ -79,9 +79,8 @@ namespace LoadMaster.Compute.BaseType
 				return false;
 			}
 			Point3D other = (Point3D)obj;
-            // Points within 0.0001 on every axis count as equal, but GetHashCode does not use the
-            // same tolerance, so two points that are equal here can still get different hash
-            // codes.
+            // Points within 0.0001 on every axis count as equal; GetHashCode returns one value for
+            // every point so that points equal here always share a hash code.
             return Math.Abs(this.X - other.X) < 0.0001f &&
                     Math.Abs(this.Y - other.Y) < 0.0001f &&
                     Math.Abs(this.Z - other.Z) < 0.0001f;
@@ -89,10 +88,10 @@ namespace LoadMaster.Compute.BaseType
 
 		public override int GetHashCode()
 		{
-			// The axes are weighted 1000000, 1000 and 1 before hashing; for example (1, 2, 3)
-			// gives 1002003. Rounding in the float sum can make different points share a value.
-			float tempHashCode = this.X * 1000000 + this.Y * 1000 + this.Z;
-			return tempHashCode.ToString().GetHashCode();
+			// Equals compares within a tolerance, which is not transitive, so no value derived
+			// from the coordinates can keep every pair of equal points together; all points share
+			// one hash code.
+			return 0;
 		}
 
         /// <summary>
