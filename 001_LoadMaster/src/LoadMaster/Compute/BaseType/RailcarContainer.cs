@@ -54,9 +54,8 @@ namespace LoadMaster.Compute.BaseType
         /// </summary>
         int IComparable.CompareTo(object other)
         {
-            // Casts to BoxContainer, not RailcarContainer, so comparing with an object of another
-            // type throws InvalidCastException.
-            return this.CompareTo((BoxContainer)other);
+            // Casts to Container, so a railcar compares with any other container.
+            return this.CompareTo((Container)other);
         }
 
         /// <summary>
