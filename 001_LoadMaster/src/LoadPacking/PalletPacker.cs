@@ -217,8 +217,11 @@ namespace LoadPacking
                 }
                 mediumLoad = (tmpUnitArea + maxLoad) / 2f;
             }
-            // result stays null if no probe height held the full quantity; it is dereferenced here
-            // without a check.
+            // If no probe height held the full quantity, the full usable height is used instead.
+            if (result == null)
+            {
+                result = this.GetPackedContainerWith(volume, usableWeight, placementScore);
+            }
             if (result.TotalGoodsNumber > allQuantity)
             {
                 haveRemainSpace = false;
