@@ -127,9 +127,9 @@ namespace LoadPlanning.Fallback
                 }
                 else
                 {
-                    // When refinement places nothing, the volume is added to the local freeVolume
-                    // list and not to remainingVolumes, so it is not handed on.
-                    freeVolume.Add(volume);
+                    // When refinement places nothing, the volume is added to remainingVolumes, so it
+                    // is handed on to lower sequences.
+                    remainingVolumes.Add(volume.Clone());
                 }
             }
             return list;
