@@ -547,7 +547,7 @@ namespace LoadPlanning2
                     LoadBlock oneColumnBlock = LoadBlock.CreateLoadBlock();
                     oneColumnBlock.GetCopy(block);
                     oneColumnBlock.XNum = block.XNum - XDiv;
-                    oneColumnBlock.XPos += block.PackedUnitX * XDiv;
+                    oneColumnBlock.XPos += (block.PackedUnitX + block.XInterstice) * XDiv;
                     outBlocks.Add(oneColumnBlock);
 
                     LoadBlock secondColumnBlock = LoadBlock.CreateLoadBlock();
@@ -572,7 +572,7 @@ namespace LoadPlanning2
                     LoadBlock oneRowBlock = LoadBlock.CreateLoadBlock();
                     oneRowBlock.GetCopy(block);
                     oneRowBlock.ZNum = block.ZNum - gapToDiv;
-                    // Rows are shifted by unit size plus the Z gap, unlike layers and columns,
+                    // Rows are shifted by unit size plus the Z gap, as columns are, unlike layers,
                     // which use unit size only.
                     oneRowBlock.ZPos += (block.PackedUnitZ + block.ZInterstice) * gapToDiv;
                     outBlocks.Add(oneRowBlock);
