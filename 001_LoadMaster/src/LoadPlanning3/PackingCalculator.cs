@@ -52,7 +52,7 @@ namespace LoadPlanning3
                 original.Y = corners[i].Y;
                 original.Z = corners[i].Z;
                 corners[i].X = original.X*cosY + (original.Y*sinX + original.Z*cosX)*sinY;
-                corners[i].Y = original.X*cosX - original.Z*sinX;
+                corners[i].Y = original.Y*cosX - original.Z*sinX;
                 corners[i].Z = -original.X*sinY + (original.Y*sinX + original.Z*cosX)*cosY;
             }
 
