@@ -91,6 +91,10 @@ namespace LoadPlanning4
                     {
                         VolumeList emptyVolumeList = new VolumeList();
                         Section section2 = this.FindMixedCombine(localVolume, item, list6, num, ref emptyVolumeList);
+                        if ((section2 == null) || (section2.InnerBlocks.TotalNumber <= 0))
+                        {
+                            section2 = this.FillSingleVolume(localVolume, item, num);
+                        }
                         if (section2 != null)
                         {
                             if (section2.InnerBlocks.TotalNumber > 0)
@@ -111,6 +115,11 @@ namespace LoadPlanning4
                                     preferedPackage = innerBlocks[innerBlocks.Count - 1].CuboidType.PackageType;
                                 }
                                 collection.Add(section2);
+                            }
+                            else
+                            {
+                                list3.Add(item);
+                                list.Remove(item);
                             }
                         }
                     }
