@@ -122,6 +122,7 @@ namespace LoadPlanning5 {
       blocks = PalletPacking.BlockPacker.PackVolume(groundVolume, packageList, remainingWeight, 4);
       if (blocks.Count > 0) {
         if (! LoadMaster.Compute.BaseType.BlockList.CanStackOn(blocks, blocksAbove)) {
+          package.RebuildCuboids();
           return new LoadMaster.Compute.BaseType.BlockList();
         }
         // The blocks above are lifted by the height of the new blocks before the upper free volume
@@ -238,7 +239,7 @@ namespace LoadPlanning5 {
       LoadMaster.Compute.BaseType.VolumeList volumes = new LoadMaster.Compute.BaseType.VolumeList();
       volumes.Add(volume);
       packages = packages.GetAvailablePackages();
-      LoadMaster.Compute.BaseType.BlockList blocks = PackRecursive(ref volumes, packages, placedBlocks, weightLimit, 0);
+      LoadMaster.Compute.BaseType.BlockList blocks = PackRecursive(ref volumes, packages.Clone(), placedBlocks, weightLimit, 0);
       restVolumes = volumes;
       packages.SubtractQuantities(blocks.ToPackageList());
       return blocks;
@@ -615,10 +616,10 @@ namespace LoadPlanning5 {
     internal static bool OverlapsAnyBlock(LoadMaster.Compute.BaseType.Volume volume, LoadMaster.Compute.BaseType.BlockList blocks) {
       bool overlaps = false;
       foreach (LoadMaster.Compute.BaseType.Block block in blocks) {
-        // Treats the volume as hit only when the block starts at or beyond the volume's far Z face
-        // and overlaps it in X and Y within a 0.0001 tolerance. A block lying wholly in front of
+        // Treats the volume as hit only when the block overlaps it in X, Y and Z within a 0.0001
+        // tolerance. A block lying wholly in front of
         // the volume in Z is not counted, so volumes behind placed blocks stay usable.
-        if (! (block.ZPos < volume.ZPos + volume.ZSize - 0.0001f) && ! (block.XPos > volume.XPos + volume.XSize - 0.0001f) && ! (block.XPos + block.XSize < volume.XPos + 0.0001f) && ! (block.YPos > volume.YPos + volume.YSize - 0.0001f) && ! (block.YPos + block.YSize < volume.YPos + 0.0001f)) {
+        if (! (block.ZPos > volume.ZPos + volume.ZSize - 0.0001f) && ! (block.ZPos + block.ZSize < volume.ZPos + 0.0001f) && ! (block.XPos > volume.XPos + volume.XSize - 0.0001f) && ! (block.XPos + block.XSize < volume.XPos + 0.0001f) && ! (block.YPos > volume.YPos + volume.YSize - 0.0001f) && ! (block.YPos + block.YSize < volume.YPos + 0.0001f)) {
           overlaps = true;
           break;
         }
