@@ -104,6 +104,7 @@ namespace GroupPacking
                 float savedLoad = remainingLoad;
                 PackageGroupList candidates = SelectGroups(volumes, remainingLoad, group.GetChildGroups(), current);
                 if (candidates == null || candidates.Count == 0) { break; }
+                current = candidates;
                 LoadMaster.Compute.BaseType.BlockList packed = PackGroups(ref volumes, ref remainingLoad, candidates, group.GetRule());
 
                 if (AreAllPacked(candidates, packed))
