@@ -80,9 +80,9 @@ namespace Packing2
             return bl;
         }
         /// <summary>
-        /// Grows two rows along Z in turns, always extending whichever row is shorter, and charges
-        /// each new row its full width count against beltStretch. A row only grows while it stays
-        /// strictly shorter than zLength, so a row that exactly reaches zLength is never added.
+        /// Grows two rows along Z in turns, extending whichever row is shorter when it can, and charges
+        /// each new row its full width count against beltStretch. A row grows while it stays
+        /// within zLength, so a row that exactly reaches zLength is still added.
         /// </summary>
         internal static BlockList PackMixedLayers(float zLength, Cuboid c1, int n1, Cuboid c2, int n2, int beltStretch)
         {
@@ -94,7 +94,7 @@ namespace Packing2
                 // A tie goes to c2, so the c2 row starts first.
                 if (c2Length > c1Length)
                 {
-                    if (beltStretch >= n1 && (c1Length + c1.ZSize < zLength))
+                    if (beltStretch >= n1 && (c1Length + c1.ZSize <= zLength + TOLERANCE))
                     {
                         c1CuboIDNum++;
                         c1Length += c1.ZSize;
@@ -104,7 +104,7 @@ namespace Packing2
                 }
                 else
                 {
-                    if (beltStretch >= n2 && (c2Length + c2.ZSize < zLength))
+                    if (beltStretch >= n2 && (c2Length + c2.ZSize <= zLength + TOLERANCE))
                     {
                         c2CuboIDNum++;
                         c2Length += c2.ZSize;
@@ -112,8 +112,22 @@ namespace Packing2
                         continue;
                     }
                 }
-                // Stops as soon as the row whose turn it is can no longer grow, even if the other
-                // row still could.
+                // When the row whose turn it is can no longer grow, the other row is tried; the
+                // loop stops only when neither row can grow.
+                if (beltStretch >= n1 && (c1Length + c1.ZSize <= zLength + TOLERANCE))
+                {
+                    c1CuboIDNum++;
+                    c1Length += c1.ZSize;
+                    beltStretch -= n1;
+                    continue;
+                }
+                if (beltStretch >= n2 && (c2Length + c2.ZSize <= zLength + TOLERANCE))
+                {
+                    c2CuboIDNum++;
+                    c2Length += c2.ZSize;
+                    beltStretch -= n2;
+                    continue;
+                }
                 break;
             }
             float totalLength = 0;
