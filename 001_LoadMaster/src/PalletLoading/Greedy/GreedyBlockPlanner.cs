@@ -70,11 +70,11 @@ namespace PalletLoading.Greedy
                     bList.AddRange(bList2);
                     loadedList.AddRange(bList2);
                     CargoPacker.ApplyBlock(ref Volume, ref pList, ref loadWeight, bList2);
-                    // When part of the package is still unplaced, the plan returns at once and the
-                    // remaining-space fill below is not run.
+                    // When part of the package is still unplaced, loading carries on with the same
+                    // package in the next pass.
                     if (selectPackage.Quantity > 0 || selectPackage.Quantity != 0)
                     {
-                        return bList;
+                        continue;
                     }
 
                     selectPackage = null; //下一个货物
