@@ -591,10 +591,10 @@ namespace PalletPacking {
                     Block layers = BlockPacker.AddSplitBlock(result, cuboid, block.Pos1, block.Pos2, block.Pos3, block.GetXCount(), block.GetYCount(), c / (block.GetXCount() * block.GetYCount()), depth);
                     c -= layers.CuboidNum;
                     if (c >= block.GetYCount()) {
-                        Block rows = BlockPacker.AddSplitBlock(result, cuboid, layers.Pos1, layers.Pos2, layers.Pos3 + layers.Dim2, c / block.GetXCount(), block.GetYCount(), 1, depth);
+                        Block rows = BlockPacker.AddSplitBlock(result, cuboid, layers.Pos1, layers.Pos2, layers.Pos3 + layers.Dim2, c / block.GetYCount(), block.GetYCount(), 1, depth);
                         c -= rows.CuboidNum;
                         if (c > 0) {
-                            Block rest = BlockPacker.AddSplitBlock(result, cuboid, rows.Pos1 + rows.Dim1, rows.Dim2, rows.Dim3, 1, c, 1, depth);
+                            Block rest = BlockPacker.AddSplitBlock(result, cuboid, rows.Pos1 + rows.Dim1, rows.Pos2, rows.Pos3, 1, c, 1, depth);
                             c -= rest.CuboidNum;
                         }
                     } else if (c > 0) {
