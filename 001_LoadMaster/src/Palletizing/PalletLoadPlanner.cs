@@ -295,6 +295,10 @@ namespace Palletizing
                 }
                 if (low.Count > 0)
                 {
+                    foreach (var item2 in low)
+                    {
+                        x.SubtractScaledQuantities(item2.GetFlattenedPackages(), item2.Quantity);
+                    }
                     lowPallets.AddRange(low);
                 }
             }
@@ -913,6 +917,7 @@ namespace Palletizing
         private void PileOnPallets(ref BlockList c, ref PackageList e, ContainerList o, float p, float r)
         {
             var ph = SelectPalletizable(e);
+            r -= c.TotalWeight;
             for (int s = 0; s < c.Count; s++)
             {
                 var target = c[s];
@@ -925,7 +930,7 @@ namespace Palletizing
                         var z = FindPileBase(y, o, options.PilePalletRequiredOverlapRate);
                         if (z != null)
                         {
-                            var aa = PileOnto(y, z, ph, p, r);
+                            var aa = PileOnto(y, z, ph, p, r + y.Weight);
                             if (aa != null)
                             {
                                 var ab = aa.GetBlockList().ExpandPackages();
@@ -936,6 +941,7 @@ namespace Palletizing
                                 var ac = aa.CuboidsForUse.Find(d => d.LocType == target.CuboidType.LocType);
                                 var ad = new Block(ac, target.XNum, target.YNum, target.ZNum, target.XPos, target.YPos, target.ZPos);
                                 c[s] = ad;
+                                r -= aa.Weight - y.Weight;
                             }
                         }
                     }
@@ -1272,7 +1278,7 @@ namespace Palletizing
                 }
                 var w = new PackingContext(e, new PackageList { item.Clone() }, null, mir, loadingOption, true);
                 PackedContainer y = mir.PackContainer(w);
-                if (y.VolumeRate > loadingOption.MinVolRateForUnitLoad && e is PalletContainer && y.Blocks.MaxYOccupied + e.ContainerHeight > loadingOption.MinPalletHeight)
+                if (y.VolumeRate > loadingOption.MinVolRateForUnitLoad && e is PalletContainer && y.Blocks.MaxYOccupied + e.ContainerHeight > loadingOption.MinPalletHeight && y.Blocks.TotalWeight <= o)
                 {
                     return new NestedContainerPackage(y, options.XInterstice, options.YInterstice, options.ZInterstice, options.DefaultLoadBearingLevelOfMixPallet);
                 }
