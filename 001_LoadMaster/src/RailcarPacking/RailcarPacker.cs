@@ -27,7 +27,7 @@ namespace RailcarPacking
             }
 
             float weight = railcar.MaxLoad;
-            LoadMaster.Compute.BaseType.BlockList frontBlocks = this.BuildBlocks(halfPackages, halfVolume, weight, c.GetOptions());
+            LoadMaster.Compute.BaseType.BlockList frontBlocks = this.BuildBlocks(halfPackages, halfVolume, weight / 2f, c.GetOptions());
             LoadMaster.Compute.BaseType.BlockList mirroredBlocks = this.MirrorBlocks(frontBlocks, railcar);
             LoadMaster.Compute.BaseType.PackageList remaining = c.GetPackages().Clone();
             // The front blocks count twice because their mirror image loads the same packages
