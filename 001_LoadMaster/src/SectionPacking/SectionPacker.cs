@@ -530,12 +530,13 @@ namespace SectionPacking
                 else
                 {
                     // The section that crosses the depth boundary gives only the part of its
-                    // spaces behind the boundary. Any earlier sections then get the full remaining
-                    // depth again, since width is no longer reduced.
+                    // spaces behind the boundary. Earlier sections lie outside the tail and are
+                    // not collected.
                     VolumeList volAccompaniesTail = sectionsOneLayer[i].Acompanys.Clone();
 
                     volAccompaniesTail = GetTailAccompanies(volAccompaniesTail, sectionsOneLayer[i].Resident.ZEnd - width);
                     sectionWithAccompanies.Add(sectionsOneLayer[i], volAccompaniesTail);
+                    break;
                 }
 
             }
