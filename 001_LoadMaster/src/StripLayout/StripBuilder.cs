@@ -208,6 +208,9 @@ namespace StripLayout
                                                                 true, 
                                                                 layerThickness);
 
+                            if (tailCuboid == null)
+                                return;
+
                             // When the middle is empty the tail block may use its own full
                             // MaxLayer.
                             int maxLayerNumber = tailCuboid.MaxLayer;
