@@ -93,14 +93,7 @@ namespace LoadMaster.DalEf
                 };
 
                 ctx.DbContext.PackedBlocks.Add(obj);
-                try
-                {
-                    ctx.DbContext.SaveChanges();
-                }
-                catch
-                {
-                    item.ID = Guid.NewGuid();
-                }
+                ctx.DbContext.SaveChanges();
                 item.LastChanged = obj.LastChanged;
             }
         }
