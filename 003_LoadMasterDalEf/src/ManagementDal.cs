@@ -43,7 +43,8 @@ namespace LoadMaster.DalEf
                 ctx.ObjectContext.DeleteObject(sub);
 
                 var account = ctx.ObjectContext.Accounts.SingleOrDefault(r => r.SubscribeID == id);
-                ctx.ObjectContext.DeleteObject(account);
+                if (account != null)
+                    ctx.ObjectContext.DeleteObject(account);
                 ctx.ObjectContext.SaveChanges();
             }
             //In Business Env
