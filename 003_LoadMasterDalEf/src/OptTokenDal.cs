@@ -59,7 +59,9 @@ namespace LoadMaster.DalEf {
 					}
 					try {
 						ctx.ObjectContext.SaveChanges();break;
-					} catch (System.Data.OptimisticConcurrencyException) { }
+					} catch (System.Data.OptimisticConcurrencyException) {
+						ctx.ObjectContext.Refresh(System.Data.Objects.RefreshMode.StoreWins, account);
+					}
 				}
                 return balance;
             }
