@@ -79,6 +79,7 @@ namespace LoadMaster.DalEf
                         where r.ID == id
                         select new PackedUnitDto
                         {
+                            TaskRef = r.TaskRef,
                             ID = r.ID,
                             Name = r.Name,
                             Description = r.Description,
