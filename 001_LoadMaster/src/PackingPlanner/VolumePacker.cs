@@ -304,9 +304,9 @@ namespace PackingPlanner
         /// </summary>
         private void DivisionVolume(Block pack)
         {
-            // A gap starting at X = 0 takes the block flush left. Any other gap takes it flush
-            // against its right end (XEnd).
-            if (topVolume.XPos < 0.0001f)
+            // A gap starting at the main area's left end takes the block flush left. Any other gap
+            // takes it flush against its right end (XEnd).
+            if (topVolume.XPos < sideVolume.XPos + 0.0001f)
             {
                 pack.Translate(topVolume.XPos, topVolume.YPos, topVolume.ZPos);
             }
@@ -321,10 +321,10 @@ namespace PackingPlanner
             }
             else
             {
-                // A gap that starts at X = 0 lies on the left. The block was then placed at the
-                // left, so the new gap is moved to the right end of the main area.
+                // A gap that starts at the main area's left end lies on the left. The block was then
+                // placed at the left, so the new gap is moved to the right end of the main area.
                 bool blnClearUpToDown = true;
-                if (topVolume.XPos < 0.0001f)
+                if (topVolume.XPos < sideVolume.XPos + 0.0001f)
                 {
                     blnClearUpToDown = false;
                 }
@@ -395,7 +395,7 @@ namespace PackingPlanner
                 {
                     topVolume = sideVolume.Clone();
                     topVolume.ZSize = subset[1].ZSize - subset[0].ZSize;
-                    topVolume.XSize = sideVolume.XEnd - subset[1].XSize;
+                    topVolume.XSize = sideVolume.XSize - subset[1].XSize;
                     topVolume.ZPos = subset[0].ZEnd;
                     sideVolume.ZPos += subset[1].ZSize;
                     sideVolume.ZSize -= subset[1].ZSize;
