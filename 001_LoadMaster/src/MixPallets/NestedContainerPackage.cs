@@ -139,7 +139,9 @@ namespace MixPallets {
 
         [SuppressMessage("ReSharper", "BaseObjectGetHashCodeCallInGetHashCode")]
         public override int GetHashCode() {
-            return base.GetHashCode();
+            // Equality compares the container and block contents, so every instance shares one hash
+            // value.
+            return 0;
         }
     }
 }
