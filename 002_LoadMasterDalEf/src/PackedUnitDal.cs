@@ -67,8 +67,7 @@ namespace LoadMaster.DalEf
     }
 
     /// <summary>
-    /// Returns null when no unit has this ID. Unlike the stage fetch, TaskRef is not filled in the
-    /// returned DTO.
+    /// Returns null when no unit has this ID.
     /// </summary>
     public PackedUnitDto Fetch(Guid id)
     {
@@ -78,6 +77,7 @@ namespace LoadMaster.DalEf
           .Where(r => r.ID == id)
           .Select(r => new PackedUnitDto
           {
+            TaskRef = r.TaskRef,
             ID = r.ID,
             Name = r.Name,
             Description = r.Description,
