@@ -239,6 +239,7 @@ namespace LoadMaster.Tests
                 Assert.Equal(3, manager.GetProvider<IPackingContainerDal>().Fetch(task.ID, 0).Single().Quantity);
                 Assert.Equal(new[] { 0, 1 }, manager.GetProvider<ILoadingOptionsDal>().FetchList(task.ID).Select(o => o.LoadStage));
                 Assert.Equal(24, manager.GetProvider<ILoadBlockDal>().Fetch(unit.ID).Sum(b => b.XNum * b.YNum * b.ZNum));
+                Assert.Equal(task.ID, manager.GetProvider<IPackedUnitDal>().Fetch(unit.ID).TaskRef);
 
                 task.Name = "shipment 2";
                 manager.GetProvider<ILoadingTaskDal>().Update(task);
@@ -254,6 +255,8 @@ namespace LoadMaster.Tests
                 Assert.Empty(manager.GetProvider<ILoadingOptionsDal>().FetchList(task.ID));
                 Assert.False(manager.GetProvider<IPackedUnitDal>().Exists(unit.ID));
                 Assert.Empty(manager.GetProvider<ILoadBlockDal>().Fetch(unit.ID));
+                // A block that cannot be stored (its unit is gone) is reported, not dropped.
+                Assert.ThrowsAny<Exception>(() => manager.GetProvider<ILoadBlockDal>().Insert(block));
             }
         }
 
