@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using LoadMaster.Compute;
 using LoadMaster.Compute.BaseType;
@@ -135,6 +136,21 @@ namespace LoadMaster.Tests
             var packed = Assert.Single(result.PackedContainers);
             Assert.Equal(large.ID, packed.Container.ID);
             Assert.Equal(10, packed.Blocks.TotalNumber);
+        }
+
+        [Fact]
+        public void No_good_is_lost_when_a_block_is_split_into_units_or_a_strip_has_no_tail()
+        {
+            var carton = Goods("carton", 400f, 300f, 250f, 10f, 100);
+            var cuboid = carton.CuboidsForUse[0];
+            var units = new BlockList { new Block(cuboid, 2, 3, 1, 0f, 0f, 0f) }.SplitIntoUnits();
+            Assert.Equal(6, units.TotalNumber);
+            Assert.Equal(6, units.Select(b => (b.XPos, b.YPos, b.ZPos)).Distinct().Count());
+
+            var strip = new StripLayout.StripBuilder(new Volume(0f, 0f, 0f, 1200f, 2000f, 250f, 5),
+                new VolumeList { new Volume(0f, 0f, 0f, 300f, 400f, 250f, 5) }, new List<Cuboid> { cuboid }, 0, 250f);
+            strip.SetCuboids(2, 0, cuboid, null);
+            Assert.True(strip.Compute().TotalNumber > 0);
         }
     }
 }

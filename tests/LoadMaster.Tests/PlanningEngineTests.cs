@@ -124,6 +124,29 @@ namespace LoadMaster.Tests
         }
     
         [Fact]
+        public void Railcars_sort_among_other_containers_and_a_platform_tried_lower_keeps_its_own_heights()
+        {
+            Func<float, RailcarContainer> rail = length =>
+            {
+                var railId = Guid.NewGuid();
+                return new RailcarContainer(railId, "rail", railId, 100f, length, 2800f, 2800f, 20000f, 60000f, length, 2800f, 2800f, 0f, 0f, 0f, 2000f, 2500f);
+            };
+            var containers = new ContainerList { rail(15000f), rail(12000f), Box(5900f, 2350f, 2390f, 1) };
+            containers.SortContainers();
+            Assert.Equal(3, containers.Count);
+
+            // The solver tries a lower height on a clone, as Container, and keeps the original.
+            var id = Guid.NewGuid();
+            var platform = new HighLowPlatformContainer(id, "platform", id, 100f, 12000f, 2400f, 2600f, 3000f, 20000f,
+                12000f, 2400f, 2600f, 0f, 0f, 0f, 3000f, 300f);
+            Container trial = ((Container)platform).Clone();
+            trial.ApplyHeight(1000f);
+            Assert.Equal(700f, trial.FrontVolume.YSize);
+            Assert.Equal(2300f, platform.FrontVolume.YSize);
+            Assert.Equal(2600f, platform.BackVolume.YSize);
+        }
+
+        [Fact]
         public void The_simple_engine_lists_what_one_container_holds_of_each_good()
         {
             var cartons = Goods("carton", 600f, 400f, 300f, 10f, 40);
