@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using App.Loading.Layered;
 using App.Loading.Plans;
-using B6uySWkAXCCSqxiW5Tg;
+using LoadPlanning;
 using LoadMaster.Compute;
 using LoadMaster.Compute.BaseType;
 using Palletizing;

@@ -151,7 +151,7 @@ namespace ContainerPacking
 			{
 				Reporting.IReportWriter reportWriter = CreatePlanner(loadingOption.ContainerSelectMode);
 				ContainerPacking3.IContainerPacker packer = new MixedGroupPacking.MixedGroupPacker();
-				B6uySWkAXCCSqxiW5Tg.AbstractSolver planner = new B6uySWkAXCCSqxiW5Tg.AbstractSolver(mixOnPallet, e, reportWriter, packer, loadingOption);
+				LoadPlanning.AbstractSolver planner = new LoadPlanning.AbstractSolver(mixOnPallet, e, reportWriter, packer, loadingOption);
 				planner.Pack();
 				if (planner.PackedContainers != null && planner.PackedContainers.Count > 0)
 				{
@@ -320,7 +320,7 @@ namespace ContainerPacking
 			containerList.Add(e);
 			// Packages that cannot fit this container at all are removed before planning.
 			FilterRules.PackageSplitter.ExtractNonFitting(containerList, ref c);
-			B6uySWkAXCCSqxiW5Tg.AbstractSolver planner = new B6uySWkAXCCSqxiW5Tg.AbstractSolver(c, containerList, p, r, loadingOption);
+			LoadPlanning.AbstractSolver planner = new LoadPlanning.AbstractSolver(c, containerList, p, r, loadingOption);
 			planner.Pack();
 			if (planner.PackedContainers != null && planner.PackedContainers.Count > 0)
 			{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LoadMaster.Compute;
 using LoadMaster.Compute.BaseType;
-using B6uySWkAXCCSqxiW5Tg;
+using LoadPlanning;
 using ConfigCore;
 using Reporting;
 using ContainerLoading2;

@@ -1,4 +1,4 @@
-using B6uySWkAXCCSqxiW5Tg;
+using LoadPlanning;
 using Reporting;
 
 namespace LoadPlanningStubs

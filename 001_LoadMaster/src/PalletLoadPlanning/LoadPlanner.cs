@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using App.Loading.Plans;
-using B6uySWkAXCCSqxiW5Tg;
+using LoadPlanning;
 using BlockSlicing;
 using ContainerLoading2;
 using ContainerPacking2;

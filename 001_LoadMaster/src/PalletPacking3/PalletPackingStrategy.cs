@@ -992,7 +992,7 @@ namespace PalletPacking3
             Reporting.IReportWriter writer = new App.Loading.Plans.SequentialPlanner();
             LoadingOption option = ctx.GetLoadingOption2().Clone();
             option.ContainerSelectMode = 0;
-            B6uySWkAXCCSqxiW5Tg.AbstractSolver calculator = new B6uySWkAXCCSqxiW5Tg.AbstractSolver(allPkgs.Clone(), containers, writer, null, option);
+            LoadPlanning.AbstractSolver calculator = new LoadPlanning.AbstractSolver(allPkgs.Clone(), containers, writer, null, option);
             calculator.Pack();
             if (calculator.PackedContainers.Count > 0)
             {
@@ -1047,7 +1047,7 @@ namespace PalletPacking3
             Reporting.IReportWriter writer = new App.Loading.Plans.SequentialPlanner();
             LoadingOption option = ctx.GetLoadingOption2().Clone();
             option.ContainerSelectMode = 0;
-            B6uySWkAXCCSqxiW5Tg.AbstractSolver calculator = new B6uySWkAXCCSqxiW5Tg.AbstractSolver(pkgs.Clone(), containers, writer, new MixedGroupPacking.MixedGroupPacker(), option);
+            LoadPlanning.AbstractSolver calculator = new LoadPlanning.AbstractSolver(pkgs.Clone(), containers, writer, new MixedGroupPacking.MixedGroupPacker(), option);
             calculator.Pack();
             if (calculator.PackedContainers.Count > 0)
             {

@@ -1,6 +1,6 @@
 using LoadMaster.Compute;
 using LoadMaster.Compute.BaseType;
-using B6uySWkAXCCSqxiW5Tg;
+using LoadPlanning;
 using ConfigCore;
 using Reporting;
 using LoadPlanning.Initial;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using App.Loading.Layered;
-using B6uySWkAXCCSqxiW5Tg;
+using LoadPlanning;
 using BlockSlicing;
 using ConfigCore;
 using ContainerPacking3;

@@ -5,7 +5,7 @@ using LoadMaster.Compute;
 using LoadMaster.Compute.BaseType;
 using App.Loading.Layered;
 using App.Loading.Plans;
-using B6uySWkAXCCSqxiW5Tg;
+using LoadPlanning;
 using ConfigCore;
 using ContainerLoading2;
 using ContainerPacking;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using B6uySWkAXCCSqxiW5Tg;
 using LoadMaster.Compute;
 using LoadMaster.Compute.BaseType;
 using Reporting;

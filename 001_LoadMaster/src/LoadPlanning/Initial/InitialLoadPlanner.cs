@@ -1,6 +1,5 @@
 using System;
 
-using B6uySWkAXCCSqxiW5Tg;
 using LoadMaster.Compute;
 using LoadMaster.Compute.BaseType;
 using Packing.Items;

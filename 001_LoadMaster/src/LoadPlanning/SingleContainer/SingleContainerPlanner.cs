@@ -1,4 +1,3 @@
-using B6uySWkAXCCSqxiW5Tg;
 using LoadMaster.Compute;
 using LoadMaster.Compute.BaseType;
 using Reporting;

@@ -6,7 +6,7 @@ using ContainerPacking4;
 using LoadMaster.Compute.BaseType;
 using LoadMaster.Compute;
 using LoadCaching;
-using B6uySWkAXCCSqxiW5Tg;
+using LoadPlanning;
 using Reporting;
 
 namespace App.Loading.Goods

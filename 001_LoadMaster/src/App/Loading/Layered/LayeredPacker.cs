@@ -7,7 +7,7 @@ using LoadMaster.Compute;
 using InterimPacking;
 using ContainerPacking4;
 using MixPallets;
-using B6uySWkAXCCSqxiW5Tg;
+using LoadPlanning;
 using Reporting;
 
 namespace App.Loading.Layered

@@ -5,7 +5,7 @@ using LoadCaching;
 using Packing.Collections;
 using ContainerPacking4;
 using InterimPacking;
-using B6uySWkAXCCSqxiW5Tg;
+using LoadPlanning;
 using Reporting;
 
 namespace App.Loading.Plans

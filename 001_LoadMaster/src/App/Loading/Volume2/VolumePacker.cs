@@ -3,7 +3,7 @@ using ContainerPacking3;
 using LoadMaster.Compute;
 using Packing.Collections;
 using InterimPacking;
-using B6uySWkAXCCSqxiW5Tg;
+using LoadPlanning;
 using Reporting;
 
 namespace App.Loading.Volume2

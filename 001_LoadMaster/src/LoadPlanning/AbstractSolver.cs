@@ -22,7 +22,7 @@ using PackingPlan;
 using Reporting;
 using VolumePacking;
 
-namespace B6uySWkAXCCSqxiW5Tg
+namespace LoadPlanning
 {
     /// <summary>
     /// Represent a container loading solver
