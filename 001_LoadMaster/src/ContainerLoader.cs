@@ -5,7 +5,7 @@ using LoadMaster.Compute.BaseType;
 using BlockSlicing;
 using ContainerPacking4;
 using LoadPlanning5;
-using EptvKhTrioRnPBKev1e;
+using LoadMaster.Compute;
 
 class ContainerLoader {
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

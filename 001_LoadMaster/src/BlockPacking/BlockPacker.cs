@@ -24,10 +24,10 @@ namespace BlockPacking
             // fill mode keeps the incoming order.
             switch (plan.GetPrimaryDirection())
             {
-                case EptvKhTrioRnPBKev1e.FillMode.BestFit:
+                case LoadMaster.Compute.FillMode.BestFit:
                     packages.SortByFit(volume);
                     break;
-                case EptvKhTrioRnPBKev1e.FillMode.Sequence:
+                case LoadMaster.Compute.FillMode.Sequence:
                     packages.SortBySequenceAndSize();
                     break;
             }

@@ -1,6 +1,6 @@
 namespace CargoLoading
 {
-    using EptvKhTrioRnPBKev1e;
+    using LoadMaster.Compute;
 
     /// <summary>
     /// Holds the inputs for loading one space and, after PlaceSections, the free volumes left

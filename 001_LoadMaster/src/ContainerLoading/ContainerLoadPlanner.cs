@@ -7,7 +7,6 @@ using CargoLoading;
 using ContainerPacking3;
 using ContainerPacking4;
 using DisplayOptions;
-using EptvKhTrioRnPBKev1e;
 using LoadCaching;
 using LoadMaster.Compute;
 using LoadMaster.Compute.BaseType;

@@ -8,7 +8,6 @@ using ContainerLoading2;
 using ContainerPacking2;
 using ContainerPacking3;
 using ContainerPacking4;
-using EptvKhTrioRnPBKev1e;
 using FilterRules;
 using InterimPacking;
 using LoadMaster.Compute;

@@ -5,7 +5,6 @@ namespace PalletPacking2
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using EptvKhTrioRnPBKev1e;
     using SectionPacking;
 
     internal class CargoPacker

@@ -312,7 +312,7 @@ namespace PalletPacking3
         {
             BlockPlanning.IBlockPlanner planner = new BlockPacking.BlockPacker();
             CargoLoading.VolumeLoadPlan plan = new CargoLoading.VolumeLoadPlan(vol, pkgs, remainWeight, new BlockList(), null, planner, ctx.GetLoadingOption(), false);
-            plan.SetPrimaryDirection(EptvKhTrioRnPBKev1e.FillMode.ByLayer);
+            plan.SetPrimaryDirection(LoadMaster.Compute.FillMode.ByLayer);
             return plan.ProvideBlocks();
         }
 

@@ -13,7 +13,6 @@ using ContainerPacking4;
 using DisplayOptions;
 using InterimPacking;
 using LayerPacking;
-using EptvKhTrioRnPBKev1e;
 using LoadPlanning.Fallback;
 using LoadPlanning5;
 using MixedGroupPacking;

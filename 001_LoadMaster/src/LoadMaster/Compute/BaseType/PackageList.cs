@@ -6,7 +6,6 @@ namespace LoadMaster.Compute.BaseType
     using System.Reflection;
     using ContainerPacking4;
     using PalletPacking;
-    using EptvKhTrioRnPBKev1e;
 
     /// <summary>
     /// Represents a list of Package instances and provides methods for manipulating and comparing these packages.

@@ -1,4 +1,4 @@
-namespace EptvKhTrioRnPBKev1e
+namespace LoadMaster.Compute
 {
     /// <summary>
     /// How a space is filled: the fill directions of a volume plan, the layout choices of the
