@@ -1,5 +1,4 @@
 using GroupCollections;
-using p8ka2XkevlcEY3PepOD;
 
 
 namespace GroupPacking

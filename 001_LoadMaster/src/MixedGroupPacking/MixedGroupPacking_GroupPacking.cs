@@ -6,7 +6,6 @@ using ContainerPacking3;
 using ContainerPacking4;
 using BlockPlanning;
 using GroupCollections;
-using p8ka2XkevlcEY3PepOD;
 
 
 namespace MixedGroupPacking

@@ -3,7 +3,6 @@ using LoadMaster.Compute.BaseType;
 using System.Collections.Generic;
 using GroupCollections;
 using MixPallets;
-using p8ka2XkevlcEY3PepOD;
 
 namespace Packing2
 {
@@ -315,7 +314,7 @@ namespace Packing2
     }
 }
 
-namespace p8ka2XkevlcEY3PepOD
+namespace GroupCollections
 {
     //存储每组的选箱结果
     internal class EnvelopeSearchResult
