@@ -17,30 +17,30 @@ namespace ContainerLoading2
     /// </summary>
     internal class ContainerLoadPlanner : IReportWriter
     {
-        public void WriteReport(AbstractSolver AtomStructOperator)
+        public void WriteReport(AbstractSolver solver)
         {
-            AtomStructOperator.PreferUnitLoad();
+            solver.PreferUnitLoad();
             // The existing containers are set aside so the tail adjustments below only look at
             // containers packed in this pass.
-            PackedContainerList existSolution = AtomStructOperator.PackedContainers;
-            AtomStructOperator.PackedContainers = new PackedContainerList();
+            PackedContainerList existSolution = solver.PackedContainers;
+            solver.PackedContainers = new PackedContainerList();
 
             #region non-use big container and use small container instead
             // Each round packs one container; the loop stops once nothing is left over or no
             // container takes any block.
             while (true)
             {
-                if (AtomStructOperator.Packages.TotalNumber == 0)
+                if (solver.Packages.TotalNumber == 0)
                 {
                     break;
                 }
 
                 // find container to pack rest blocks
-                PackedContainer packedContainer = LetAreaUtilizeSloping_FindCase(AtomStructOperator);
+                PackedContainer packedContainer = LetAreaUtilizeSloping_FindCase(solver);
                 if (packedContainer != null && packedContainer.Blocks.TotalNumber > 0)
                 {
                     // add the container into solution
-                    AtomStructOperator.RecordPackedContainer(packedContainer, true);
+                    solver.RecordPackedContainer(packedContainer, true);
                 }
                 else
                 {
@@ -52,36 +52,36 @@ namespace ContainerLoading2
             #region 最後一櫃若可改用較小的櫃裝載，則以小櫃取代
             // Runs only when this pass packed at least one container, since the earlier containers
             // are kept aside.
-            if (AtomStructOperator.PackedContainers.Count > 0)
+            if (solver.PackedContainers.Count > 0)
             {
-                AdjustingPackedInfoByCase8(AtomStructOperator);
+                AdjustingPackedInfoByCase8(solver);
             }
             #endregion
 
             #region 最後兩櫃若可改用容量較小的兩櫃裝載，則以小櫃取代
             // Needs two new containers and more than one container type to choose a cheaper pair
             // from.
-            if (AtomStructOperator.PackedContainers.Count >= 2 && AtomStructOperator.Containers.Count > 1)
+            if (solver.PackedContainers.Count >= 2 && solver.Containers.Count > 1)
             {
-                AdjustingPackedInfoByCase5(AtomStructOperator);
+                AdjustingPackedInfoByCase5(solver);
             }
             #endregion
 
             if (existSolution != null && existSolution.Count > 0)
             {
                 // The earlier containers go back at the front, so the new ones stay last in order.
-                AtomStructOperator.PackedContainers.InsertRange(0, existSolution);
+                solver.PackedContainers.InsertRange(0, existSolution);
             }
         }
 
         /// <summary>
         /// 最後一櫃若可改用較小的櫃裝載，則以小櫃取代
         /// </summary>
-        private void AdjustingPackedInfoByCase8(AbstractSolver AtomStructOperator)
+        private void AdjustingPackedInfoByCase8(AbstractSolver solver)
         {
             // Only the last container is tried, because it is usually the least filled.
-            PackedContainer lastSolution = AtomStructOperator.PackedContainers[AtomStructOperator.PackedContainers.Count - 1];
-            ContainerList smallerContainers = GetSmallerContainers(lastSolution, AtomStructOperator.Containers);
+            PackedContainer lastSolution = solver.PackedContainers[solver.PackedContainers.Count - 1];
+            ContainerList smallerContainers = GetSmallerContainers(lastSolution, solver.Containers);
             if (smallerContainers.Count <= 0)
             {
                 return;
@@ -95,12 +95,12 @@ namespace ContainerLoading2
                 PackageList unpackedPackages = packages.Clone();
                 // Leftover goods are offered too, so a smaller container may also take some of
                 // them.
-                if (AtomStructOperator.Packages.TotalNumber > 0)
+                if (solver.Packages.TotalNumber > 0)
                 {
-                    unpackedPackages.AddQuantities(AtomStructOperator.Packages);
+                    unpackedPackages.AddQuantities(solver.Packages);
                 }
 
-                PackedContainer alternative = AtomStructOperator.PackIntoContainer(container, unpackedPackages);
+                PackedContainer alternative = solver.PackIntoContainer(container, unpackedPackages);
                 // Accepted only if it holds at least as many packages as the container it
                 // replaces.
                 if (alternative != null && alternative.Blocks.ExpandPackages().TotalNumber >= packages.TotalNumber)
@@ -112,15 +112,15 @@ namespace ContainerLoading2
 
             if (newSolution != null)
             {
-                AtomStructOperator.PackedContainers.Remove(lastSolution);
+                solver.PackedContainers.Remove(lastSolution);
                 // The replaced contents go back to leftover before the new container is recorded,
                 // which takes its own packages out again.
-                AtomStructOperator.Packages.AddQuantities(lastSolution.PackedPackages);
+                solver.Packages.AddQuantities(lastSolution.PackedPackages);
 
                 // add container counts
-                AtomStructOperator.Containers.Single(c => c.ID.Equals(lastSolution.Container.ID)).Quantity += 1;
+                solver.Containers.Single(c => c.ID.Equals(lastSolution.Container.ID)).Quantity += 1;
 
-                AtomStructOperator.RecordPackedContainer(newSolution, false);
+                solver.RecordPackedContainer(newSolution, false);
             }
         }
 
@@ -151,16 +151,16 @@ namespace ContainerLoading2
         /// <summary>
         /// 最後兩櫃若可改用容量較小的兩櫃裝載，則以小櫃取代
         /// </summary>
-        private void AdjustingPackedInfoByCase5(AbstractSolver AtomStructOperator)
+        private void AdjustingPackedInfoByCase5(AbstractSolver solver)
         {
             // get left over boxes
-            PackageList leftOverBoxes = AtomStructOperator.Packages.Clone();
+            PackageList leftOverBoxes = solver.Packages.Clone();
 
-            PackedContainer lastNewContainer = AtomStructOperator.PackedContainers[AtomStructOperator.PackedContainers.Count - 1];
-            PackedContainer secondlastNewContainer = AtomStructOperator.PackedContainers[AtomStructOperator.PackedContainers.Count - 2];
+            PackedContainer lastNewContainer = solver.PackedContainers[solver.PackedContainers.Count - 1];
+            PackedContainer secondlastNewContainer = solver.PackedContainers[solver.PackedContainers.Count - 2];
 
-            Container originLastContainer = AtomStructOperator.Containers.Single(c => c.ID.Equals(lastNewContainer.Container.ID));
-            Container originSecondlastContainer = AtomStructOperator.Containers.Single(c => c.ID.Equals(secondlastNewContainer.Container.ID));
+            Container originLastContainer = solver.Containers.Single(c => c.ID.Equals(lastNewContainer.Container.ID));
+            Container originSecondlastContainer = solver.Containers.Single(c => c.ID.Equals(secondlastNewContainer.Container.ID));
 
             // The two containers' packages are pooled with leftovers; the new pair must hold all
             // of them.
@@ -179,7 +179,7 @@ namespace ContainerLoading2
             float maximumOriginVolume = lastNewContainer.Container.ValidCapacity + secondlastNewContainer.Container.ValidCapacity;
 
             // find two combinations from available containers
-            ContainerList containers = AtomStructOperator.Containers;
+            ContainerList containers = solver.Containers;
             containers.SortDescending();
             // Walks from the end of the descending list, so smaller types are tried first; j never
             // passes i, so each pair is tried once.
@@ -227,9 +227,9 @@ namespace ContainerLoading2
                         PackageList unpackedPackages = leftOverBoxes.Clone();
                         // The candidate is packed on a separate planner with its own container
                         // list, so the real solution stays untouched.
-                        AbstractSolver cro = GetPackingMethod(AtomStructOperator, unpackedPackages, containerList);
-                        cro.Pack();
-                        PackedContainerList newCandidate = cro.PackedContainers;
+                        AbstractSolver candidateSolver = GetPackingMethod(solver, unpackedPackages, containerList);
+                        candidateSolver.Pack();
+                        PackedContainerList newCandidate = candidateSolver.PackedContainers;
 
                         // A candidate counts only if it packs every pooled package.
                         if (newCandidate.Sum(c => c.Blocks.TotalNumber) == leftOverBoxes.TotalNumber)
@@ -242,15 +242,15 @@ namespace ContainerLoading2
             }
             if (betterResult.Count > 0)
             {
-                AtomStructOperator.PackedContainers.Remove(lastNewContainer);
-                AtomStructOperator.PackedContainers.Remove(secondlastNewContainer);
+                solver.PackedContainers.Remove(lastNewContainer);
+                solver.PackedContainers.Remove(secondlastNewContainer);
 
                 // The contents go back to leftover before recording, which takes the new
                 // containers' packages out again.
-                AtomStructOperator.Packages.AddQuantities(lastNewContainer.Blocks.ExpandPackages());
-                AtomStructOperator.Packages.AddQuantities(secondlastNewContainer.Blocks.ExpandPackages());
+                solver.Packages.AddQuantities(lastNewContainer.Blocks.ExpandPackages());
+                solver.Packages.AddQuantities(secondlastNewContainer.Blocks.ExpandPackages());
 
-                betterResult.ForEach(c => AtomStructOperator.RecordPackedContainer(c, false));
+                betterResult.ForEach(c => solver.RecordPackedContainer(c, false));
             }
             else
             {
@@ -259,19 +259,19 @@ namespace ContainerLoading2
             }
         }
 
-        private AbstractSolver GetPackingMethod(AbstractSolver cro, PackageList unpackedPackages, ContainerList containers)
+        private AbstractSolver GetPackingMethod(AbstractSolver solver, PackageList unpackedPackages, ContainerList containers)
         {
 
             // A layered packer is rebuilt with its interim boxes and loading option; any other
             // type gets a plain planner.
-            if (!(cro is LayeredPacker))
+            if (!(solver is LayeredPacker))
             {
-                return new AbstractSolver(unpackedPackages, containers, new SequentialPlanner(), null, cro.Option);
+                return new AbstractSolver(unpackedPackages, containers, new SequentialPlanner(), null, solver.Option);
             }
             else
             {
-                LayeredPacker layeredPacker = cro as LayeredPacker;
-                return new LayeredPacker(unpackedPackages, layeredPacker.InterimBoxes, containers.Clone(), null, new SequentialPlanner(), new PalletLoadPlanner(), cro.Option, layeredPacker.GetLoadingOption(), null);
+                LayeredPacker layeredPacker = solver as LayeredPacker;
+                return new LayeredPacker(unpackedPackages, layeredPacker.InterimBoxes, containers.Clone(), null, new SequentialPlanner(), new PalletLoadPlanner(), solver.Option, layeredPacker.GetLoadingOption(), null);
             }
         }
 
@@ -279,11 +279,11 @@ namespace ContainerLoading2
         /// Picks the best container for the leftover goods among all types in stock, from largest
         /// down.
         /// </summary>
-        private PackedContainer LetAreaUtilizeSloping_FindCase(AbstractSolver cro)
+        private PackedContainer LetAreaUtilizeSloping_FindCase(AbstractSolver solver)
         {
             int smallestCount = 0; float smallestVolume = 0.0f;
             PackedContainerList tempResult = new PackedContainerList();
-            ContainerList containers = cro.Containers;
+            ContainerList containers = solver.Containers;
             containers.SortDescending();
 
             foreach (Container container in containers)
@@ -294,13 +294,13 @@ namespace ContainerLoading2
                     continue;
                 }
 
-                PackageList unpackedPackages = cro.Packages.GetAvailablePackages().Clone();
-                PackedContainer packedContainer = cro.PackIntoContainer(container, unpackedPackages);
+                PackageList unpackedPackages = solver.Packages.GetAvailablePackages().Clone();
+                PackedContainer packedContainer = solver.PackIntoContainer(container, unpackedPackages);
                 if (tempResult.Count == 0 && packedContainer != null && packedContainer.Blocks.TotalNumber > 0)
                 {
                     // Example: 10 units left, the first fit packs 4, so 3 containers are needed
                     // and each one should take at least 10/3 ≈ 3.33.
-                    float left_volume = cro.Packages.TotalVolume;
+                    float left_volume = solver.Packages.TotalVolume;
                     float packed_volume_of_smallest_box = packedContainer.Blocks.ExpandPackages().TotalVolume;
                     smallestCount = (int)Math.Ceiling(left_volume / packed_volume_of_smallest_box);
                     smallestVolume = left_volume / smallestCount;

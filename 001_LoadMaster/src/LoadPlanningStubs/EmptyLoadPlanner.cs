@@ -8,7 +8,7 @@ namespace LoadPlanningStubs
     /// </summary>
     internal class EmptyLoadPlanner : IReportWriter
     {
-        public void WriteReport(AbstractSolver AtomStructOperator)
+        public void WriteReport(AbstractSolver solver)
         {
         }
     }

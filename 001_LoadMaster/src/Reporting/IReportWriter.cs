@@ -5,6 +5,6 @@ namespace Reporting
     /// </summary>
     internal interface IReportWriter
     {
-        void WriteReport(LoadPlanning.AbstractSolver report);
+        void WriteReport(LoadPlanning.AbstractSolver solver);
     }
 }
