@@ -755,7 +755,7 @@ namespace LoadPlanning
             }
         }
 
-        #region Relaits by appended
+        #region Suites
 
         /// <summary>
         /// 制作套件信息
@@ -939,7 +939,7 @@ namespace LoadPlanning
             return filterPkgs;
         }
 
-        #endregion Relaits by appended
+        #endregion Suites
 
         private static IContainerPacker GetPacker(Container container)
         {

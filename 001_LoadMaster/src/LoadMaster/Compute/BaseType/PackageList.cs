@@ -295,7 +295,7 @@ namespace LoadMaster.Compute.BaseType
         }
         #endregion
 
-        #region Algorithm3
+        #region Dimensions
 
         /// <summary>
         /// Gets the minimum dimension of the packages with nonzero quantities.
@@ -797,7 +797,7 @@ namespace LoadMaster.Compute.BaseType
 
         #endregion
 
-        #region Feedback2
+        #region Sequences, sorting and lookup
 
         /// <summary>
         /// Returns a value indicating whether a package with nonzero quantity has a higher packing sequence than given
@@ -1060,7 +1060,7 @@ namespace LoadMaster.Compute.BaseType
         }
         #endregion
 
-        #region Timeout
+        #region Sorting by sequence and length
         /// <summary>
         /// Sorts the packages in this PackageList to make the packages with the highest packing sequence, largest volume and longest dimension at the front of the list
         /// </summary>
@@ -1096,7 +1096,7 @@ namespace LoadMaster.Compute.BaseType
             this.Sort();
         }
 
-        #region Timeout Swapper2
+        #region Lookup by name or identifier
         /// <summary>
         /// Gets the package with the name given from this PackageList instance
         /// </summary>
@@ -1134,7 +1134,7 @@ namespace LoadMaster.Compute.BaseType
         }
         #endregion
 
-        #region Catalyst
+        #region Groups
         /// <summary>
         /// Sets the sort keys of the packages in this PackageList by packing sequence, load-bearing level and height without sorting the list
         /// </summary>
@@ -1412,7 +1412,7 @@ namespace LoadMaster.Compute.BaseType
             return filteredPriorityPackages;
         }
 
-        #region Cat
+        #region Capacity checks
 
         /// <summary>
         /// Examines whether the density is in each range of capacity per unit mass
