@@ -60,7 +60,7 @@ namespace ContainerLoading3
 
 	    #region Properties
 
-        public LoadingOption GetLoadingOption2()
+        public LoadingOption GetLoadingOption()
         {
             return _opt;
         }

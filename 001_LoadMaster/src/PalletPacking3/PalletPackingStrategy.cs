@@ -468,7 +468,7 @@ namespace PalletPacking3
                 }
                 PackageList pkgs = sKuMixInPalletPkgs;
                 // Unless groups may mix, a box draws only on goods of the first item's group.
-                if (!ctx.GetLoadingOption2().MixGroups)
+                if (!ctx.GetLoadingOption().MixGroups)
                     pkgs = new PackageList(sKuMixInPalletPkgs.Where(p => p.GroupName == pkg.GroupName).ToList());
                 BlockListPackage boxItem = CreateBoxItem(pkgs, c, containerRemainWeight, height, false, null, false);
                 // A failed box ends the loop, and the rest stay in sKuMixInPalletPkgs.
@@ -577,7 +577,7 @@ namespace PalletPacking3
                     // A full mixed box is built only when the unit leaves more than the minimum
                     // pallet height above it. Otherwise the unit may be split into halves to make
                     // room.
-                    if (remainHeight - light.Height > ctx.GetLoadingOption2().MinPalletHeight)
+                    if (remainHeight - light.Height > ctx.GetLoadingOption().MinPalletHeight)
                         MixPile(EncasePallet, SimilarPkgs, c, left, light, remainHeight, PalletRemainWeight);
                     else if (!ctx.GetLoadingOption().PreferPileSameTypePalletFirst)
                         PreferPilePallet(EncasePallet, SimilarPkgs, c, left, light, remainHeight, PalletRemainWeight);
@@ -741,17 +741,17 @@ namespace PalletPacking3
             Volume remainVol = new Volume(c);
             remainVol.YSize = remainHeight;
             BlockPlanning.IBlockPlanner appraiser = null;
-            if (ctx.GetLoadingOption2().PileMode == 1)
+            if (ctx.GetLoadingOption().PileMode == 1)
                 appraiser = new PalletLoading.Greedy.GreedyBlockPlanner();
             else
                 appraiser = new LoadPlanning.Fallback.FallbackCuboidPacker();
 
-            CargoLoading.VolumeLoadPlan boxctx = new CargoLoading.VolumeLoadPlan(remainVol, circumPkgs, maxLoad, new BlockList(), null, appraiser, ctx.GetLoadingOption2(), false);
+            CargoLoading.VolumeLoadPlan boxctx = new CargoLoading.VolumeLoadPlan(remainVol, circumPkgs, maxLoad, new BlockList(), null, appraiser, ctx.GetLoadingOption(), false);
             BlockList blocks = boxctx.ProvideBlocks();
             // Accepted only if the contents plus the container reach the minimum pallet height.
-            if (blocks != null && blocks.Count > 0 && blocks.MaxYOccupied - blocks.MinYOccupied > ctx.GetLoadingOption2().MinPalletHeight - c.ContainerHeight - 1e-06f)
+            if (blocks != null && blocks.Count > 0 && blocks.MaxYOccupied - blocks.MinYOccupied > ctx.GetLoadingOption().MinPalletHeight - c.ContainerHeight - 1e-06f)
             {//足够高
-                NestedContainerPackage tallUnitSku = new NestedContainerPackage(new PackedContainer(c, blocks), ctx.GetLoadingOption().XInterstice, ctx.GetLoadingOption().YInterstice, ctx.GetLoadingOption().ZInterstice, ctx.GetLoadingOption2().DefaultLoadBearingLevelOfMixPallet);
+                NestedContainerPackage tallUnitSku = new NestedContainerPackage(new PackedContainer(c, blocks), ctx.GetLoadingOption().XInterstice, ctx.GetLoadingOption().YInterstice, ctx.GetLoadingOption().ZInterstice, ctx.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet);
                 BlockList listUnsku = tallUnit.GetBlockList().Clone();
                 // The mixed box is set on top of the unit's existing blocks.
                 Block block = new Block(Packing2.BlockPacker.FindBestFitCuboid(tallUnitSku, listUnsku), 1, 1, 1, 0f, listUnsku.MaxYOccupied, 0f);
@@ -901,12 +901,12 @@ namespace PalletPacking3
                 NestedContainerPackage box = CreateNestedPackage(candidates, container, maxWeight, height, extraPkgs, fillWithExtra);
                 if (box == null)
                     break;
-                if (mustFillAllDatas && box.NestUnit.VolumeRate < ctx.GetLoadingOption2().MinVolRateForUnitLoad)
+                if (mustFillAllDatas && box.NestUnit.VolumeRate < ctx.GetLoadingOption().MinVolRateForUnitLoad)
                 {
                     //体积率不够，停止这一SKU的打包直接打散。
                     return null;
                 }
-                if (container is PalletContainer && box.Height < ctx.GetLoadingOption2().MinPalletHeight - 1e-05f)
+                if (container is PalletContainer && box.Height < ctx.GetLoadingOption().MinPalletHeight - 1e-05f)
                     break;
 
                 box.Quantity = 1;
@@ -929,10 +929,10 @@ namespace PalletPacking3
 
                 if (container is PalletContainer && !ctx.GetLoadingOption().AllowPalletPileEachOther)
                     break;
-            } while (!(container is PalletContainer) || !(height < ctx.GetLoadingOption2().MinPalletHeight - 1e-05f));
+            } while (!(container is PalletContainer) || !(height < ctx.GetLoadingOption().MinPalletHeight - 1e-05f));
 
             // The ratio uses the height left after stacking, not the starting height.
-            if (mustFillAllDatas && blocks.MaxYOccupied / height < ctx.GetLoadingOption2().MinVolRateForUnitLoad)
+            if (mustFillAllDatas && blocks.MaxYOccupied / height < ctx.GetLoadingOption().MinVolRateForUnitLoad)
                 return null;
             if (blocks.Count > 0)
                 return new BlockListPackage(blocks);
@@ -958,7 +958,7 @@ namespace PalletPacking3
                 box.ApplyHeight(height);
             }
             box.MaxLoad = loadLimit;
-            if (ctx.GetLoadingOption2().PreferUnit)
+            if (ctx.GetLoadingOption().PreferUnit)
             {
                 NestedContainerPackage unit = TryPackUnit(fitPkgs, box);
                 if (unit != null)
@@ -971,7 +971,7 @@ namespace PalletPacking3
                 {
                     FillWithExtraPackages(ref packed, extraPkgs, box);
                 }
-                return new NestedContainerPackage(packed, ctx.GetLoadingOption().XInterstice, ctx.GetLoadingOption().YInterstice, ctx.GetLoadingOption().ZInterstice, ctx.GetLoadingOption2().DefaultLoadBearingLevelOfMixPallet);
+                return new NestedContainerPackage(packed, ctx.GetLoadingOption().XInterstice, ctx.GetLoadingOption().YInterstice, ctx.GetLoadingOption().ZInterstice, ctx.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet);
             }
             return null;
         }
@@ -990,7 +990,7 @@ namespace PalletPacking3
             single.Quantity = 1;
             containers.Add(single);
             Reporting.IReportWriter writer = new App.Loading.Plans.SequentialPlanner();
-            LoadingOption option = ctx.GetLoadingOption2().Clone();
+            LoadingOption option = ctx.GetLoadingOption().Clone();
             option.ContainerSelectMode = 0;
             LoadPlanning.AbstractSolver calculator = new LoadPlanning.AbstractSolver(allPkgs.Clone(), containers, writer, null, option);
             calculator.Pack();
@@ -1015,18 +1015,18 @@ namespace PalletPacking3
         {
             foreach (Package p in pkgs)
             {
-                if (p.TotalVolume < box.AvailableVolume.Capacity * ctx.GetLoadingOption2().MinVolRateForUnitLoad)
+                if (p.TotalVolume < box.AvailableVolume.Capacity * ctx.GetLoadingOption().MinVolRateForUnitLoad)
                     continue;
                 ContainerPacking3.IContainerPacker packer = new MixedGroupPacking.MixedGroupPacker();
                 if (box is BoxContainer)
                 {
                     packer = new ContainerPacking2.ContainerPacker();
                 }
-                ContainerPacking4.PackingContext context = new ContainerPacking4.PackingContext(box, new PackageList() { p.Clone() }, null, packer, ctx.GetLoadingOption2(), true);
+                ContainerPacking4.PackingContext context = new ContainerPacking4.PackingContext(box, new PackageList() { p.Clone() }, null, packer, ctx.GetLoadingOption(), true);
                 PackedContainer packed = packer.PackContainer(context);
                 // Only pallet units that are dense enough and taller than the minimum pallet
                 // height, counting the pallet itself, are accepted.
-                if (packed.VolumeRate > ctx.GetLoadingOption2().MinVolRateForUnitLoad && box is PalletContainer && packed.Blocks.MaxYOccupied + box.ContainerHeight > ctx.GetLoadingOption2().MinPalletHeight)
+                if (packed.VolumeRate > ctx.GetLoadingOption().MinVolRateForUnitLoad && box is PalletContainer && packed.Blocks.MaxYOccupied + box.ContainerHeight > ctx.GetLoadingOption().MinPalletHeight)
                 {
                     return new NestedContainerPackage(packed, ctx.GetLoadingOption().XInterstice, ctx.GetLoadingOption().YInterstice, ctx.GetLoadingOption().ZInterstice, ctx.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet);
                 }
@@ -1045,7 +1045,7 @@ namespace PalletPacking3
             single.Quantity = 1;
             containers.Add(single);
             Reporting.IReportWriter writer = new App.Loading.Plans.SequentialPlanner();
-            LoadingOption option = ctx.GetLoadingOption2().Clone();
+            LoadingOption option = ctx.GetLoadingOption().Clone();
             option.ContainerSelectMode = 0;
             LoadPlanning.AbstractSolver calculator = new LoadPlanning.AbstractSolver(pkgs.Clone(), containers, writer, new MixedGroupPacking.MixedGroupPacker(), option);
             calculator.Pack();
@@ -1084,7 +1084,7 @@ namespace PalletPacking3
                     PackedContainer pk = ctx.GetPackedContainers()[p.UpCase.GoodsTypeID];
                     BlockList tempList = pk.Blocks.Clone();
                     BlockList singleSkuList = BlockSlicing.PackingHeuristics.SplitBlocksToQuantity(p, tempList);
-                    NestedContainerPackage box = new NestedContainerPackage(new PackedContainer(pk.Container, singleSkuList), ctx.GetLoadingOption().XInterstice, ctx.GetLoadingOption().YInterstice, ctx.GetLoadingOption().ZInterstice, ctx.GetLoadingOption2().DefaultLoadBearingLevelOfMixPallet);
+                    NestedContainerPackage box = new NestedContainerPackage(new PackedContainer(pk.Container, singleSkuList), ctx.GetLoadingOption().XInterstice, ctx.GetLoadingOption().YInterstice, ctx.GetLoadingOption().ZInterstice, ctx.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet);
                     box.Quantity = 1;
                     box.CaseType = EncaseType.PartSKU;
                     combineEncasePallet.Add(box);
