@@ -118,7 +118,7 @@ namespace LoadPlanning5 {
       // level, so that the new blocks are packed as if nothing stood on them. Whether they can
       // actually carry the lifted blocks is then checked separately by CanStackOn.
       groundVolume.YPos = 0f;
-      groundVolume.LoadBearingLevel = 256;
+      groundVolume.LoadBearingLevel = LoadMaster.Compute.BaseType.VolumeType.FloorLevel;
       blocks = PalletPacking.BlockPacker.PackVolume(groundVolume, packageList, remainingWeight, 4);
       if (blocks.Count > 0) {
         if (! LoadMaster.Compute.BaseType.BlockList.CanStackOn(blocks, blocksAbove)) {

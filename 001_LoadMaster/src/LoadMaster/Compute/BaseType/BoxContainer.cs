@@ -30,7 +30,7 @@ namespace LoadMaster.Compute.BaseType
                 _preOccupiedVolumes.Add(cornerOccupied_1);
                 _preOccupiedVolumes.Add(cornerOccupied_3);                
             }
-            _avalilableVolume = new Volume(0.0f, 0.0f, 0.0f, _widthForUse, _heightForUse, _lengthForUse, 256);
+            _avalilableVolume = new Volume(0.0f, 0.0f, 0.0f, _widthForUse, _heightForUse, _lengthForUse, VolumeType.FloorLevel);
 
             
         }

@@ -41,7 +41,7 @@ namespace LoadMaster.Compute.BaseType
 			_maxLoad = maxLoad;
             // The usable extents are still 0 here because this constructor never sets them, so the
             // initial available volume is empty until ApplyHeight or the setters change them.
-            _avalilableVolume = new Volume(0f, 0f, 0f, _widthForUse, _heightForUse, _lengthForUse, 256);
+            _avalilableVolume = new Volume(0f, 0f, 0f, _widthForUse, _heightForUse, _lengthForUse, VolumeType.FloorLevel);
             _preOccupiedVolumes = new VolumeList();
 			_minUseRateRequired = 0.5f;
 		}
@@ -279,7 +279,7 @@ namespace LoadMaster.Compute.BaseType
         {
             // The check uses a fresh volume built from the usable extents, not AvailableVolume, so
             // pre-occupied space and earlier placements do not affect it.
-            var otherAvailableVolume = new Volume(0f, 0f, 0f, _widthForUse, _heightForUse, _lengthForUse, 256);
+            var otherAvailableVolume = new Volume(0f, 0f, 0f, _widthForUse, _heightForUse, _lengthForUse, VolumeType.FloorLevel);
             // The weight test is strict, so a package whose weight equals MaxLoad is rejected.
             return otherAvailableVolume.CanLoadInto(firstPack, true) && firstPack.Weight < MaxLoad;
         }
@@ -325,7 +325,7 @@ namespace LoadMaster.Compute.BaseType
             // Width and length keep their current usable values; only the height changes, and any
             // earlier available volume is replaced, not resized.
             _heightForUse = tryHeight;
-            _avalilableVolume = new Volume(0f, 0f, 0f, _widthForUse, _heightForUse, _lengthForUse, 256);
+            _avalilableVolume = new Volume(0f, 0f, 0f, _widthForUse, _heightForUse, _lengthForUse, VolumeType.FloorLevel);
         }
 
 	}

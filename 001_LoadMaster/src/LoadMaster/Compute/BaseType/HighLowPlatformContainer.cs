@@ -106,7 +106,7 @@ namespace LoadMaster.Compute.BaseType
                                           _widthForUse, //xSize
                                           _heightForUse,  //ySize
                                           _lengthForUse,  //zSize
-                                          VolumeType.FixedOffsetEnvelope256
+                                          VolumeType.FloorLevel
                                           );
             // The front part starts at the platform height, so its usable height is reduced by
             // that amount. For example, 2400 usable height with a 300 platform leaves 2100.
@@ -116,7 +116,7 @@ namespace LoadMaster.Compute.BaseType
                                   _widthForUse,
                                   _heightForUse - HathpaceHeight,
                                   hathpaceLength,
-                                  VolumeType.FixedOffsetEnvelope256
+                                  VolumeType.FloorLevel
                                   );
             // The back part starts where the platform ends along Z and keeps the full height.
             _backVol = new Volume(0,
@@ -125,7 +125,7 @@ namespace LoadMaster.Compute.BaseType
                                   _widthForUse,
                                   _heightForUse,
                                   _lengthForUse - hathpaceLength,
-                                  VolumeType.FixedOffsetEnvelope256
+                                  VolumeType.FloorLevel
                                   );
         }
 

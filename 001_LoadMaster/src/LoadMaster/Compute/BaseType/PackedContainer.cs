@@ -533,7 +533,7 @@ namespace LoadMaster.Compute.BaseType
             this._heightForUse = packHeightLimit;
             this._packageThickness = packageThickness;
             this._forkliftWays = forkliftWays;
-            this._avalilableVolume = new Volume(0f, 0f, 0f, this._widthForUse, this._heightForUse, this._lengthForUse, 256);
+            this._avalilableVolume = new Volume(0f, 0f, 0f, this._widthForUse, this._heightForUse, this._lengthForUse, VolumeType.FloorLevel);
         }
 
         /// <summary>
@@ -610,7 +610,7 @@ namespace LoadMaster.Compute.BaseType
                 // height through ApplyHeight do not resize it.
                 if (this._noSupportVolumeZ == null)
                 {
-                    this._noSupportVolumeZ = new Volume(0f, 0f, 0f, this._containerWidth, this._heightForUse, this.MaxLenghtExtend, 256);
+                    this._noSupportVolumeZ = new Volume(0f, 0f, 0f, this._containerWidth, this._heightForUse, this.MaxLenghtExtend, VolumeType.FloorLevel);
                 }
                 return this._noSupportVolumeZ;
             }
@@ -622,7 +622,7 @@ namespace LoadMaster.Compute.BaseType
             {
                 if (this._noSupportVolumeX == null)
                 {
-                    this._noSupportVolumeX = new Volume(0f, 0f, 0f, this.MaxWidthExtend, this._heightForUse, this._containerLength, 256);
+                    this._noSupportVolumeX = new Volume(0f, 0f, 0f, this.MaxWidthExtend, this._heightForUse, this._containerLength, VolumeType.FloorLevel);
                 }
                 return this._noSupportVolumeX;
             }
@@ -637,7 +637,7 @@ namespace LoadMaster.Compute.BaseType
             // Can only lower the usable height. The limit includes the pallet base, so a 1.8 limit
             // on a 0.15 thick base allows 1.65 of goods.
             this._heightForUse = Math.Min(this._heightForUse, heightLimit - this.ContainerHeight);
-            this._avalilableVolume = new Volume(0f, 0f, 0f, this._widthForUse, this._heightForUse, this._lengthForUse, 256);
+            this._avalilableVolume = new Volume(0f, 0f, 0f, this._widthForUse, this._heightForUse, this._lengthForUse, VolumeType.FloorLevel);
         }
 
         /// <summary>

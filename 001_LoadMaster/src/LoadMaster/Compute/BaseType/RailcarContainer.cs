@@ -34,7 +34,7 @@ namespace LoadMaster.Compute.BaseType
 
             // The available volume starts at the origin; note Volume takes width, height, length
             // in that order, so X is width and Z is length.
-            _avalilableVolume = new Volume(0, 0, 0, this._widthForUse, this._heightForUse, this._lengthForUse, 256);
+            _avalilableVolume = new Volume(0, 0, 0, this._widthForUse, this._heightForUse, this._lengthForUse, VolumeType.FloorLevel);
         }
 
 

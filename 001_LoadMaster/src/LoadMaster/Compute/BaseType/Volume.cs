@@ -33,7 +33,7 @@ namespace LoadMaster.Compute.BaseType
         }
 
         /// <summary>
-        /// Builds the whole usable interior of the unit as one space; the level 256 marks it as
+        /// Builds the whole usable interior of the unit as one space; the floor level marks it as
         /// resting on the floor, which CanLoadInto requires for bottom-only packages.
         /// </summary>
         internal Volume(Container aUnit)
@@ -45,7 +45,7 @@ namespace LoadMaster.Compute.BaseType
             Dims = new float[] { aUnit.WidthForUse, aUnit.HeightForUse, aUnit.LengthForUse };
 
             SetConsumed(false);
-            LoadBearingLevel = 256;
+            LoadBearingLevel = VolumeType.FloorLevel;
         }
         #endregion
 
@@ -88,9 +88,9 @@ namespace LoadMaster.Compute.BaseType
         internal bool CanLoadInto(Package p, bool isRestLayerControlEnable)
         {
             //if do not allow wine only in bottom layer, only support bottom layer, so, if this sea is not bottom layer condition cannot meet return false
-            if (p.BottomOnly && LoadBearingLevel != 256)
+            if (p.BottomOnly && LoadBearingLevel != VolumeType.FloorLevel)
             {
-                // Bottom-only goods may go only into a space with the floor level 256; any space
+                // Bottom-only goods may go only into a space with the floor level; any space
                 // created with a lower level is refused here.
                 return false;
             }

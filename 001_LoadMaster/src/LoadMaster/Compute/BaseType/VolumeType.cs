@@ -6,8 +6,9 @@ namespace LoadMaster.Compute.BaseType
     internal static class VolumeType
     {
         /// <summary>
-        /// The level given to a whole free space, as the containers build theirs.
+        /// The level of a whole free space that rests on the floor, as the containers build theirs;
+        /// only such a space takes bottom-only goods.
         /// </summary>
-        internal const int FixedOffsetEnvelope256 = 256;
+        internal const int FloorLevel = 256;
     }
 }
