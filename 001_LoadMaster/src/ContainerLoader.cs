@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LoadMaster.Compute.BaseType;
 using BlockSlicing;
-using ContainerPacking4;
+using ContainerPacking;
 using LoadPlanning5;
 using LoadMaster.Compute;
 

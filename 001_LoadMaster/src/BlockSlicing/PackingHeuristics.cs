@@ -4,7 +4,7 @@ using LoadMaster.Compute.BaseType;
 using System.Threading.Tasks;
 using CargoCollections;
 using ConfigCore;
-using ContainerPacking4;
+using ContainerPacking;
 using LoadPlanning5;
 using LoadPlanning6;
 using TypeCollections;

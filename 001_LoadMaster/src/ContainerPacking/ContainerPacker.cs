@@ -6,7 +6,7 @@ using LoadMaster.Compute.BaseType;
 
 namespace ContainerPacking
 {
-	internal class ContainerPacker : ContainerPacking3.IContainerPacker
+	internal class ContainerPacker : ContainerPacking.IContainerPacker
 	{
 		private InterimPacking.InterimPackingContext context;
 
@@ -16,7 +16,7 @@ namespace ContainerPacking
 
 		private float palletHeightLimit;
 
-		public PackedContainer PackContainer(ContainerPacking4.PackingContext c)
+		public PackedContainer PackContainer(ContainerPacking.PackingContext c)
 		{
 			context = (InterimPacking.InterimPackingContext)(object)c;
 			InterimPacking.InterimPackingContext interimContext = (InterimPacking.InterimPackingContext)(object)c;
@@ -111,8 +111,8 @@ namespace ContainerPacking
 
 		private BlockList PackRemaining(PackageList c, Container e)
 		{
-			ContainerPacking3.IContainerPacker packer = new ContainerPacking2.ContainerPacker();
-			ContainerPacking4.PackingContext c2 = new ContainerPacking4.PackingContext(e, c, null, packer, packingOptions, true);
+			ContainerPacking.IContainerPacker packer = new SequentialPacking.ContainerPacker();
+			ContainerPacking.PackingContext c2 = new ContainerPacking.PackingContext(e, c, null, packer, packingOptions, true);
 			return packer.PackContainer(c2).Blocks;
 		}
 
@@ -150,7 +150,7 @@ namespace ContainerPacking
 			if (mixOnPallet.TotalNumber > 0)
 			{
 				Reporting.IReportWriter reportWriter = CreatePlanner(loadingOption.ContainerSelectMode);
-				ContainerPacking3.IContainerPacker packer = new MixedGroupPacking.MixedGroupPacker();
+				ContainerPacking.IContainerPacker packer = new MixedGroupPacking.MixedGroupPacker();
 				LoadPlanning.AbstractSolver planner = new LoadPlanning.AbstractSolver(mixOnPallet, e, reportWriter, packer, loadingOption);
 				planner.Pack();
 				if (planner.PackedContainers != null && planner.PackedContainers.Count > 0)
@@ -301,8 +301,8 @@ namespace ContainerPacking
 			packageList3.AddRange(packageList.Clone());
 			e.ForEach((Package package) => package.PackSequence--);
 			packageList3.AddRange(e);
-			ContainerPacking3.IContainerPacker o2 = ContainerPacking4.PackingContext.CreatePacker(o);
-			ContainerPacking4.PackingContext c2 = new ContainerPacking4.PackingContext(o, packageList3, null, o2, loadingOption, true);
+			ContainerPacking.IContainerPacker o2 = ContainerPacking.PackingContext.CreatePacker(o);
+			ContainerPacking.PackingContext c2 = new ContainerPacking.PackingContext(o, packageList3, null, o2, loadingOption, true);
 			PackedContainer packedContainer = o2.PackContainer(c2);
 			packageList.SubtractQuantities(packedContainer.Blocks.ToPackageList());
 			if (packageList.TotalNumber == 0)
@@ -315,7 +315,7 @@ namespace ContainerPacking
 		private void PackIntoContainer(PackageList c, Container e, ref PackedContainerList o)
 		{
 			Reporting.IReportWriter p = context.CreateCollector();
-			ContainerPacking3.IContainerPacker r = ContainerPacking4.PackingContext.CreatePacker(e);
+			ContainerPacking.IContainerPacker r = ContainerPacking.PackingContext.CreatePacker(e);
 			ContainerList containerList = new ContainerList();
 			containerList.Add(e);
 			// Packages that cannot fit this container at all are removed before planning.
@@ -362,10 +362,10 @@ namespace ContainerPacking
 
 		private PackedContainer PackSinglePackage(Package c, Container e)
 		{
-			ContainerPacking3.IContainerPacker packer = ContainerPacking4.PackingContext.CreatePacker(e);
+			ContainerPacking.IContainerPacker packer = ContainerPacking.PackingContext.CreatePacker(e);
 			PackageList packageList = new PackageList();
 			packageList.Add(c);
-			ContainerPacking4.PackingContext c2 = new ContainerPacking4.PackingContext(e, packageList, null, packer, loadingOption, false);
+			ContainerPacking.PackingContext c2 = new ContainerPacking.PackingContext(e, packageList, null, packer, loadingOption, false);
 			return packer.PackContainer(c2);
 		}
 

@@ -8,7 +8,7 @@ namespace InterimPacking
     /// A packing context for interim boxes. It keeps the boxes, a separate loading option and a
     /// shared cache of packed containers, and always builds plans with the pallet strategy.
     /// </summary>
-    internal class InterimPackingContext : ContainerPacking4.PackingContext
+    internal class InterimPackingContext : ContainerPacking.PackingContext
     {
         private readonly LoadMaster.Compute.ContainerList interimBoxes;
         private readonly LoadMaster.Compute.LoadingOption loadingOption;
@@ -18,7 +18,7 @@ namespace InterimPacking
             LoadMaster.Compute.BaseType.PackageList e,
             Dictionary<Guid, LoadMaster.Compute.BaseType.PackedContainer> packedCache,
             LoadMaster.Compute.BaseType.Package package, LoadMaster.Compute.ContainerList interimBoxes,
-            ContainerPacking3.IContainerPacker packer, LoadMaster.Compute.LoadingOption options,
+            ContainerPacking.IContainerPacker packer, LoadMaster.Compute.LoadingOption options,
             LoadMaster.Compute.LoadingOption loadingOption)
             : base(c, e, package, packer, options, false)
         {

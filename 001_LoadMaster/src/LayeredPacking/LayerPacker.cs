@@ -8,11 +8,11 @@ namespace LayeredPacking
     /// Packs a container as a front section and a back section, letting the front section reach
     /// backward into the back section by a bounded amount.
     /// </summary>
-    internal class LayerPacker : ContainerPacking3.IContainerPacker
+    internal class LayerPacker : ContainerPacking.IContainerPacker
     {
-        private ContainerPacking4.PackingContext context;
+        private ContainerPacking.PackingContext context;
 
-        public LoadMaster.Compute.BaseType.PackedContainer PackContainer(ContainerPacking4.PackingContext c)
+        public LoadMaster.Compute.BaseType.PackedContainer PackContainer(ContainerPacking.PackingContext c)
         {
             this.context = c;
             LoadMaster.Compute.BaseType.Container container = c.GetContainer();

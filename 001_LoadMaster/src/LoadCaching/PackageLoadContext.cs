@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using LoadMaster.Compute.BaseType;
-using ContainerPacking3;
+using ContainerPacking;
 
 namespace LoadCaching
 {
@@ -8,7 +8,7 @@ namespace LoadCaching
     /// Carries the caches of earlier packing results beside the base packing state, so a planner
     /// holding this context can reuse containers, package lists and block lists built before.
     /// </summary>
-    internal class PackageLoadContext : ContainerPacking4.PackingContext
+    internal class PackageLoadContext : ContainerPacking.PackingContext
     {
         private readonly Dictionary<System.Guid, PackedContainer> packedContainers;
 

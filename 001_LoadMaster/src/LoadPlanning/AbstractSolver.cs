@@ -5,9 +5,8 @@ using System.Linq;
 using App.Loading.Plans;
 using App.Loading.Volume2;
 using ContainerLoading2;
-using ContainerPacking2;
-using ContainerPacking3;
-using ContainerPacking4;
+using SequentialPacking;
+using ContainerPacking;
 using FilterRules;
 using LayeredPacking;
 using LoadMaster.Compute;
@@ -943,7 +942,7 @@ namespace LoadPlanning
 
         private static IContainerPacker GetPacker(Container container)
         {
-            IContainerPacker packer = new ContainerPacker();
+            IContainerPacker packer = new SequentialPacking.ContainerPacker();
             // Pallets take precedence if a container type matches both checks. Any other container
             // uses the default packer.
             if (container is HighLowPlatformContainer)

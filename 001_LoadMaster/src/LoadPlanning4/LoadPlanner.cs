@@ -7,7 +7,7 @@ using LoadMaster.Compute.BaseType;
 using CargoLoading;
 using BlockPlanning;
 using LoadPlanning6;
-using ContainerPacking4;
+using ContainerPacking;
 
 namespace LoadPlanning4
 {

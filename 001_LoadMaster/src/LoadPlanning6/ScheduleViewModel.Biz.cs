@@ -865,7 +865,7 @@ namespace LoadPlanning6
                     break;
                 }
 
-                support_volumes = ContainerPacking4.PackingContext.GetOverlappingPreOccupiedVolumes(registeredVolume);
+                support_volumes = ContainerPacking.PackingContext.GetOverlappingPreOccupiedVolumes(registeredVolume);
 
                 if (support_volumes.Count > 0 &&
                     !CanPlaceBesideSupports(registeredVolume, normalPackage,
@@ -902,7 +902,7 @@ namespace LoadPlanning6
                 registeredVolume = FindVolumeForPackage(volumes, normalPackage, blocks);
                 if (registeredVolume != null)
                 {
-                    support_volumes = ContainerPacking4.PackingContext.GetOverlappingPreOccupiedVolumes(registeredVolume);
+                    support_volumes = ContainerPacking.PackingContext.GetOverlappingPreOccupiedVolumes(registeredVolume);
 
                     if (support_volumes.Count > 0 && !CanPlaceBesideSupports(registeredVolume, normalPackage, support_volumes, canPutPrimary))
                     {
@@ -923,7 +923,7 @@ namespace LoadPlanning6
                 registeredVolume = FindVolumeForPackage(volumes, normalPackage, blocks);
                 if (registeredVolume != null)
                 {
-                    support_volumes = ContainerPacking4.PackingContext.GetOverlappingPreOccupiedVolumes(registeredVolume);
+                    support_volumes = ContainerPacking.PackingContext.GetOverlappingPreOccupiedVolumes(registeredVolume);
                     if (support_volumes.Count > 0 && !CanPlaceBesideSupports(registeredVolume, normalPackage,
                                                   support_volumes, canPutPrimary))
                     {

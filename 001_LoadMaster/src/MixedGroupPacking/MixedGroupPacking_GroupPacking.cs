@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using LoadMaster.Compute;
 using LoadMaster.Compute.BaseType;
-using ContainerPacking3;
-using ContainerPacking4;
+using ContainerPacking;
 using BlockPlanning;
 using GroupCollections;
 

@@ -5,9 +5,8 @@ using App.Loading.Plans;
 using LoadPlanning;
 using BlockSlicing;
 using ContainerLoading2;
-using ContainerPacking2;
-using ContainerPacking3;
-using ContainerPacking4;
+using SequentialPacking;
+using ContainerPacking;
 using FilterRules;
 using InterimPacking;
 using LoadMaster.Compute;
@@ -212,7 +211,7 @@ namespace PalletLoadPlanning
 
 		private PackedContainer PackingObjects(PackageList leftOvers, Container container)
 		{
-			IContainerPacker stg = new ContainerPacker();
+			IContainerPacker stg = new SequentialPacking.ContainerPacker();
 			var baseSettings = new PackingContext(container, leftOvers, null, stg, _stockOption, true);
 			return stg.PackContainer(baseSettings);
 		}

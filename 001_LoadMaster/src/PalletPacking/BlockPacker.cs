@@ -4,7 +4,7 @@ namespace PalletPacking {
     using CargoPlanning;
     using CargoRules;
     using ConfigCore;
-    using ContainerPacking4;
+    using ContainerPacking;
     using ItemCollections;
     using LoadMaster.Compute.BaseType;
     using Scoring;

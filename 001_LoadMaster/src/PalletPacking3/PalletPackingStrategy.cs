@@ -1017,12 +1017,12 @@ namespace PalletPacking3
             {
                 if (p.TotalVolume < box.AvailableVolume.Capacity * ctx.GetLoadingOption().MinVolRateForUnitLoad)
                     continue;
-                ContainerPacking3.IContainerPacker packer = new MixedGroupPacking.MixedGroupPacker();
+                ContainerPacking.IContainerPacker packer = new MixedGroupPacking.MixedGroupPacker();
                 if (box is BoxContainer)
                 {
-                    packer = new ContainerPacking2.ContainerPacker();
+                    packer = new SequentialPacking.ContainerPacker();
                 }
-                ContainerPacking4.PackingContext context = new ContainerPacking4.PackingContext(box, new PackageList() { p.Clone() }, null, packer, ctx.GetLoadingOption(), true);
+                ContainerPacking.PackingContext context = new ContainerPacking.PackingContext(box, new PackageList() { p.Clone() }, null, packer, ctx.GetLoadingOption(), true);
                 PackedContainer packed = packer.PackContainer(context);
                 // Only pallet units that are dense enough and taller than the minimum pallet
                 // height, counting the pallet itself, are accepted.

@@ -7,9 +7,8 @@ using LoadMaster.Compute.BaseType;
 using BlockPlanning;
 using BlockSlicing;
 using CargoLoading;
-using ContainerPacking2;
-using ContainerPacking3;
-using ContainerPacking4;
+using SequentialPacking;
+using ContainerPacking;
 using DisplayOptions;
 using InterimPacking;
 using LayerPacking;
@@ -1273,7 +1272,7 @@ namespace Palletizing
                 mir = new MixedGroupPacker();
                 if (e is BoxContainer)
                 {
-                    mir = new ContainerPacker();
+                    mir = new SequentialPacking.ContainerPacker();
                 }
                 var w = new PackingContext(e, new PackageList { item.Clone() }, null, mir, loadingOption, true);
                 PackedContainer y = mir.PackContainer(w);

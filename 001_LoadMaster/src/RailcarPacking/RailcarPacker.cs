@@ -7,11 +7,11 @@ namespace RailcarPacking
     /// Loads a railcar symmetrically: one half is planned, mirrored about the car length, and the
     /// space around the door is filled from what is left.
     /// </summary>
-    internal class RailcarPacker : ContainerPacking3.IContainerPacker
+    internal class RailcarPacker : ContainerPacking.IContainerPacker
     {
-        private ContainerPacking4.PackingContext context;
+        private ContainerPacking.PackingContext context;
 
-        public LoadMaster.Compute.BaseType.PackedContainer PackContainer(ContainerPacking4.PackingContext c)
+        public LoadMaster.Compute.BaseType.PackedContainer PackContainer(ContainerPacking.PackingContext c)
         {
             this.context = c;
             RailcarContainer railcar = (RailcarContainer)c.GetContainer();

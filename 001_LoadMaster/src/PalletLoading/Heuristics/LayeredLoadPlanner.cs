@@ -10,7 +10,7 @@ namespace PalletLoading.Heuristics
     using DisplayOptions;
     using PackingPlan;
     using BlockSlicing;
-    using ContainerPacking4;
+    using ContainerPacking;
     using PackingPlanner;
     using Packing.Blocks;
     using LayerPacking;

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using ContainerPacking3;
+using ContainerPacking;
 using Packing.Collections;
-using ContainerPacking4;
 using LoadMaster.Compute.BaseType;
 using LoadMaster.Compute;
 using LoadCaching;

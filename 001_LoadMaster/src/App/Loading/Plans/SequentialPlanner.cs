@@ -1,9 +1,8 @@
 using LoadMaster.Compute.BaseType;
 using LoadMaster.Compute;
-using ContainerPacking3;
+using ContainerPacking;
 using LoadCaching;
 using Packing.Collections;
-using ContainerPacking4;
 using InterimPacking;
 using LoadPlanning;
 using Reporting;

@@ -1,5 +1,5 @@
 using LoadMaster.Compute.BaseType;
-using ContainerPacking3;
+using ContainerPacking;
 using LoadMaster.Compute;
 using Packing.Collections;
 using InterimPacking;

@@ -4,7 +4,7 @@ namespace LoadMaster.Compute.BaseType
     using System.Collections.Generic;
     using System.Linq;
     using System.Reflection;
-    using ContainerPacking4;
+    using ContainerPacking;
     using PalletPacking;
 
     /// <summary>

@@ -3,17 +3,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace ContainerPacking2
+namespace SequentialPacking
 {
     /// <summary>
     /// Packs each usable volume in order, with packages and weight carried over, so later volumes
     /// only get what earlier ones left.
     /// </summary>
-    internal class ContainerPacker : ContainerPacking3.IContainerPacker
+    internal class ContainerPacker : ContainerPacking.IContainerPacker
     {
-        private ContainerPacking4.PackingContext context;
+        private ContainerPacking.PackingContext context;
 
-        public LoadMaster.Compute.BaseType.PackedContainer PackContainer(ContainerPacking4.PackingContext c)
+        public LoadMaster.Compute.BaseType.PackedContainer PackContainer(ContainerPacking.PackingContext c)
         {
             this.context = c;
             // Zero-quantity packages are dropped up front so the planners never see empty entries.

@@ -1,12 +1,11 @@
 using LoadMaster.Compute;
 using LoadMaster.Compute.BaseType;
-using ContainerPacking3;
-using ContainerPacking2;
+using SequentialPacking;
 using CargoLoading;
 using SectionPacking;
 
 
-namespace ContainerPacking4
+namespace ContainerPacking
 {
     /// <summary>
     /// Holds one packing run's inputs and the free space derived from the target container.
@@ -146,7 +145,7 @@ namespace ContainerPacking4
             }
             else
             {
-                result = new ContainerPacking2.ContainerPacker();
+                result = new SequentialPacking.ContainerPacker();
             }
             return result;
         }

@@ -1,7 +1,6 @@
 using LoadMaster.Compute.BaseType;
-using ContainerPacking4;
 
-namespace ContainerPacking3
+namespace ContainerPacking
 {
     /// <summary>
     /// Fills one container from the given packing context.
