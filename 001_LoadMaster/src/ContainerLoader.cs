@@ -4,7 +4,7 @@ using System.Linq;
 using LoadMaster.Compute.BaseType;
 using BlockSlicing;
 using ContainerPacking;
-using LoadPlanning5;
+using VolumeFilling;
 using LoadMaster.Compute;
 
 class ContainerLoader {

@@ -5,8 +5,8 @@ using System.Threading.Tasks;
 using CargoCollections;
 using ConfigCore;
 using ContainerPacking;
-using LoadPlanning5;
-using LoadPlanning6;
+using VolumeFilling;
+using VolumePlanning;
 using TypeCollections;
 
 
@@ -812,13 +812,13 @@ namespace BlockSlicing
                 }
 
 
-                if (Packing2.BlockPacker.IsBetterBlockList(tempBlockList, resultBlockList, targetVolume, packlist))
+                if (BlockFitting.BlockPacker.IsBetterBlockList(tempBlockList, resultBlockList, targetVolume, packlist))
                 {
                     resultBlockList = tempBlockList;
                     tempVolumeList = resVolList;
                 }
 
-                if (!(Packing2.BlockPacker.GetLoadingRate(tempBlockList, targetVolume) < 0.5f))
+                if (!(BlockFitting.BlockPacker.GetLoadingRate(tempBlockList, targetVolume) < 0.5f))
                 {
                     break;
                 }
@@ -1506,7 +1506,7 @@ namespace BlockSlicing
                 tempSubVolume1.ZSize = tempPackage.MinCuboidZSize;
                 tempBlockLists = PackWithOptions(tempPackage, tempPackageList, tempSubVolume1, maxWeight, bottomBlockList,
                                                                  out restVolumeList, false, false, 1, false, false, 1, false, true, 0);
-                float curFillRate = Packing2.BlockPacker.GetLoadingRate(tempBlockLists, tempSubVolume1);
+                float curFillRate = BlockFitting.BlockPacker.GetLoadingRate(tempBlockLists, tempSubVolume1);
                 if (curFillRate > maxFillRate + 0.00001f)
                 {
                     maxFillRate = curFillRate;
@@ -1529,7 +1529,7 @@ namespace BlockSlicing
                         resultVolume.ZSize = zSize;
                         tempBlockLists = PackWithOptions(tempPackage, tempPackageList, resultVolume, maxWeight, bottomBlockList,
                                                                          out tempVolumeList, false, false, 1, false, false, 1, false, true, 0);
-                        float fillRate = Packing2.BlockPacker.GetLoadingRate(tempBlockLists, resultVolume);
+                        float fillRate = BlockFitting.BlockPacker.GetLoadingRate(tempBlockLists, resultVolume);
                         if (fillRate > maxFillRate + 0.00001f)
                         {
                             maxFillRate = fillRate;

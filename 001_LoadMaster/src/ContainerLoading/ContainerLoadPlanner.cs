@@ -274,13 +274,13 @@ namespace ContainerLoading
             BlockList result = new BlockList();
             if (tempPackages.TotalNumber > 0 && _LoadingOption.TopFill)
             {
-                BlockList newBlocks = LoadPlanning5.LoadPlanner.PackPackages(ref topFillVolumes, ref tempPackages, ref blocks, ref remainingWeight, true, 7, true);
+                BlockList newBlocks = VolumeFilling.LoadPlanner.PackPackages(ref topFillVolumes, ref tempPackages, ref blocks, ref remainingWeight, true, 7, true);
                 if (newBlocks != null && newBlocks.Count > 0)
                     result.AddRange(newBlocks);
             }
             if (tempPackages.TotalNumber > 0 && _LoadingOption.SideFill)
             {
-                BlockList newBlocks = LoadPlanning5.LoadPlanner.PackPackages(ref sideFillVolumes, ref tempPackages, ref blocks, ref remainingWeight, true, 7, true);
+                BlockList newBlocks = VolumeFilling.LoadPlanner.PackPackages(ref sideFillVolumes, ref tempPackages, ref blocks, ref remainingWeight, true, 7, true);
                 if (newBlocks != null && newBlocks.Count > 0)
                 {
                     result.AddRange(newBlocks);
@@ -288,7 +288,7 @@ namespace ContainerLoading
             }
             if (tempPackages.TotalNumber > 0)
             {
-                BlockList newBlocks = LoadPlanning5.LoadPlanner.PackPackages(ref restVolumes, ref tempPackages, ref blocks, ref remainingWeight, true, 7, true);
+                BlockList newBlocks = VolumeFilling.LoadPlanner.PackPackages(ref restVolumes, ref tempPackages, ref blocks, ref remainingWeight, true, 7, true);
                 if (newBlocks != null && newBlocks.Count > 0)
                     result.AddRange(newBlocks);
             }
@@ -418,7 +418,7 @@ namespace ContainerLoading
         {
             Volume volume = container.AvailableVolume.Clone();
             float maxLoad = container.MaxLoad;
-            IBlockPlanner planner = new LoadPlanning4.LoadPlanner();
+            IBlockPlanner planner = new SectionPlanning.LoadPlanner();
             VolumeLoadPlan loadPlan = new VolumeLoadPlan(volume, packages, maxLoad, new BlockList(), null, planner, _LoadingOption, false);
             // The default fill mode sets the primary direction.
             loadPlan.SetPrimaryDirection(default(FillMode));

@@ -192,7 +192,7 @@ namespace ContainerPacking
 			case 0:
 				return new App.Loading.Plans.SequentialPlanner();
 			case 1:
-				return new ContainerLoading2.ContainerLoadPlanner();
+				return new PlanRefinement.ContainerLoadPlanner();
 			case 2:
 				return new LoadPlanning.Improvement.ImprovementPlanner();
 			default:

@@ -168,7 +168,7 @@ namespace ContainerPacking
             BlockPlanning.IBlockPlanner planner = new SectionPacker();
             // Pile mode 1 and mode 2 pick their own planners; any other value keeps the section
             // packer.
-            if (GetOptions().PileMode == 1) { planner = new LoadPlanning4.LoadPlanner(); }
+            if (GetOptions().PileMode == 1) { planner = new SectionPlanning.LoadPlanner(); }
             if (GetOptions().PileMode == 2) { planner = new PalletLoading.Heuristics.LayeredLoadPlanner(); }
             return planner;
         }

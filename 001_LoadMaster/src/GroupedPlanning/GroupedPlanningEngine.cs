@@ -6,7 +6,7 @@ using LoadMaster.Compute.BaseType;
 using LoadPlanning;
 using ConfigCore;
 using Reporting;
-using ContainerLoading2;
+using PlanRefinement;
 using App.Loading.Plans;
 using LoadPlanning.Improvement;
 using LoadPlanning.SingleContainer;

@@ -49,7 +49,7 @@ namespace InterimPacking
 
         internal override BlockPlanning.IBlockPlanner CreatePileHandler()
         {
-            return new PalletPacking3.PalletPackingStrategy();
+            return new PalletStrategy.PalletPackingStrategy();
         }
 
         internal override CargoLoading.VolumeLoadPlan CreatePackingRun(LoadMaster.Compute.BaseType.Volume c,
@@ -59,7 +59,7 @@ namespace InterimPacking
         {
             // The stacking height is taken from the volume's own Y size, so each run stacks only
             // as high as the volume it is given.
-            return new ContainerLoading3.VolumeLoadPlan(c, e, o, new LoadMaster.Compute.BaseType.BlockList(),
+            return new PalletLoadPlans.VolumeLoadPlan(c, e, o, new LoadMaster.Compute.BaseType.BlockList(),
                 null, p,
                 GetOptions(),
                 false, InterimBoxes,

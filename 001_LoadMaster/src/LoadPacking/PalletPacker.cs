@@ -10,8 +10,8 @@ using CargoCollections;
 using CargoModels;
 using ConfigCore;
 using PalletPacking;
-using LoadPlanning5;
-using LoadPlanning6;
+using VolumeFilling;
+using VolumePlanning;
 
 namespace LoadPacking
 {

@@ -28,7 +28,7 @@ namespace GroupPacking
         {
             LoadMaster.Compute.BaseType.PackageList toPack = packages.Clone();
             LoadMaster.Compute.BaseType.BlockList placed = new LoadMaster.Compute.BaseType.BlockList();
-            return LoadPlanning5.LoadPlanner.PackBySequence(ref volumes, ref toPack, ref placed, ref remainingLoad);
+            return VolumeFilling.LoadPlanner.PackBySequence(ref volumes, ref toPack, ref placed, ref remainingLoad);
         }
 
         /// <summary>

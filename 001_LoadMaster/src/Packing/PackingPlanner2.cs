@@ -200,7 +200,7 @@ namespace Packing
                 {
                     // Only the first orientation of each package that passes the check widens the
                     // footprint.
-                    if (cuboid.LocType <= 1 && Packing2.BlockPacker.FitRatio(cuboid, baseBlock.XSize, baseBlock.ZSize) > minRatio)
+                    if (cuboid.LocType <= 1 && BlockFitting.BlockPacker.FitRatio(cuboid, baseBlock.XSize, baseBlock.ZSize) > minRatio)
                     {
                         xSize = System.Math.Max(xSize, cuboid.XSize);
                         zSize = System.Math.Max(zSize, cuboid.ZSize);
@@ -226,7 +226,7 @@ namespace Packing
                 if (nonSupporting != null && package.LoadBearingLevel < nonSupporting.CuboidType.LoadBearingLevel) continue;
                 // The small tolerance lets a similarity that equals the threshold pass despite
                 // float rounding.
-                if (Packing2.BlockPacker.MaxSimilarity(basePackage, package) + 0.000001f > minSimilarity) result.Add(package);
+                if (BlockFitting.BlockPacker.MaxSimilarity(basePackage, package) + 0.000001f > minSimilarity) result.Add(package);
             }
 
             return result;

@@ -20,7 +20,7 @@ namespace PalletLoadPlanning
 				// Packed on copies, so a section is replaced only when something went into it.
 				VolumeList spaces = sections[i].Acompanys.Clone();
 				BlockList blocks = sections[i].InnerBlocks.Clone();
-				BlockList packed = LoadPlanning5.LoadPlanner.PackPackages(ref spaces, ref packages, ref blocks, ref weightRest, true, 7, false);
+				BlockList packed = VolumeFilling.LoadPlanner.PackPackages(ref spaces, ref packages, ref blocks, ref weightRest, true, 7, false);
 				if (packed.Count > 0)
 				{
 					sections[i] = new Section(blocks, sections[i].Resident, spaces, SectionDir.Z);
@@ -59,7 +59,7 @@ namespace PalletLoadPlanning
 					}
 				}
 				BlockList blocks = sections[i].InnerBlocks.Clone();
-				BlockList packed = LoadPlanning5.LoadPlanner.PackPackages(ref spaces, ref waiting, ref blocks, ref weightRest, true, 7, false);
+				BlockList packed = VolumeFilling.LoadPlanner.PackPackages(ref spaces, ref waiting, ref blocks, ref weightRest, true, 7, false);
 				if (packed.Count > 0)
 				{
 					sections[i] = new Section(blocks, sections[i].Resident, spaces, SectionDir.Z);

@@ -4,7 +4,7 @@ using System.Linq;
 using App.Loading.Plans;
 using LoadPlanning;
 using BlockSlicing;
-using ContainerLoading2;
+using PlanRefinement;
 using SequentialPacking;
 using ContainerPacking;
 using FilterRules;

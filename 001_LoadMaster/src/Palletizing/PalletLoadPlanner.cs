@@ -13,7 +13,7 @@ using DisplayOptions;
 using InterimPacking;
 using LayerPacking;
 using LoadPlanning.Fallback;
-using LoadPlanning5;
+using VolumeFilling;
 using MixedGroupPacking;
 using MixPallets;
 using Packing;
@@ -973,7 +973,7 @@ namespace Palletizing
                     }
                     if (lar1)
                     {
-                        var s = Packing2.BlockPacker.FitRatio(item2, item.ContainerWidth, item.ContainerLength);
+                        var s = BlockFitting.BlockPacker.FitRatio(item2, item.ContainerWidth, item.ContainerLength);
                         if (s > r)
                         {
                             r = s;
@@ -1610,13 +1610,13 @@ namespace Palletizing
             float r = 0;
             foreach (var item in e)
             {
-                float s = Packing2.BlockPacker.RectFitRatio(c.Length, c.Width, item.LengthForUse, item.WidthForUse);
+                float s = BlockFitting.BlockPacker.RectFitRatio(c.Length, c.Width, item.LengthForUse, item.WidthForUse);
                 if (s > r)
                 {
                     r = s;
                     p = item;
                 }
-                s = Packing2.BlockPacker.RectFitRatio(c.Length, c.Width, item.WidthForUse, item.LengthForUse);
+                s = BlockFitting.BlockPacker.RectFitRatio(c.Length, c.Width, item.WidthForUse, item.LengthForUse);
                 if (s > r)
                 {
                     r = s;
@@ -1662,7 +1662,7 @@ namespace Palletizing
                     interimContext.GetOptions().ZInterstice,
                     interimContext.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet);
                 BlockList ab = cc.GetBlockList().Clone();
-                Block ac = new Block(Packing2.BlockPacker.FindBestFitCuboid(aa, ab), 1, 1, 1, 0, ab.MaxYOccupied, 0);
+                Block ac = new Block(BlockFitting.BlockPacker.FindBestFitCuboid(aa, ab), 1, 1, 1, 0, ab.MaxYOccupied, 0);
                 ab.Add(ac);
                 return new BlockListPackage(ab);
             }

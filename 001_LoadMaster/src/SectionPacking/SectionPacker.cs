@@ -4,8 +4,8 @@ namespace SectionPacking
     using BlockSlicing;
     using CargoLoading;
     using LoadMaster.Compute.BaseType;
-    using LoadPlanning5;
-    using Packing2;
+    using VolumeFilling;
+    using BlockFitting;
     using PackingPlan;
     using System;
     using System.Collections.Generic;

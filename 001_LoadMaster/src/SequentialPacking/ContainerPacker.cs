@@ -70,7 +70,7 @@ namespace SequentialPacking
             {
                 InterimPacking.InterimPackingContext interimContext =
                     this.context as InterimPacking.InterimPackingContext;
-                planner = new PalletPacking3.PalletPackingStrategy();
+                planner = new PalletStrategy.PalletPackingStrategy();
                 // Use the height of the container for stacking
                 float height = this.context.GetContainer().HeightForUse;
                 if (this.context.GetContainer().PreOccupiedVolumes.Count > 0)
@@ -80,7 +80,7 @@ namespace SequentialPacking
                     height = Math.Min(height, this.context.GetContainer().InnerY - this.context.GetContainer().PreOccupiedVolumes[0].YSize);
                 }
 
-                plan = new ContainerLoading3.VolumeLoadPlan(volume, packages, weight, new LoadMaster.Compute.BaseType.BlockList(),
+                plan = new PalletLoadPlans.VolumeLoadPlan(volume, packages, weight, new LoadMaster.Compute.BaseType.BlockList(),
                     null, planner,
                     this.context.GetOptions(),
                     false,
@@ -96,7 +96,7 @@ namespace SequentialPacking
             }
             else if (this.context.GetOptions().PileMode == 1)
             {
-                planner = new LoadPlanning4.LoadPlanner();
+                planner = new SectionPlanning.LoadPlanner();
                 plan = new CargoLoading.VolumeLoadPlan(volume,
                     packages, weight, new LoadMaster.Compute.BaseType.BlockList(), null, planner,
                     this.context.GetOptions(),

@@ -3,7 +3,7 @@ namespace SinglePacking
     using BlockPlanning;
     using CargoLoading;
     using LoadMaster.Compute.BaseType;
-    using LoadPlanning5;
+    using VolumeFilling;
 
     /// <summary>
     /// Fills the whole volume in one greedy pass with no sequence sections.

@@ -7,7 +7,7 @@ using App.Loading.Layered;
 using App.Loading.Plans;
 using LoadPlanning;
 using ConfigCore;
-using ContainerLoading2;
+using PlanRefinement;
 using ContainerPacking;
 using LoadPlanning.Improvement;
 using Palletizing;

@@ -2,12 +2,12 @@ namespace LoadPlanning.Fallback
 {
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
-    using LoadPlanning5;
+    using VolumeFilling;
     using DimensionMapping;
     using LoadMaster.Compute.BaseType;
     using CargoLoading;
     using CargoRules;
-    using PalletPacking2;
+    using CargoPacking;
     using ConfigCore;
     using TypeCollections;
 

@@ -6,8 +6,8 @@ namespace PalletLoading.Greedy
     using System;
     using LoadMaster.Compute.BaseType;
     using CargoLoading;
-    using PalletPacking2;
-    using LoadPlanning6;
+    using CargoPacking;
+    using VolumePlanning;
     using DimensionMapping;
     using ConfigCore;
 

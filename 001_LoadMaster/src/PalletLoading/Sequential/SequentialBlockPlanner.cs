@@ -5,7 +5,7 @@ namespace PalletLoading.Sequential
     using BlockPlanning;
     using LoadMaster.Compute.BaseType;
     using CargoLoading;
-    using PalletPacking2;
+    using CargoPacking;
     using DimensionMapping;
     using ConfigCore;
 

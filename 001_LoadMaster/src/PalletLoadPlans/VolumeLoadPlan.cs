@@ -4,7 +4,7 @@ using LoadMaster.Compute.BaseType;
 using BlockPlanning;
 using LoadMaster.Compute;
 
-namespace ContainerLoading3
+namespace PalletLoadPlans
 {
     /// <summary>
     /// Loading plan for one free volume that also carries the containers, the packed containers

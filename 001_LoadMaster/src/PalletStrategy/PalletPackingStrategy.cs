@@ -10,7 +10,7 @@ using MixPallets;
 using Packing.Blocks;
 
 
-namespace PalletPacking3
+namespace PalletStrategy
 {
     /// <summary>
     /// Turns one pallet's goods into stacked unit loads, keeps the better of two block layouts,
@@ -18,11 +18,11 @@ namespace PalletPacking3
     /// </summary>
     internal class PalletPackingStrategy : BlockPlanning.IBlockPlanner
     {
-        private ContainerLoading3.VolumeLoadPlan ctx = null;
+        private PalletLoadPlans.VolumeLoadPlan ctx = null;
         public BlockList PlanBlocks(CargoLoading.VolumeLoadPlan myContext)
         {
 
-            ctx = myContext as ContainerLoading3.VolumeLoadPlan;
+            ctx = myContext as PalletLoadPlans.VolumeLoadPlan;
 
             Volume remainVol = ctx.GetVolume().Clone();
             // The usable height runs from the volume's own floor to the plan height, so goods
@@ -191,7 +191,7 @@ namespace PalletPacking3
             if (pkgs.TotalNumber > 0 && ctx.GetLoadingOption().SideFill)
             {
                 topStairVols.MergeZSimilarNeighbours();
-                LoadPlanning5.LoadPlanner.PackVolumesGreedily(ref topStairVols, ref pkgs, ref blocks, ref remainWeight);
+                VolumeFilling.LoadPlanner.PackVolumesGreedily(ref topStairVols, ref pkgs, ref blocks, ref remainWeight);
             }
             if (pkgs.TotalNumber > 0 && ctx.GetLoadingOption().TopFill)
             {
@@ -212,7 +212,7 @@ namespace PalletPacking3
                     topVols.MergeZSimilarNeighbours();
                     topVols.MergeZSimilarNeighbours();
                     topVols.MergeZSimilarNeighbours();
-                    LoadPlanning5.LoadPlanner.PackVolumesGreedily(ref topVols, ref pkgs, ref blocks, ref remainWeight);
+                    VolumeFilling.LoadPlanner.PackVolumesGreedily(ref topVols, ref pkgs, ref blocks, ref remainWeight);
                 }
                 else
                 {
@@ -223,7 +223,7 @@ namespace PalletPacking3
                     {
                         VolumeList lst = new VolumeList();
                         lst.Add(vol);
-                        LoadPlanning5.LoadPlanner.PackVolumesGreedily(ref lst, ref pkgs, ref blocks, ref remainWeight);
+                        VolumeFilling.LoadPlanner.PackVolumesGreedily(ref lst, ref pkgs, ref blocks, ref remainWeight);
                         arrangedTops.AddRange(lst);
                     }
                     topVols = arrangedTops;
@@ -235,7 +235,7 @@ namespace PalletPacking3
             }
             if (pkgs.TotalNumber > 0 && ctx.GetLoadingOption().AllowGoodsDirectlyIntoContainer)
             {
-                LoadPlanning5.LoadPlanner.PackVolumesGreedily(ref sideVols, ref pkgs, ref blocks, ref remainWeight);
+                VolumeFilling.LoadPlanner.PackVolumesGreedily(ref sideVols, ref pkgs, ref blocks, ref remainWeight);
             }
         }
 
@@ -754,7 +754,7 @@ namespace PalletPacking3
                 NestedContainerPackage tallUnitSku = new NestedContainerPackage(new PackedContainer(c, blocks), ctx.GetLoadingOption().XInterstice, ctx.GetLoadingOption().YInterstice, ctx.GetLoadingOption().ZInterstice, ctx.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet);
                 BlockList listUnsku = tallUnit.GetBlockList().Clone();
                 // The mixed box is set on top of the unit's existing blocks.
-                Block block = new Block(Packing2.BlockPacker.FindBestFitCuboid(tallUnitSku, listUnsku), 1, 1, 1, 0f, listUnsku.MaxYOccupied, 0f);
+                Block block = new Block(BlockFitting.BlockPacker.FindBestFitCuboid(tallUnitSku, listUnsku), 1, 1, 1, 0f, listUnsku.MaxYOccupied, 0f);
                 listUnsku.Add(block);
 
                 return new BlockListPackage(listUnsku);
@@ -774,13 +774,13 @@ namespace PalletPacking3
             {
                 foreach (Container c in ctx.GetContainerList())
                 {
-                    float ratio = Packing2.BlockPacker.RectFitRatio(goods.Length, goods.Width, c.LengthForUse, c.WidthForUse);
+                    float ratio = BlockFitting.BlockPacker.RectFitRatio(goods.Length, goods.Width, c.LengthForUse, c.WidthForUse);
                     if (ratio > maxOccupy)
                     {
                         maxOccupy = ratio;
                         cn = c;
                     }
-                    ratio = Packing2.BlockPacker.RectFitRatio(goods.Length, goods.Width, c.WidthForUse, c.LengthForUse);
+                    ratio = BlockFitting.BlockPacker.RectFitRatio(goods.Length, goods.Width, c.WidthForUse, c.LengthForUse);
                     if (ratio > maxOccupy)
                     {
                         maxOccupy = ratio;
@@ -794,13 +794,13 @@ namespace PalletPacking3
                 {
                     if (pointedGoods.Where(p => p.PointedContainerName.Equals(c.ContainerName)).Sum(p => p.Quantity) > 0)
                     {
-                        float ratio = Packing2.BlockPacker.RectFitRatio(goods.Length, goods.Width, c.LengthForUse, c.WidthForUse);
+                        float ratio = BlockFitting.BlockPacker.RectFitRatio(goods.Length, goods.Width, c.LengthForUse, c.WidthForUse);
                         if (ratio > maxOccupy)
                         {
                             maxOccupy = ratio;
                             cn = c;
                         }
-                        ratio = Packing2.BlockPacker.RectFitRatio(goods.Length, goods.Width, c.WidthForUse, c.LengthForUse);
+                        ratio = BlockFitting.BlockPacker.RectFitRatio(goods.Length, goods.Width, c.WidthForUse, c.LengthForUse);
                         if (ratio > maxOccupy)
                         {
                             maxOccupy = ratio;

@@ -1,6 +1,6 @@
 using System;
 using LoadMaster.Compute.BaseType;
-namespace LoadPlanning5 {
+namespace VolumeFilling {
   internal class LoadPlanner {
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     internal static LoadMaster.Compute.BaseType.BlockList PackPackages(ref LoadMaster.Compute.BaseType.VolumeList volumes, ref LoadMaster.Compute.BaseType.PackageList packages, ref LoadMaster.Compute.BaseType.BlockList placedBlocks, ref float remainingWeight, bool fillGaps, int searchDepth, bool tryBeneathBlocks) {
@@ -17,7 +17,7 @@ namespace LoadPlanning5 {
               break;
             }
             volumes.RefreshRestLayers(placedBlocks);
-            LoadMaster.Compute.BaseType.Volume volume = LoadPlanning6.VolumePlanner.FindPlacementVolume(volumes, placedBlocks, package, true);
+            LoadMaster.Compute.BaseType.Volume volume = VolumePlanning.VolumePlanner.FindPlacementVolume(volumes, placedBlocks, package, true);
             if (volume == null) {
               break;
             }
@@ -32,7 +32,7 @@ namespace LoadPlanning5 {
             packed.AddRange(blocks);
             placedBlocks.AddRange(blocks);
             remainingWeight = remainingWeight - blocks.TotalWeight;
-            LoadPlanning6.VolumePlanner.SplitFreeVolume(volumes, blocks, volume);
+            VolumePlanning.VolumePlanner.SplitFreeVolume(volumes, blocks, volume);
             // Splitting free volume around the new blocks can leave volumes that overlap one
             // another. They are separated before the next FindPlacementVolume call.
             volumes.SplitOverlaps();
@@ -62,7 +62,7 @@ namespace LoadPlanning5 {
               break;
             }
             volumes.RefreshRestLayers(placedBlocks);
-            LoadMaster.Compute.BaseType.Volume volume = LoadPlanning6.VolumePlanner.FindPlacementVolume(volumes, placedBlocks, package, false);
+            LoadMaster.Compute.BaseType.Volume volume = VolumePlanning.VolumePlanner.FindPlacementVolume(volumes, placedBlocks, package, false);
             if (volume == null) {
               break;
             }
@@ -136,7 +136,7 @@ namespace LoadPlanning5 {
         filledVolume.YSize = blocks.MaxYOccupied;
         LoadMaster.Compute.BaseType.VolumeList filledVolumes = new LoadMaster.Compute.BaseType.VolumeList();
         filledVolumes.Add(filledVolume);
-        LoadPlanning6.VolumePlanner.SplitFreeVolume(filledVolumes, blocks, filledVolume);
+        VolumePlanning.VolumePlanner.SplitFreeVolume(filledVolumes, blocks, filledVolume);
         volumes.AddRange(filledVolumes);
         volume.SetConsumed(true);
         remainingWeight = remainingWeight - blocks.TotalWeight;
@@ -179,7 +179,7 @@ namespace LoadPlanning5 {
               break;
             }
             volumes.RefreshRestLayers(placedBlocks);
-            LoadMaster.Compute.BaseType.Volume volume = LoadPlanning6.VolumePlanner.FindPlacementVolume(volumes, placedBlocks, package, true);
+            LoadMaster.Compute.BaseType.Volume volume = VolumePlanning.VolumePlanner.FindPlacementVolume(volumes, placedBlocks, package, true);
             if (volume == null) {
               break;
             }
@@ -194,7 +194,7 @@ namespace LoadPlanning5 {
             packed.AddRange(blocks);
             placedBlocks.AddRange(blocks);
             remainingWeight -= blocks.TotalWeight;
-            LoadPlanning6.VolumePlanner.SplitFreeVolume(volumes, blocks, volume);
+            VolumePlanning.VolumePlanner.SplitFreeVolume(volumes, blocks, volume);
           }
           volumes.SplitOverlaps();
         }
@@ -297,7 +297,7 @@ namespace LoadPlanning5 {
         usedVolumes.Add(usedVolume);
         volumesCopy.Remove(volume);
         volumesCopy.Add(restVolume);
-        LoadPlanning6.VolumePlanner.SplitFreeVolume(usedVolumes, trimmed, usedVolume);
+        VolumePlanning.VolumePlanner.SplitFreeVolume(usedVolumes, trimmed, usedVolume);
         volumesCopy.AddRange(usedVolumes);
         placedCopy.AddRange(trimmed);
         restPackages = packages.Clone();
@@ -337,7 +337,7 @@ namespace LoadPlanning5 {
             volumesCopy.Remove(volume);
             usedVolumes.Add(usedVolume);
             volumesCopy.Add(restVolume);
-            LoadPlanning6.VolumePlanner.SplitFreeVolume(usedVolumes, block, usedVolume);
+            VolumePlanning.VolumePlanner.SplitFreeVolume(usedVolumes, block, usedVolume);
             volumesCopy.AddRange(usedVolumes);
             restPackages = packages.Clone();
             restPackages.SubtractQuantities(block.ToPackageList());
@@ -367,7 +367,7 @@ namespace LoadPlanning5 {
             volumesCopy.Remove(volume);
             usedVolumes.Add(usedVolume);
             volumesCopy.Add(restVolume);
-            LoadPlanning6.VolumePlanner.SplitFreeVolume(usedVolumes, block, usedVolume);
+            VolumePlanning.VolumePlanner.SplitFreeVolume(usedVolumes, block, usedVolume);
             volumesCopy.AddRange(usedVolumes);
             restPackages = packages.Clone();
             restPackages.SubtractQuantities(block.ToPackageList());
@@ -403,7 +403,7 @@ namespace LoadPlanning5 {
     private static LoadMaster.Compute.BaseType.Volume SelectLargestVolume(LoadMaster.Compute.BaseType.VolumeList volumes, LoadMaster.Compute.BaseType.BlockList placedBlocks, LoadMaster.Compute.BaseType.Package package) {
       LoadMaster.Compute.BaseType.VolumeList candidates = new LoadMaster.Compute.BaseType.VolumeList();
       while (true) {
-        LoadMaster.Compute.BaseType.Volume candidate = LoadPlanning6.VolumePlanner.FindPlacementVolume(volumes, placedBlocks, package, true);
+        LoadMaster.Compute.BaseType.Volume candidate = VolumePlanning.VolumePlanner.FindPlacementVolume(volumes, placedBlocks, package, true);
         if (candidate == null) {
           break;
         }
@@ -584,7 +584,7 @@ namespace LoadPlanning5 {
         placedBlocks.AddRange(blocks);
         packed.AddRange(blocks);
         restVolumes.Add(volume);
-        LoadPlanning6.VolumePlanner.SplitFreeVolume(restVolumes, blocks, volume);
+        VolumePlanning.VolumePlanner.SplitFreeVolume(restVolumes, blocks, volume);
       } else {
         restVolumes.Add(volume);
       }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using GroupCollections;
 using MixPallets;
 
-namespace Packing2
+namespace BlockFitting
 {
     internal class BlockPacker
     {

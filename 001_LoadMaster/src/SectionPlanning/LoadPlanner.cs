@@ -6,10 +6,10 @@ using BlockSlicing;
 using LoadMaster.Compute.BaseType;
 using CargoLoading;
 using BlockPlanning;
-using LoadPlanning6;
+using VolumePlanning;
 using ContainerPacking;
 
-namespace LoadPlanning4
+namespace SectionPlanning
 {
     internal class LoadPlanner : IBlockPlanner
     {

@@ -5,7 +5,7 @@ using System.Numerics;
 using LoadMaster.BusinessObject;
 using LoadMaster.Graphic;
 
-namespace LoadPlanning2
+namespace BlockArranging
 {
     /// <summary>
     /// Help to rearrange load block.

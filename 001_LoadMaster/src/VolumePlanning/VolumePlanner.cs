@@ -1,7 +1,7 @@
 using System;
 using LoadMaster.Compute.BaseType;
 
-namespace LoadPlanning6
+namespace VolumePlanning
 {
     /// <summary>
     /// 空位的查找、合并与切分

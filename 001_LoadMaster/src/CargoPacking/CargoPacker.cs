@@ -1,4 +1,4 @@
-namespace PalletPacking2
+namespace CargoPacking
 {
     using LoadMaster.Compute;
     using LoadMaster.Compute.BaseType;
@@ -91,7 +91,7 @@ namespace PalletPacking2
                 stackVolume.YSize = stacked.MaxYOccupied - stackVolume.YPos;
                 VolumeList freeVolumes = new VolumeList();
                 freeVolumes.Add(stackVolume);
-                LoadPlanning6.VolumePlanner.SplitFreeVolume(freeVolumes, stacked, stackVolume);
+                VolumePlanning.VolumePlanner.SplitFreeVolume(freeVolumes, stacked, stackVolume);
                 BlockList placedBlocks = stacked.Clone();
                 PackageList rest = new PackageList();
                 Package restPackage = package.Clone();
@@ -99,7 +99,7 @@ namespace PalletPacking2
                 // left around it.
                 restPackage.Quantity = package.Quantity - stacked.TotalNumber;
                 rest.Add(restPackage);
-                BlockList topBlocks = LoadPlanning5.LoadPlanner.PackPackages(ref freeVolumes, ref rest, ref placedBlocks, ref weightLimit, false, 7, true);
+                BlockList topBlocks = VolumeFilling.LoadPlanner.PackPackages(ref freeVolumes, ref rest, ref placedBlocks, ref weightLimit, false, 7, true);
                 if (topBlocks != null && topBlocks.Count > 0)
                 {
                     stacked.AddRange(topBlocks);
@@ -171,7 +171,7 @@ namespace PalletPacking2
                 // The planner receives a copy of the placed blocks so one trial height does not
                 // leak into the next.
                 BlockList blockList1 = placed.Clone();
-                BlockList blockList2 = LoadPlanning5.LoadPlanner
+                BlockList blockList2 = VolumeFilling.LoadPlanner
                     .PackBySequence(ref cs, ref inList, ref blockList1, ref remainingWeight);
                 float nSurface =
                     CalculateCoverage(blockList2, volume, option.MaxDiscrepancyCanIgnore);
@@ -341,7 +341,7 @@ namespace PalletPacking2
                 rest.Remove(lead);
                 PackageList leadList = new PackageList();
                 leadList.Add(lead.Clone());
-                BlockList leadBlocks = LoadPlanning5.LoadPlanner.PackPackages(ref freeVolumes, ref leadList, ref placed, ref weightLimit, true, 7, false);
+                BlockList leadBlocks = VolumeFilling.LoadPlanner.PackPackages(ref freeVolumes, ref leadList, ref placed, ref weightLimit, true, 7, false);
                 if (leadBlocks != null && leadBlocks.Count > 0)
                 {
                     result.AddRange(leadBlocks);
@@ -377,7 +377,7 @@ namespace PalletPacking2
                     single.Add(package);
 
                     VolumeList backup = resultVolumes.Clone();
-                    BlockList blocks = LoadPlanning5.LoadPlanner.PackPackages(ref resultVolumes, ref single, ref blockList, ref weightLimit, false, 7, false);
+                    BlockList blocks = VolumeFilling.LoadPlanner.PackPackages(ref resultVolumes, ref single, ref blockList, ref weightLimit, false, 7, false);
                     if (blocks != null && blocks.Count > 0)
                     {
                         result.AddRange(blocks);
@@ -426,11 +426,11 @@ namespace PalletPacking2
                 VolumeList nextVolumes = volumes.Clone();
                 Package package = remaining[i];
                 // Packages with no usable volume are skipped without counting against breadth.
-                if (LoadPlanning6.VolumePlanner.FindFirstUsableVolume(trialVolumes, package, blockList2, true) == null) continue;
+                if (VolumePlanning.VolumePlanner.FindFirstUsableVolume(trialVolumes, package, blockList2, true) == null) continue;
 
                 PackageList single = new PackageList();
                 single.Add(package);
-                BlockList blocks = LoadPlanning5.LoadPlanner.PackPackages(ref trialVolumes, ref single, ref blockList2, ref remainingWeight, false, 7, false);
+                BlockList blocks = VolumeFilling.LoadPlanner.PackPackages(ref trialVolumes, ref single, ref blockList2, ref remainingWeight, false, 7, false);
                 current.AddRange(blocks);
                 if (single.TotalNumber == 0)
                 {
@@ -609,7 +609,7 @@ namespace PalletPacking2
             BlockList placedCopy = placed.Clone();
             float remainingWeight = weightLimit;
             candidateVolumes = new VolumeList();
-            candidate = LoadPlanning5.LoadPlanner.PackSingleVolume(volume.Clone(), ref packs, ref placedCopy, ref remainingWeight, ref candidateVolumes);
+            candidate = VolumeFilling.LoadPlanner.PackSingleVolume(volume.Clone(), ref packs, ref placedCopy, ref remainingWeight, ref candidateVolumes);
             if (candidate.IsBetterThan(bestBlockList))
             {
                 bestBlockList = candidate;

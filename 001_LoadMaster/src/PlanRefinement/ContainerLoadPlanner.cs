@@ -8,7 +8,7 @@ using LoadMaster.Compute.BaseType;
 using Palletizing;
 using Reporting;
 
-namespace ContainerLoading2
+namespace PlanRefinement
 {
     /// <summary>
     /// Refines a finished plan: packs leftover goods into more containers, then tries smaller

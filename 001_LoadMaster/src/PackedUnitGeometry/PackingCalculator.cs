@@ -1,4 +1,4 @@
-namespace LoadPlanning3
+namespace PackedUnitGeometry
 {
     using System;
     using System.Collections.Generic;
