@@ -105,12 +105,12 @@ namespace ContainerLoading
 
         private PackageList GetMixedGoodsWithoutMiddleCalculation(ref PackageList goodsToLoad, Container container)
         {
-            PackingPlanner2 planner = new PackingPlanner2(new LayoutOptions
+            ColumnPlanner planner = new ColumnPlanner(new LayoutOptions
             {
-                AllowRotation = false,
-                ShowBorders = _LoadingOption.PreferPileSameTypePalletFirst,
-                Scale = _LoadingOption.PilePalletRequiredOverlapRate,
-                ShowLabels = true
+                SimilarFootprintFirst = false,
+                FullLayersOnly = _LoadingOption.PreferPileSameTypePalletFirst,
+                RequiredOverlapRate = _LoadingOption.PilePalletRequiredOverlapRate,
+                AllowPile = true
             });
             Volume volume = new Volume(container);
             return planner.PackAll(ref goodsToLoad, volume, container.MaxLoad);

@@ -1,14 +1,14 @@
 namespace DisplayOptions
 {
     /// <summary>
-    /// Switches and scale for drawing the loading layout.
+    /// Switches for building stacked columns (ColumnPlanner), filled from the loading options.
     /// </summary>
     internal struct LayoutOptions
     {
-        internal bool ShowLabels;
-        internal bool ShowBorders;
-        internal bool AllowRotation;
-        internal float Scale;
+        internal bool AllowPile;
+        internal bool FullLayersOnly;
+        internal bool SimilarFootprintFirst;
+        internal float RequiredOverlapRate;
         internal bool ShowDimensions;
         internal bool ShowWeights;
         internal bool ShowMarkers;

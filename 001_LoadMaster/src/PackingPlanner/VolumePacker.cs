@@ -702,12 +702,12 @@ namespace PackingPlanner
         #region Singlelayer, polylayer loaded iterations
         internal PackageList OptimizePackages(PackageList packList)
         {
-            PackingPlanner2 planner = new PackingPlanner2(new LayoutOptions()
+            ColumnPlanner planner = new ColumnPlanner(new LayoutOptions()
             {
-                Scale = 0.99f,
-                ShowBorders = false,
+                RequiredOverlapRate = 0.99f,
+                FullLayersOnly = false,
                 ShowGrid = true,
-                ShowLabels = true
+                AllowPile = true
             });
             PackageList _backPackList = packList.Clone();//Product list packaging Initialize
             foreach (Package p in _backPackList)

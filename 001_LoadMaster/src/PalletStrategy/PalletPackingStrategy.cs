@@ -818,12 +818,12 @@ namespace PalletStrategy
         private PackageList selectPackage(ref PackageList allInPallets, Volume vol, float containerremainWeight)
         {
             // The planner receives these loading options through the LayoutOptions fields.
-            Packing.PackingPlanner2 planner = new Packing.PackingPlanner2(new DisplayOptions.LayoutOptions()
+            Packing.ColumnPlanner planner = new Packing.ColumnPlanner(new DisplayOptions.LayoutOptions()
             {
-                Scale = ctx.GetLoadingOption().PilePalletRequiredOverlapRate,
-                ShowBorders = ctx.GetLoadingOption().PreferPileSameTypePalletFirst,
+                RequiredOverlapRate = ctx.GetLoadingOption().PilePalletRequiredOverlapRate,
+                FullLayersOnly = ctx.GetLoadingOption().PreferPileSameTypePalletFirst,
                 MixGroups = ctx.GetLoadingOption().MixGroups,
-                ShowLabels = ctx.GetLoadingOption().AllowPalletPileEachOther
+                AllowPile = ctx.GetLoadingOption().AllowPalletPileEachOther
             });
             return planner.PackAll(ref allInPallets, vol, containerremainWeight);
         }

@@ -1385,12 +1385,12 @@ namespace Palletizing
         [MethodImpl(MethodImplOptions.NoInlining)]
         private PackageList PlanUnitPallets(ref PackageList c, Volume e, float o)
         {
-            var r = new PackingPlanner2(new LayoutOptions
+            var r = new ColumnPlanner(new LayoutOptions
             {
-                Scale = options.PilePalletRequiredOverlapRate,
-                ShowBorders = options.PreferPileSameTypePalletFirst,
+                RequiredOverlapRate = options.PilePalletRequiredOverlapRate,
+                FullLayersOnly = options.PreferPileSameTypePalletFirst,
                 MixGroups = options.MixGroups,
-                ShowLabels = options.AllowPalletPileEachOther
+                AllowPile = options.AllowPalletPileEachOther
             });
             return r.PackAll(ref c, e, o);
         }

@@ -245,12 +245,12 @@ namespace PalletLoading.Heuristics
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private PackageList PackByHeight(Volume cargoVolume, PackageList pList, float loadWeight, float yHeight)
         {
-            PackingPlanner2 maxDis = new PackingPlanner2(new LayoutOptions()
+            ColumnPlanner maxDis = new ColumnPlanner(new LayoutOptions()
             {
-                Scale = 0.99f,
-                ShowBorders = false,
+                RequiredOverlapRate = 0.99f,
+                FullLayersOnly = false,
                 ShowGrid = true,
-                ShowLabels = true
+                AllowPile = true
             });
 
             var packList = pList.Clone();

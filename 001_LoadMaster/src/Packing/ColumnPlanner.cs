@@ -5,7 +5,7 @@ using LoadMaster.Compute.BaseType;
 
 namespace Packing
 {
-    internal class PackingPlanner2
+    internal class ColumnPlanner
     {
         private const float EPSILON = 1e-05f;
         private const float SECOND_CONSTRAINT = 0.999f;
@@ -13,7 +13,7 @@ namespace Packing
         private DisplayOptions.LayoutOptions options;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal PackingPlanner2(DisplayOptions.LayoutOptions layoutOptions)
+        internal ColumnPlanner(DisplayOptions.LayoutOptions layoutOptions)
         {
             options = layoutOptions;
         }
@@ -70,12 +70,12 @@ namespace Packing
             // Caps layers by weight as well. For example, a limit of 100 and a package weight of
             // 30 allow 3 layers.
             layers = Math.Min(layers, (int)((maxWeight + EPSILON) / package.Weight + EPSILON));
-            if (!options.ShowLabels) layers = Math.Min(layers, 1);
+            if (!options.AllowPile) layers = Math.Min(layers, 1);
             if (layers == 0) return null;
-            // When ShowBorders is set, only the full layer count is tried; otherwise every count
+            // When FullLayersOnly is set, only the full layer count is tried; otherwise every count
             // from 1 up is tried and the best stack is kept.
             var minLayers = layers;
-            if (!options.ShowBorders) minLayers = 1;
+            if (!options.FullLayersOnly) minLayers = 1;
 
             var best = new BlockList();
             for (var count = minLayers; count <= layers; count++)
@@ -116,17 +116,17 @@ namespace Packing
             var remaining = packages.Clone();
             stack.Add(baseBlock);
 
-            if (!options.ShowLabels || !baseBlock.CuboidType.CanSupport) return stack;
+            if (!options.AllowPile || !baseBlock.CuboidType.CanSupport) return stack;
 
             // The base column's quantity is removed first so that the same units cannot also be
             // placed on top of it.
             remaining.SubtractQuantities(stack.ToPackageList());
 
-            if (options.AllowRotation)
+            if (options.SimilarFootprintFirst)
             {
                 // The first pass uses the 0.999 similarity threshold, so only packages with almost
-                // identical footprints are placed. The general pass with options.Scale then fills
-                // what is left.
+                // identical footprints are placed. The general pass with options.RequiredOverlapRate
+                // then fills what is left.
                 var similarBlocks = PackOnTop(baseBlock, remaining, height, maxWeight, stack, SECOND_CONSTRAINT);
                 if (similarBlocks != null && similarBlocks.Count > 0)
                 {
@@ -135,7 +135,7 @@ namespace Packing
                 }
             }
 
-            var topBlocks = PackOnTop(baseBlock, remaining, height, maxWeight, stack, options.Scale);
+            var topBlocks = PackOnTop(baseBlock, remaining, height, maxWeight, stack, options.RequiredOverlapRate);
             if (topBlocks != null && topBlocks.Count > 0)
             {
                 stack.AddRange(topBlocks);
