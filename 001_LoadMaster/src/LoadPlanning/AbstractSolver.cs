@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using App.Loading.Plans;
-using App.Loading.Volume2;
+using App.Loading.VolumeRates;
 using PlanRefinement;
 using SequentialPacking;
 using ContainerPacking;

@@ -6,7 +6,7 @@ using InterimPacking;
 using LoadPlanning;
 using Reporting;
 
-namespace App.Loading.Volume2
+namespace App.Loading.VolumeRates
 {
     /// <summary>
     /// For each package type, picks the container type with the best volume rate for that type
