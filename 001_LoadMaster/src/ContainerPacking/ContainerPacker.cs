@@ -6,7 +6,7 @@ using LoadMaster.Compute.BaseType;
 
 namespace ContainerPacking
 {
-	internal class ContainerPacker : ContainerPacking.IContainerPacker
+	internal class ContainerPacker : IContainerPacker
 	{
 		private InterimPacking.InterimPackingContext context;
 
@@ -16,16 +16,15 @@ namespace ContainerPacking
 
 		private float palletHeightLimit;
 
-		public PackedContainer PackContainer(ContainerPacking.PackingContext c)
+		public PackedContainer PackContainer(PackingContext c)
 		{
-			context = (InterimPacking.InterimPackingContext)(object)c;
-			InterimPacking.InterimPackingContext interimContext = (InterimPacking.InterimPackingContext)(object)c;
-			packingOptions = interimContext.GetOptions();
-			loadingOption = interimContext.GetLoadingOption();
-			PackageList packageList = interimContext.GetPackages().Clone();
+			context = (InterimPacking.InterimPackingContext)c;
+			packingOptions = context.GetOptions();
+			loadingOption = context.GetLoadingOption();
+			PackageList packageList = context.GetPackages().Clone();
 			packageList.RemoveEmpty();
-			Container boxContainer = interimContext.GetContainer();
-			ContainerList containerList2 = interimContext.InterimBoxes.Clone();
+			Container boxContainer = context.GetContainer();
+			ContainerList containerList2 = context.InterimBoxes.Clone();
 			// Pallet unit loads may rise only to the container's usable height minus the forklift
 			// clearance. Later pallet heights are capped against this value.
 			palletHeightLimit = boxContainer.HeightForUse - packingOptions.HeightRestForForkman;
@@ -111,8 +110,8 @@ namespace ContainerPacking
 
 		private BlockList PackRemaining(PackageList c, Container e)
 		{
-			ContainerPacking.IContainerPacker packer = new SequentialPacking.ContainerPacker();
-			ContainerPacking.PackingContext c2 = new ContainerPacking.PackingContext(e, c, null, packer, packingOptions, true);
+			IContainerPacker packer = new SequentialPacking.ContainerPacker();
+			PackingContext c2 = new PackingContext(e, c, null, packer, packingOptions, true);
 			return packer.PackContainer(c2).Blocks;
 		}
 
@@ -150,7 +149,7 @@ namespace ContainerPacking
 			if (mixOnPallet.TotalNumber > 0)
 			{
 				Reporting.IReportWriter reportWriter = CreatePlanner(loadingOption.ContainerSelectMode);
-				ContainerPacking.IContainerPacker packer = new MixedGroupPacking.MixedGroupPacker();
+				IContainerPacker packer = new MixedGroupPacking.MixedGroupPacker();
 				LoadPlanning.AbstractSolver planner = new LoadPlanning.AbstractSolver(mixOnPallet, e, reportWriter, packer, loadingOption);
 				planner.Pack();
 				if (planner.PackedContainers != null && planner.PackedContainers.Count > 0)
@@ -301,8 +300,8 @@ namespace ContainerPacking
 			packageList3.AddRange(packageList.Clone());
 			e.ForEach((Package package) => package.PackSequence--);
 			packageList3.AddRange(e);
-			ContainerPacking.IContainerPacker o2 = ContainerPacking.PackingContext.CreatePacker(o);
-			ContainerPacking.PackingContext c2 = new ContainerPacking.PackingContext(o, packageList3, null, o2, loadingOption, true);
+			IContainerPacker o2 = PackingContext.CreatePacker(o);
+			PackingContext c2 = new PackingContext(o, packageList3, null, o2, loadingOption, true);
 			PackedContainer packedContainer = o2.PackContainer(c2);
 			packageList.SubtractQuantities(packedContainer.Blocks.ToPackageList());
 			if (packageList.TotalNumber == 0)
@@ -315,7 +314,7 @@ namespace ContainerPacking
 		private void PackIntoContainer(PackageList c, Container e, ref PackedContainerList o)
 		{
 			Reporting.IReportWriter p = context.CreateCollector();
-			ContainerPacking.IContainerPacker r = ContainerPacking.PackingContext.CreatePacker(e);
+			IContainerPacker r = PackingContext.CreatePacker(e);
 			ContainerList containerList = new ContainerList();
 			containerList.Add(e);
 			// Packages that cannot fit this container at all are removed before planning.
@@ -362,10 +361,10 @@ namespace ContainerPacking
 
 		private PackedContainer PackSinglePackage(Package c, Container e)
 		{
-			ContainerPacking.IContainerPacker packer = ContainerPacking.PackingContext.CreatePacker(e);
+			IContainerPacker packer = PackingContext.CreatePacker(e);
 			PackageList packageList = new PackageList();
 			packageList.Add(c);
-			ContainerPacking.PackingContext c2 = new ContainerPacking.PackingContext(e, packageList, null, packer, loadingOption, false);
+			PackingContext c2 = new PackingContext(e, packageList, null, packer, loadingOption, false);
 			return packer.PackContainer(c2);
 		}
 
