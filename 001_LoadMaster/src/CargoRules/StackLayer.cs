@@ -275,11 +275,11 @@ namespace CargoRules
 				return false;
 			}
 			// A layer with any non-supporting block can carry only its own package.
-			if (!lower.IsAllSupportable() && !lower.GetPackage().Equals((object)upper.GetPackage()))
+			if (!lower.IsAllSupportable() && !lower.GetPackage().Equals(upper.GetPackage()))
 			{
 				return false;
 			}
-			if (upper.GetBlocks().HasBottomOnlyPackage() && !lower.GetPackage().Equals((object)upper.GetPackage()))
+			if (upper.GetBlocks().HasBottomOnlyPackage() && !lower.GetPackage().Equals(upper.GetPackage()))
 			{
 				return false;
 			}

@@ -37,7 +37,7 @@ namespace Packing
                 // The column is kept as many times as full sets of its content are still
                 // available, and exactly that many sets are then deducted below.
                 blockPackage.Quantity = packages.CountFittingSets(content);
-                result.Add((Package)blockPackage);
+                result.Add(blockPackage);
                 packages.SubtractScaledQuantities(content, blockPackage.Quantity);
             }
             return result;

@@ -395,7 +395,7 @@ namespace PalletPacking {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static StackLayer BuildStripAlternative(BlockList c, VolumeList e, int o, float p, Volume r) {
-            List<Cuboid> cuboids = ((IEnumerable<Block>)c).Select(block => block.CuboidType).Distinct().ToList();
+            List<Cuboid> cuboids = c.Select(block => block.CuboidType).Distinct().ToList();
             BlockList best = new BlockList();
             StripBuilder builder = new StripBuilder(r, e, cuboids, o, p);
             // With one reserved volume, the cuboid goes in as first when the volume sits at Pos1
@@ -856,7 +856,7 @@ namespace PalletPacking {
                 // The right part is shifted past the left part's Dim1 end before merging.
                 bestRight.MoveBlocks(bestLeft.GetMaxDim1End(), 0f, 0f);
                 if (bestRight.Count > 0) {
-                    bestLeft.AddRange((IEnumerable<Block>)bestRight);
+                    bestLeft.AddRange(bestRight);
                 }
             }
             return bestLeft;
@@ -918,7 +918,7 @@ namespace PalletPacking {
                 bestLower.MoveBlocks((bestUpper.GetMaxDim1End() - bestLower.GetMaxDim1End()) / 2f, 0f, 0f);
             }
             if (bestUpper.Count > 0) {
-                bestLower.AddRange((IEnumerable<Block>)bestUpper);
+                bestLower.AddRange(bestUpper);
             }
             return bestLower;
         }
@@ -1456,7 +1456,7 @@ namespace PalletPacking {
                     if (p) {
                         int layersLeft = layer.GetMaxLayer();
                         foreach (StackEntry used in r) {
-                            if (used.Type.GetPackage().Equals((object)layer.GetPackage())) {
+                            if (used.Type.GetPackage().Equals(layer.GetPackage())) {
                                 layersLeft -= used.GetCount();
                             }
                         }

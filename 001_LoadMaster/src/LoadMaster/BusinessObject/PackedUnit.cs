@@ -466,17 +466,17 @@ namespace LoadMaster.BusinessObject
 
         protected override void DataPortal_Insert()
         {
-            Child_Insert((LoadingTask)null);
+            Child_Insert(null);
         }
 
         protected override void DataPortal_Update()
         {
-            Child_Update((LoadingTask)null);
+            Child_Update(null);
         }
 
         protected override void DataPortal_DeleteSelf()
         {
-            Child_DeleteSelf((LoadingTask)null);
+            Child_DeleteSelf(null);
         }
 
         private void Child_Insert(LoadingTask task)

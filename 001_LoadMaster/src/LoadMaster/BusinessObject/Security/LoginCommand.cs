@@ -101,7 +101,7 @@ namespace LoadMaster.BusinessObject.Security
             using (IDalManager dalManager = DalFactory.GetManager(DataAccess.Database.CompanyFrameWork))
             {
                 // try to sign in
-                IUserDal dalProvider = (IUserDal)dalManager.GetProvider<IUserDal>();
+                IUserDal dalProvider = dalManager.GetProvider<IUserDal>();
                 // The returned state is stored whatever it is, so a failed sign-in still comes
                 // back to the caller with its reason in State and Identity left unset.
                 this.State = dalProvider.PasswordSignIn(UserName, Password);
