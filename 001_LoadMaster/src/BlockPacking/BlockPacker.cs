@@ -280,7 +280,7 @@ namespace BlockPacking
                 // j.
                 for (int j = 0; j <= maxSecond; j++)
                 {
-                    float totalLength = (float)i * firstSize + (float)j * secondSize;
+                    float totalLength = i * firstSize + j * secondSize;
                     if (totalLength > length + 0.0001f)
                     {
                         break;
@@ -343,7 +343,7 @@ namespace BlockPacking
                         // One row more than fits the side space is taken when it still fits the
                         // combined depth and enough cuboids are left. PlaceSideBlock then handles
                         // the overhang.
-                        if ((float)(rows + 1) * cuboid.ZSize < sideVolume.ZSize + remainingVolume.ZSize + 0.0001f && (rows + 1) * perRow <= count)
+                        if ((rows + 1) * cuboid.ZSize < sideVolume.ZSize + remainingVolume.ZSize + 0.0001f && (rows + 1) * perRow <= count)
                         {
                             Block candidate = new Block(cuboid, perRow, 1, rows + 1, 0f, 0f, 0f);
                             if (bestBlock == null || bestBlock.XSize < candidate.XSize - 0.0001f)

@@ -14,7 +14,7 @@ namespace CargoCollections
 				float total = 0f;
 				foreach (StackEntry entry in this)
 				{
-					total += entry.Type.GetVolume() * (float)entry.GetCount();
+					total += entry.Type.GetVolume() * entry.GetCount();
 				}
 				return total;
 			}
@@ -35,7 +35,7 @@ namespace CargoCollections
 			float total = 0f;
 			foreach (StackEntry entry in this)
 			{
-				total += entry.Type.GetHeight() * (float)entry.GetCount();
+				total += entry.Type.GetHeight() * entry.GetCount();
 			}
 			return total;
 		}
@@ -75,7 +75,7 @@ namespace CargoCollections
 					block.SetDepthIndex(depthIndex);
 					blockList.Add(block);
 				}
-				posZ += entry.Type.GetHeight() * (float)entry.GetCount();
+				posZ += entry.Type.GetHeight() * entry.GetCount();
 				depthIndex++;
 			}
 			// The support level is the number of entries, not the number of blocks.
@@ -104,7 +104,7 @@ namespace CargoCollections
 			foreach (StackEntry entry in this)
 			{
 				entry.SetPosZ(posZ);
-				posZ += entry.Type.GetHeight() * (float)entry.GetCount();
+				posZ += entry.Type.GetHeight() * entry.GetCount();
 			}
 		}
 

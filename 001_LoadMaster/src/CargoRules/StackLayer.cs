@@ -75,9 +75,9 @@ namespace CargoRules
 			// volume scale with CuboidNum, not with the footprint.
 			foreach (Block block in blockList)
 			{
-				this.weight = this.Weight + block.CuboidType.PackageType.Weight * (float)block.CuboidNum;
-				this.area = this.GetArea() + block.CuboidType.Dim1 * (float)block.GetXCount() * block.CuboidType.Dim2 * (float)block.GetYCount();
-				this.SetVolume(this.GetVolume() + block.CuboidType.PackageType.Volume * (float)block.CuboidNum);
+				this.weight = this.Weight + block.CuboidType.PackageType.Weight * block.CuboidNum;
+				this.area = this.GetArea() + block.CuboidType.Dim1 * block.GetXCount() * block.CuboidType.Dim2 * block.GetYCount();
+				this.SetVolume(this.GetVolume() + block.CuboidType.PackageType.Volume * block.CuboidNum);
 				this.goodsNumber = this.GetGoodsNumber() + block.CuboidNum;
 			}
 		}
@@ -312,8 +312,8 @@ namespace CargoRules
 				{
 					for (int j = 0; j < block.GetYCount(); j++)
 					{
-						posX = block.Pos1 + (float)i * block.CuboidType.Dim1;
-						posY = block.Pos2 + (float)j * block.CuboidType.Dim2;
+						posX = block.Pos1 + i * block.CuboidType.Dim1;
+						posY = block.Pos2 + j * block.CuboidType.Dim2;
 						unit = new Block(block.CuboidType, posX, posY, posZ, 1, 1, 1);
 						blockList.Add(unit);
 					}
@@ -337,8 +337,8 @@ namespace CargoRules
 			{
 				if (StackLayer.Overlaps(block, support))
 				{
-					overlapX = Math.Min(block.Pos1 + (float)block.GetXCount() * block.CuboidType.Dim1, support.Pos1 + (float)support.GetXCount() * support.CuboidType.Dim1) - Math.Max(block.Pos1, support.Pos1);
-					overlapY = Math.Min(block.Pos2 + (float)block.GetYCount() * block.CuboidType.Dim2, support.Pos2 + (float)support.GetYCount() * support.CuboidType.Dim2) - Math.Max(block.Pos2, support.Pos2);
+					overlapX = Math.Min(block.Pos1 + block.GetXCount() * block.CuboidType.Dim1, support.Pos1 + support.GetXCount() * support.CuboidType.Dim1) - Math.Max(block.Pos1, support.Pos1);
+					overlapY = Math.Min(block.Pos2 + block.GetYCount() * block.CuboidType.Dim2, support.Pos2 + support.GetYCount() * support.CuboidType.Dim2) - Math.Max(block.Pos2, support.Pos2);
 					supportedArea += overlapX * overlapY;
 				}
 			}

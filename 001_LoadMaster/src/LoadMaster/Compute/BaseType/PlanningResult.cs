@@ -93,9 +93,9 @@ namespace LoadMaster.Compute.BaseType
                                     block2.ZNum = 1;
                                     // Units step from the block origin by one unit size along each
                                     // axis.
-                                    block2.XPos = block.XPos + (float)i * block2.XSize;
-                                    block2.YPos = block.YPos + (float)j * block2.YSize;
-                                    block2.ZPos = block.ZPos + (float)k * block2.ZSize;
+                                    block2.XPos = block.XPos + i * block2.XSize;
+                                    block2.YPos = block.YPos + j * block2.YSize;
+                                    block2.ZPos = block.ZPos + k * block2.ZSize;
                                     block2.NestPackedUnitRef = Guid.NewGuid();
                                     blockList.Add(block2);
                                     PackedContainer packedContainer2 = package.NestUnit.Clone();
