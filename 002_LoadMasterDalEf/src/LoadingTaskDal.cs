@@ -263,8 +263,7 @@ namespace LoadMaster.DalEf
                     po = po.Where(r => r.Name.Contains(nameFilter));
                 }
 
-                int totalRow = po.Count();
-                return totalRow;
+                return po.Count();
             }
         }
         /// <summary>

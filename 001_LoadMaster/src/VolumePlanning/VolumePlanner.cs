@@ -197,8 +197,7 @@ namespace VolumePlanning
             }
             // A merge changes the list: it adds the merged volume and its trimmed leftovers, and
             // it consumes both sources.
-            var neededVolume = MergeAlongZ(volumes, v, tallVolume, pkg);
-            return neededVolume;
+            return MergeAlongZ(volumes, v, tallVolume, pkg);
         }
 
         private static Volume MergeAlongZ(VolumeList volumes, Volume volume1, Volume volume2, Cuboid cuboidType)
@@ -370,8 +369,7 @@ namespace VolumePlanning
             {
                 return null;
             }
-            var neededVolume = MergeAlongX(volumes, v, wideVolume, pkg);
-            return neededVolume;
+            return MergeAlongX(volumes, v, wideVolume, pkg);
         }
 
         private static Volume MergeAlongX(VolumeList volumes, Volume volume1, Volume volume2, Cuboid cuboidType)
@@ -527,8 +525,7 @@ namespace VolumePlanning
                 return 1000000;
             }
             var supportingBlocks = GetSupportingBlocks(volume, blocks);
-            var value = GetMinimumBearingMargin(supportingBlocks, volume, blocks);
-            return value;
+            return GetMinimumBearingMargin(supportingBlocks, volume, blocks);
         }
 
         /// <summary>

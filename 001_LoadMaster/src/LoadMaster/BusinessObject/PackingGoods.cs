@@ -762,8 +762,7 @@ namespace LoadMaster.BusinessObject
         /// <returns>A reference to the created <see cref="PackingGoods"/> object.</returns>
         public static PackingGoods CreateNewPackingGoods()
         {
-            var obj = DataPortal.CreateChild<PackingGoods>();
-            return obj;
+            return DataPortal.CreateChild<PackingGoods>();
         }
 
         /// <summary>

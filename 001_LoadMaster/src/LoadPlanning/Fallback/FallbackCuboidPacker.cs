@@ -26,8 +26,7 @@ namespace LoadPlanning.Fallback
             Volume volume = loadPlan.GetVolume().Clone();
             PackageList packages = loadPlan.GetPackages().Clone();
             float remainingWeight = loadPlan.GetClearance();
-            BlockList q = this.PackBySequence(volume, packages, remainingWeight);
-            return q;
+            return this.PackBySequence(volume, packages, remainingWeight);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -95,8 +95,7 @@ namespace PalletLoading.Heuristics
             var maxDis = Math.Min(cargoVolume.YEnd, PackingContext.GetPreOccupiedVolumes()[0].YPos) - cargoVolume.YPos;
             var testPackageList = PackByHeight(cargoVolume, parameterPackageList, loadWeight, maxDis);
 
-            var maxBlockList = FindBestLayout(testPackageList, xoyVolume, loadWeight);
-            return maxBlockList; // 获取最大值
+            return FindBestLayout(testPackageList, xoyVolume, loadWeight); // 获取最大值
         }
 
         /// <summary>
