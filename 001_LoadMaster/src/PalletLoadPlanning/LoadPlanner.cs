@@ -211,9 +211,9 @@ namespace PalletLoadPlanning
 
 		private PackedContainer PackingObjects(PackageList leftOvers, Container container)
 		{
-			IContainerPacker stg = new SequentialPacking.ContainerPacker();
-			var baseSettings = new PackingContext(container, leftOvers, null, stg, _stockOption, true);
-			return stg.PackContainer(baseSettings);
+			IContainerPacker packer = new SequentialPacking.ContainerPacker();
+			var baseSettings = new PackingContext(container, leftOvers, null, packer, _stockOption, true);
+			return packer.PackContainer(baseSettings);
 		}
 
 		/// <summary>
@@ -254,8 +254,8 @@ namespace PalletLoadPlanning
 				if (boxes.TotalNumber > 0)
 				{
 					IReportWriter selector = GetContainerSelector(_loadingOption.ContainerSelectMode);
-					IContainerPacker Packing = new MixedGroupPacker();
-					AbstractSolver mixedObjects = new AbstractSolver(boxes, containers, selector, Packing, _loadingOption);
+					IContainerPacker packer = new MixedGroupPacker();
+					AbstractSolver mixedObjects = new AbstractSolver(boxes, containers, selector, packer, _loadingOption);
 					mixedObjects.Pack();
 					if (mixedObjects.PackedContainers != null && mixedObjects.PackedContainers.Count > 0)
 					{
@@ -376,12 +376,12 @@ namespace PalletLoadPlanning
 		private void pack(PackageList data, Container container, ref PackedContainerList packedPallets)
 		{
 			IReportWriter selector = _groupPackingSettings.CreateCollector();
-			IContainerPacker Packing = PackingContext.CreatePacker(container);
-			ContainerList click = new ContainerList();
-			click.Add(container);
+			IContainerPacker packer = PackingContext.CreatePacker(container);
+			ContainerList containers = new ContainerList();
+			containers.Add(container);
 			// Packages that cannot fit this container are taken out before repacking.
-			PackageSplitter.ExtractNonFitting(click, ref data);
-			AbstractSolver repacking = new AbstractSolver(data, click, selector, Packing, _loadingOption);
+			PackageSplitter.ExtractNonFitting(containers, ref data);
+			AbstractSolver repacking = new AbstractSolver(data, containers, selector, packer, _loadingOption);
 
 			repacking.Pack();
 			if (repacking.PackedContainers != null && repacking.PackedContainers.Count > 0)
@@ -448,9 +448,9 @@ namespace PalletLoadPlanning
 		private PackedContainer LeftOverPackageCalculation(Package package, Container container)
 		{
 			IContainerPacker packer = PackingContext.CreatePacker(container);
-			PackageList click = new PackageList();
-			click.Add(package);
-			PackingContext leftoverCal = new PackingContext(container, click, null, packer, _loadingOption, false);
+			PackageList packages = new PackageList();
+			packages.Add(package);
+			PackingContext leftoverCal = new PackingContext(container, packages, null, packer, _loadingOption, false);
 			return packer.PackContainer(leftoverCal);
 		}
 

@@ -740,14 +740,14 @@ namespace PalletStrategy
             float maxLoad = Math.Min(c.MaxLoad, PalletRemainWeight - tallUnit.Weight);
             Volume remainVol = new Volume(c);
             remainVol.YSize = remainHeight;
-            BlockPlanning.IBlockPlanner appraiser = null;
+            BlockPlanning.IBlockPlanner planner = null;
             if (ctx.GetLoadingOption().PileMode == 1)
-                appraiser = new PalletLoading.Greedy.GreedyBlockPlanner();
+                planner = new PalletLoading.Greedy.GreedyBlockPlanner();
             else
-                appraiser = new LoadPlanning.Fallback.FallbackCuboidPacker();
+                planner = new LoadPlanning.Fallback.FallbackCuboidPacker();
 
-            CargoLoading.VolumeLoadPlan boxctx = new CargoLoading.VolumeLoadPlan(remainVol, circumPkgs, maxLoad, new BlockList(), null, appraiser, ctx.GetLoadingOption(), false);
-            BlockList blocks = boxctx.ProvideBlocks();
+            CargoLoading.VolumeLoadPlan plan = new CargoLoading.VolumeLoadPlan(remainVol, circumPkgs, maxLoad, new BlockList(), null, planner, ctx.GetLoadingOption(), false);
+            BlockList blocks = plan.ProvideBlocks();
             // Accepted only if the contents plus the container reach the minimum pallet height.
             if (blocks != null && blocks.Count > 0 && blocks.MaxYOccupied - blocks.MinYOccupied > ctx.GetLoadingOption().MinPalletHeight - c.ContainerHeight - 1e-06f)
             {//足够高

@@ -93,7 +93,7 @@ namespace LoadMaster.Texturing
 
                 // Left-pointing arrow: the head tip is at (5,128) and the shaft runs to x=195,
                 // centred on y=128.
-                Point[] nide = {
+                Point[] leftArrow = {
                                     new Point(60, 100),
                                     new Point(5, 128),
                                     new Point(60, 156),
@@ -105,7 +105,7 @@ namespace LoadMaster.Texturing
                                 };
                 // Upward arrow: the same shape as the left arrow, turned so the tip is at (128,55)
                 // and the shaft runs down to y=245.
-                Point[] xiang = {
+                Point[] upArrow = {
                                     new Point(100, 110),
                                     new Point(128, 55),
                                     new Point(156, 110),
@@ -122,7 +122,7 @@ namespace LoadMaster.Texturing
                 switch (info.Mark)
                 {
                     case MarkType.FrontHorizon:
-                        g.FillPolygon(drawArowBrush, nide);
+                        g.FillPolygon(drawArowBrush, leftArrow);
 
                         if (ShowDirectionText)
                         {
@@ -135,7 +135,7 @@ namespace LoadMaster.Texturing
 
                         break;
                     case MarkType.FrontVertical:
-                        g.FillPolygon(drawArowBrush, xiang);
+                        g.FillPolygon(drawArowBrush, upArrow);
                         if (ShowDirectionText)
                         {
                             g.DrawString(

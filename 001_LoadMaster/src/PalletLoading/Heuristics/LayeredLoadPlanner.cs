@@ -244,7 +244,7 @@ namespace PalletLoading.Heuristics
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private PackageList PackByHeight(Volume cargoVolume, PackageList pList, float loadWeight, float yHeight)
         {
-            ColumnPlanner maxDis = new ColumnPlanner(new LayoutOptions()
+            ColumnPlanner planner = new ColumnPlanner(new LayoutOptions()
             {
                 RequiredOverlapRate = 0.99f,
                 FullLayersOnly = false,
@@ -262,9 +262,9 @@ namespace PalletLoading.Heuristics
                 i.RebuildCuboids();
             }
 
-            var renCe = cargoVolume.Clone();
-            renCe.YSize = Math.Min(renCe.YSize, yHeight);
-            var packageList2 = maxDis.PackAll(ref packList, renCe, loadWeight);
+            var heightCappedVolume = cargoVolume.Clone();
+            heightCappedVolume.YSize = Math.Min(heightCappedVolume.YSize, yHeight);
+            var packageList2 = planner.PackAll(ref packList, heightCappedVolume, loadWeight);
             foreach (BlockListPackage packages in packageList2)
             {
                 // Each produced package is matched to its source through the package type of its
