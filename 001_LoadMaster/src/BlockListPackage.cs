@@ -167,7 +167,7 @@ using global::MixPallets; namespace Packing.Blocks {
             return 0;
         }
 
-        public BlockListPackage Clone3() {
+        public BlockListPackage ShallowClone() {
             return (BlockListPackage) MemberwiseClone();
         }
     }

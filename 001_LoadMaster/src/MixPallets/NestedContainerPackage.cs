@@ -116,7 +116,7 @@ namespace MixPallets {
 
         #endregion
 
-        public NestedContainerPackage Clone2() {
+        public NestedContainerPackage ShallowClone() {
             // Shallow copy: the clone shares the same packed container, blocks and rest volumes.
             return (NestedContainerPackage) MemberwiseClone();
         }

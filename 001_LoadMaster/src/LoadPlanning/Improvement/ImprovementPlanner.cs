@@ -74,7 +74,7 @@ namespace LoadPlanning.Improvement
                 
                     packedList.Add(list[j]);
 
-                    List<PackedContainer> repPackList = GetPackReplaceList2(packedList, c);
+                    List<PackedContainer> repPackList = FindReplacementPair(packedList, c);
                     if (repPackList != null && repPackList.Count > 0)
                     {
                         // Saving is the old pair's cost minus the new pair's cost, e.g. 300 - 250
@@ -108,7 +108,7 @@ namespace LoadPlanning.Improvement
         /// exceed the pair being replaced and whose load and capacity cover the goods. Returns the
         /// first pair that packs everything, or null.
         /// </summary>
-        private List<PackedContainer> GetPackReplaceList2(PackedContainerList packedList, AbstractSolver c)
+        private List<PackedContainer> FindReplacementPair(PackedContainerList packedList, AbstractSolver c)
         {
             PackageList packToPack = c.FlattenPackages(packedList);
 
@@ -215,7 +215,7 @@ namespace LoadPlanning.Improvement
 
                     packedList.Add(list[j]);
 
-                    PackedContainer repPack = GetPackReplaceList(packedList, c);
+                    PackedContainer repPack = FindSingleReplacement(packedList, c);
                     if (repPack != null)
                     {
                         float a = packedList.TotalCost- repPack.Cost;
@@ -266,7 +266,7 @@ namespace LoadPlanning.Improvement
         /// Finds the container that can hold the pair's goods with the largest cost saving, or null
         /// if none saves anything.
         /// </summary>
-        private PackedContainer GetPackReplaceList(PackedContainerList packedList, AbstractSolver c)
+        private PackedContainer FindSingleReplacement(PackedContainerList packedList, AbstractSolver c)
         {
 
             PackageList packToPack = c.FlattenPackages(packedList);
