@@ -43,13 +43,13 @@ namespace Palletizing
         public PackedContainer PackContainer(PackingContext context)
         {
             interimContext = (InterimPackingContext)context;
-            var cc = (InterimPackingContext)context;
-            options = cc.GetOptions();
-            loadingOption = cc.GetLoadingOption();
-            var packages = cc.GetPackages().Clone();
+            var interimPackingContext = (InterimPackingContext)context;
+            options = interimPackingContext.GetOptions();
+            loadingOption = interimPackingContext.GetLoadingOption();
+            var packages = interimPackingContext.GetPackages().Clone();
             packages.RemoveEmpty();
-            var container = cc.GetContainer();
-            var pallets = cc.InterimBoxes;
+            var container = interimPackingContext.GetContainer();
+            var pallets = interimPackingContext.InterimBoxes;
             // Pallets must leave a forklift clearance below the roof, so every pallet height limit
             // below starts from this value.
             usableHeight = container.InnerY - options.HeightRestForForkman;
@@ -175,10 +175,10 @@ namespace Palletizing
                     ReturnUnpackedMixPallets(ref looseCargo, ref mixPallets);
                 }
             }
-            var x1 = options.AllowGoodsDirectlyIntoContainer;
-            var x2 = options.SideFill;
-            var x3 = options.TopFill;
-            if (x1 || x2 || x3)
+            var floorFill = options.AllowGoodsDirectlyIntoContainer;
+            var sideFill = options.SideFill;
+            var topFill = options.TopFill;
+            if (floorFill || sideFill || topFill)
             {
                 var remaining = TakeLooseCargo(ref looseCargo);
                 FillRemainingCargo(context, ref remaining, container, ref placed, ref freeVolumes, ref topVolumes, ref sideVolumes);
@@ -277,30 +277,30 @@ namespace Palletizing
         [MethodImpl(MethodImplOptions.NoInlining)]
         private BlockList PackPalletsPerVolume(Container container, ContainerList pallets, PackageList packages, VolumeList volumes, float maxLoad, ref List<BlockListPackage> lowPallets)
         {
-            var w = new BlockList();
-            var x = packages.Clone();
+            var packed = new BlockList();
+            var remaining = packages.Clone();
             lowPallets = new List<BlockListPackage>();
             foreach (Volume item in volumes)
             {
                 var volume = item.Clone();
                 var low = new List<BlockListPackage>();
-                var blocks = PackPalletsInVolume(volume, x, maxLoad, pallets, container, ref low);
+                var blocks = PackPalletsInVolume(volume, remaining, maxLoad, pallets, container, ref low);
                 if (blocks != null && blocks.Count > 0)
                 {
-                    w.AddRange(blocks);
-                    x.SubtractQuantities(FlattenBlocks(blocks).ExpandPackages());
+                    packed.AddRange(blocks);
+                    remaining.SubtractQuantities(FlattenBlocks(blocks).ExpandPackages());
                     maxLoad -= blocks.TotalWeight;
                 }
                 if (low.Count > 0)
                 {
                     foreach (var item2 in low)
                     {
-                        x.SubtractScaledQuantities(item2.GetFlattenedPackages(), item2.Quantity);
+                        remaining.SubtractScaledQuantities(item2.GetFlattenedPackages(), item2.Quantity);
                     }
                     lowPallets.AddRange(low);
                 }
             }
-            return w;
+            return packed;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -309,18 +309,18 @@ namespace Palletizing
             // The pallet height is capped both by the container's usable height and by the
             // forklift clearance.
             var height = Math.Min(container.HeightForUse, usableHeight);
-            var w = packages.Clone();
+            var stock = packages.Clone();
             var fitting = FilterFittingPallets(volume, pallets);
-            var z = BuildPallets(ref w, fitting, maxLoad, height);
-            if (z.Count == 0)
+            var builtPallets = BuildPallets(ref stock, fitting, maxLoad, height);
+            if (builtPallets.Count == 0)
             {
                 return new BlockList();
             }
-            z.SortBySequenceAndVolume();
+            builtPallets.SortBySequenceAndVolume();
             // Pallets lower than 60% of the container's usable height are taken out and handled as
             // mix pallets.
-            ExtractLowPallets(z, interimContext.GetContainer().HeightForUse * 0.6f, ref lowPallets);
-            return LayerPacker.FillByWeightLimit(volume, z, maxLoad);
+            ExtractLowPallets(builtPallets, interimContext.GetContainer().HeightForUse * 0.6f, ref lowPallets);
+            return LayerPacker.FillByWeightLimit(volume, builtPallets, maxLoad);
         }
 
         /// <summary>
@@ -330,16 +330,16 @@ namespace Palletizing
         [MethodImpl(MethodImplOptions.NoInlining)]
         private ContainerList FilterFittingPallets(Volume volume, ContainerList pallets)
         {
-            var o = new ContainerList();
+            var fitting = new ContainerList();
             foreach (var item in pallets)
             { // 返回在X或Z方向可放入的所有底盘类型
                 if (item.ContainerWidth < volume.XSize && item.ContainerLength < volume.ZSize
                     || item.ContainerWidth < volume.ZSize && item.ContainerLength < volume.XSize)
                 {
-                    o.Add(item);
+                    fitting.Add(item);
                 }
             }
-            return o;
+            return fitting;
         }
 
         /// <summary>
@@ -364,51 +364,51 @@ namespace Palletizing
         /// <summary>
         /// Builds pallets greedily from the largest-area package in stock, using the best-scoring
         /// pallet type for it, until stock runs out or a pallet cannot be built. Packages with no
-        /// suitable pallet are set aside and added back at the end. o is the weight budget and p is
-        /// the height limit.
+        /// suitable pallet are set aside and added back at the end. maxWeight is the weight budget and
+        /// maxHeight is the height limit.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private PackageList BuildPallets(ref PackageList c, ContainerList e, float o, float p)
+        private PackageList BuildPallets(ref PackageList packages, ContainerList pallets, float maxWeight, float maxHeight)
         {
-            var r = new PackageList();
-            var s = new LoadCoupleDict(e, c);
-            c.SortByArea();
-            var w = new PackageList();
+            var built = new PackageList();
+            var loadCouples = new LoadCoupleDict(pallets, packages);
+            packages.SortByArea();
+            var setAside = new PackageList();
             while (true)
             {
-                var current = c.FirstInStock();
+                var current = packages.FirstInStock();
 
                 if (current == null) break;
 
-                var y = FindBestPallet(current, e, s);
+                var palletType = FindBestPallet(current, pallets, loadCouples);
 
-                if (y == null)
+                if (palletType == null)
                 {
-                    w.Add(current);
-                    c.Remove(current);
+                    setAside.Add(current);
+                    packages.Remove(current);
                 }
                 else
                 {
-                    var z = c;
+                    var source = packages;
                     if (!loadingOption.MixGroups)
-                        z = new PackageList(c.Where(d => d.GroupName == current.GroupName).ToList());
-                    var aa = BuildPallet(z, y, o, p);
+                        source = new PackageList(packages.Where(d => d.GroupName == current.GroupName).ToList());
+                    var pallet = BuildPallet(source, palletType, maxWeight, maxHeight);
                     // If a pallet cannot be built, the whole loop stops and the remaining stock
-                    // stays in c.
-                    if (aa == null)
+                    // stays in packages.
+                    if (pallet == null)
                         break;
                     // The copy count is limited by how many full sets the stock holds and by the
                     // weight budget. For example, a budget of 1000 with 240 per pallet gives 4
                     // copies; the small epsilon lets exact multiples count.
-                    aa.Quantity = c.CountFittingSets(aa.GetFlattenedPackages());
-                    aa.Quantity = Math.Min((int)((o / aa.Weight) + 0.0001f), aa.Quantity);
-                    c.SubtractScaledQuantities(aa.GetFlattenedPackages(), aa.Quantity);
-                    o = o - aa.Weight * aa.Quantity;
-                    r.Add(aa);
+                    pallet.Quantity = packages.CountFittingSets(pallet.GetFlattenedPackages());
+                    pallet.Quantity = Math.Min((int)((maxWeight / pallet.Weight) + 0.0001f), pallet.Quantity);
+                    packages.SubtractScaledQuantities(pallet.GetFlattenedPackages(), pallet.Quantity);
+                    maxWeight = maxWeight - pallet.Weight * pallet.Quantity;
+                    built.Add(pallet);
                 }
             }
-            c.AddQuantities(w);
-            return r;
+            packages.AddQuantities(setAside);
+            return built;
         }
 
         /// <summary>
@@ -416,16 +416,16 @@ namespace Palletizing
         /// recorded. It sorts the cached list as it reads it.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private Container FindBestPallet(Package c, ContainerList e, LoadCoupleDict o)
+        private Container FindBestPallet(Package package, ContainerList pallets, LoadCoupleDict loadCouples)
         {
-            if (o.GetPackagePlacements().ContainsKey(c))
+            if (loadCouples.GetPackagePlacements().ContainsKey(package))
             {
-                var p = o.GetPackagePlacements()[c];
-                p.SortByScore();
+                var placements = loadCouples.GetPackagePlacements()[package];
+                placements.SortByScore();
 
-                if (p.Count > 0)
+                if (placements.Count > 0)
                 {
-                    return p[0].GetContainer();
+                    return placements[0].GetContainer();
                 }
             }
             return null;
@@ -436,34 +436,34 @@ namespace Palletizing
         /// pallets.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockList PackByPalletLayout(Container c, ContainerList e, PackageList o, VolumeList p, float r, ref List<BlockListPackage> s)
+        private BlockList PackByPalletLayout(Container container, ContainerList pallets, PackageList packages, VolumeList volumes, float maxLoad, ref List<BlockListPackage> lowPallets)
         {
-            var rt = new BlockList();
-            var vlist = new List<PalletLayout>();
-            p.SortByZThenX();
-            if (PackingContext.GetPreOccupiedVolumes().OverlapsAnyVolume(p))
+            var result = new BlockList();
+            var layouts = new List<PalletLayout>();
+            volumes.SortByZThenX();
+            if (PackingContext.GetPreOccupiedVolumes().OverlapsAnyVolume(volumes))
             {
-                var nv1 = p.Clone();
+                var shifted = volumes.Clone();
                 // Volumes that overlap the reserved block are planned past its far end, and the
                 // layout positions are then moved back by the same distance.
-                nv1.Translate(0f, 0f, PackingContext.GetPreOccupiedVolumes()[0].ZEnd);
-                vlist = PlanPalletLayouts(nv1, e, c);
-                foreach (var item in vlist)
+                shifted.Translate(0f, 0f, PackingContext.GetPreOccupiedVolumes()[0].ZEnd);
+                layouts = PlanPalletLayouts(shifted, pallets, container);
+                foreach (var item in layouts)
                 {
                     item.GetDimensions()[2] -= PackingContext.GetPreOccupiedVolumes()[0].ZEnd;
                 }
             }
             else
             {
-                vlist = PlanPalletLayouts(p.Clone(), e, c);
+                layouts = PlanPalletLayouts(volumes.Clone(), pallets, container);
             }
 
-            if (vlist != null && vlist.Count > 0)
+            if (layouts != null && layouts.Count > 0)
             {
-                var varr = o.Clone();
-                rt = FillLayouts(ref varr, c, e, ref r, vlist, p, ref s);
+                var stock = packages.Clone();
+                result = FillLayouts(ref stock, container, pallets, ref maxLoad, layouts, volumes, ref lowPallets);
             }
-            return rt;
+            return result;
         }
 
         /// <summary>
@@ -471,10 +471,10 @@ namespace Palletizing
         /// that has a remainder rule, no pointed case container, and only items in stock.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private PackageList TakeLooseCargo(ref PackageList c)
+        private PackageList TakeLooseCargo(ref PackageList packages)
         {
-            var e = new PackageList();
-            foreach (Package item in c)
+            var loose = new PackageList();
+            foreach (Package item in packages)
             {
                 if (item.CaseType != EncaseType.UnitSKU && item.CaseType != EncaseType.CombineSKU)
                 {
@@ -482,16 +482,16 @@ namespace Palletizing
                     {
                         if (item.CaseManner != EncaseManner.PointedCaseContainer && item.Quantity > 0)
                         {
-                            e.Add(item);
+                            loose.Add(item);
                         }
                     }
                 }
             }
-            foreach (Package item in e)
+            foreach (Package item in loose)
             {
-                c.Remove(item);
+                packages.Remove(item);
             }
-            return e;
+            return loose;
         }
 
         /// <summary>
@@ -499,26 +499,26 @@ namespace Palletizing
         /// units of 12 become 36 cases. Other items are copied over unchanged.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private PackageList SplitUnitsIntoCases(ref PackageList c)
+        private PackageList SplitUnitsIntoCases(ref PackageList packages)
         {
-            var e = new PackageList();
-            foreach (Package item in c)
+            var cases = new PackageList();
+            foreach (Package item in packages)
             {
                 if (item.Quantity > 0)
                 {
                     if (item.CaseType == EncaseType.UnitSKU && item.UnderCase != null)
                     {
-                        var p = item.UnderCase.Clone();
-                        p.Quantity = item.InnerQuantity * item.Quantity;
-                        e.AddPackage(p);
+                        var innerCase = item.UnderCase.Clone();
+                        innerCase.Quantity = item.InnerQuantity * item.Quantity;
+                        cases.AddPackage(innerCase);
                     }
                     else
                     {
-                        e.AddPackage(item);
+                        cases.AddPackage(item);
                     }
                 }
             }
-            return e;
+            return cases;
         }
 
         /// <summary>
@@ -527,65 +527,65 @@ namespace Palletizing
         /// built from the cached packing of that unit type.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private PackageList ConvertPointedSkus(PackageList c, ref PackageList e, ref PackageList o)
+        private PackageList ConvertPointedSkus(PackageList packages, ref PackageList looseCargo, ref PackageList mixPallets)
         {
-            foreach (var item in c)
+            foreach (var item in packages)
             {
                 if (item.CaseManner != EncaseManner.PoinitedSKU)
                     continue;
-                var s = item.UpCase.Clone();
-                s.Quantity = item.Quantity / s.InnerQuantity;
-                s.PackSequence = item.PackSequence;
-                s.CaseType = EncaseType.UnitSKU;
-                s.XInterstice = options.XInterstice;
-                s.ZInterstice = options.ZInterstice;
-                s.YInterstice = options.YInterstice;
-                s.RebuildCuboids();
-                if (s.Quantity > 0)
+                var unit = item.UpCase.Clone();
+                unit.Quantity = item.Quantity / unit.InnerQuantity;
+                unit.PackSequence = item.PackSequence;
+                unit.CaseType = EncaseType.UnitSKU;
+                unit.XInterstice = options.XInterstice;
+                unit.ZInterstice = options.ZInterstice;
+                unit.YInterstice = options.YInterstice;
+                unit.RebuildCuboids();
+                if (unit.Quantity > 0)
                 {
-                    e.Add(s);
-                    item.Quantity = item.Quantity - s.Quantity * s.InnerQuantity;
+                    looseCargo.Add(unit);
+                    item.Quantity = item.Quantity - unit.Quantity * unit.InnerQuantity;
                 }
                 if (item.Quantity > 0 && item.DealRemainder == RemainderDeal.PartUnit)
                 {
-                    var oa = interimContext.GetPackedCache()[item.UpCase.GoodsTypeID];
-                    var w = oa.Blocks.Clone();
-                    var x = PackingHeuristics.SplitBlocksToQuantity(item, w);
-                    var z = new NestedContainerPackage(new PackedContainer(oa.Container, x),
+                    var cachedPacking = interimContext.GetPackedCache()[item.UpCase.GoodsTypeID];
+                    var blocks = cachedPacking.Blocks.Clone();
+                    var partBlocks = PackingHeuristics.SplitBlocksToQuantity(item, blocks);
+                    var mixPallet = new NestedContainerPackage(new PackedContainer(cachedPacking.Container, partBlocks),
                         interimContext.GetOptions().XInterstice,
                         interimContext.GetOptions().YInterstice,
                         interimContext.GetOptions().ZInterstice,
                         interimContext.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet);
-                    z.Quantity = 1;
-                    o.Add(z);
+                    mixPallet.Quantity = 1;
+                    mixPallets.Add(mixPallet);
                     item.Quantity = 0;
                 }
             }
             // The remaining quantities of every input package, including those of pointed SKUs
             // that were reduced, are merged into the loose list.
-            e.AddQuantities(c);
-            return e;
+            looseCargo.AddQuantities(packages);
+            return looseCargo;
         }
 
         /// <summary>
         /// Packs unit pallets into the space beside the reserved block, then optionally piles cases
-        /// on them. Unused pallets go back to c.
+        /// on them. Unused pallets go back to unitCargo.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockList PackBesidePreOccupied(ref PackageList c, ref PackageList o, ContainerList p, Volume r, float s, float w)
+        private BlockList PackBesidePreOccupied(ref PackageList unitCargo, ref PackageList looseCargo, ContainerList pallets, Volume volume, float maxLoad, float reservedDepth)
         {
-            var x = BuildUnitPallets(ref c, p, r, s);
-            var y = PackSlice(ref x, r, s);
-            if (y != null && y.Count > 0)
+            var unitPallets = BuildUnitPallets(ref unitCargo, pallets, volume, maxLoad);
+            var blocks = PackSlice(ref unitPallets, volume, maxLoad);
+            if (blocks != null && blocks.Count > 0)
             {
-                y = y.SplitIntoUnits();
+                blocks = blocks.SplitIntoUnits();
                 if (options.PreferPackUnitSKU && options.AllowPalletPileEachOther)
                 {
-                    PileOnPallets(ref y, ref o, p, r.YSize, s);
+                    PileOnPallets(ref blocks, ref looseCargo, pallets, volume.YSize, maxLoad);
                 }
             }
-            ReturnUnpacked(x, ref c);
-            return y;
+            ReturnUnpacked(unitPallets, ref unitCargo);
+            return blocks;
         }
 
         /// <summary>
@@ -594,62 +594,62 @@ namespace Palletizing
         /// depth.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockList PackSlice(ref PackageList c, Volume e, float o)
+        private BlockList PackSlice(ref PackageList packages, Volume volume, float maxLoad)
         {
-            BlockList p;
-            float r;
-            p = null;
-            r = 0;
-            var vb = new PackingLayoutPlanner(c, new Comparison<Package>(PackingLayoutPlanner.CompareByFootprint), e.YSize);
-            var varr = vb.UniquePackages();
-            foreach (var item in varr)
+            BlockList best;
+            float bestFill;
+            best = null;
+            bestFill = 0;
+            var planner = new PackingLayoutPlanner(packages, new Comparison<Package>(PackingLayoutPlanner.CompareByFootprint), volume.YSize);
+            var uniquePackages = planner.UniquePackages();
+            foreach (var item in uniquePackages)
             {
                 // Every footprint group is stretched to the full slab height, so only the floor
                 // layout is compared.
-                item.Height = e.YSize;
+                item.Height = volume.YSize;
                 item.RebuildCuboids();
             }
-            foreach (var item in varr)
+            foreach (var item in uniquePackages)
             {
-                var varr1 = varr.Clone();
+                var candidates = uniquePackages.Clone();
                 var freeVolumes = new VolumeList();
-                var blk = PackingHeuristics.PackWithOptions(item, varr1, e, o, new BlockList(), out freeVolumes, false, false, 2, false, false, 2, true, true, 0);
+                var blocks = PackingHeuristics.PackWithOptions(item, candidates, volume, maxLoad, new BlockList(), out freeVolumes, false, false, 2, false, false, 2, true, true, 0);
                 // If no depth is occupied, this divides by zero; the float result then does not
                 // pass the strict comparison with a real number.
-                var r1 = blk.TotalVolume / (e.XSize * e.YSize * (blk.MaxZOccupied - blk.MinZOccupied));
-                if (r1 > r)
+                var fill = blocks.TotalVolume / (volume.XSize * volume.YSize * (blocks.MaxZOccupied - blocks.MinZOccupied));
+                if (fill > bestFill)
                 {
-                    r = r1;
-                    p = blk;
+                    bestFill = fill;
+                    best = blocks;
                 }
             }
-            if (p != null && p.Count > 0)
+            if (best != null && best.Count > 0)
             {
-                p = vb.SplitBlocks(p);
-                c.SubtractQuantities(p.ToPackageList());
+                best = planner.SplitBlocks(best);
+                packages.SubtractQuantities(best.ToPackageList());
             }
-            return p;
+            return best;
         }
 
         /// <summary>
         /// Packs unit pallets under the forklift clearance, optionally piles loose cargo on them,
-        /// and returns unused pallets to c.
+        /// and returns unused pallets to unitCargo.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockList PackPalletizedCargo(ref PackageList c, ref PackageList e, ContainerList o, Volume p, float r)
+        private BlockList PackPalletizedCargo(ref PackageList unitCargo, ref PackageList looseCargo, ContainerList pallets, Volume volume, float maxLoad)
         {
-            var s = p.Clone();
-            if (s.YEnd > usableHeight)
-                s.YSize = usableHeight - s.YPos;
-            var w = BuildUnitPallets(ref c, o, s, r);
-            var x = PackBestBlocks(ref w, s, r);
-            x = x.SplitIntoUnits();
+            var clipped = volume.Clone();
+            if (clipped.YEnd > usableHeight)
+                clipped.YSize = usableHeight - clipped.YPos;
+            var unitPallets = BuildUnitPallets(ref unitCargo, pallets, clipped, maxLoad);
+            var blocks = PackBestBlocks(ref unitPallets, clipped, maxLoad);
+            blocks = blocks.SplitIntoUnits();
             if (options.PreferPackUnitSKU && options.AllowPalletPileEachOther)
             {
-                PileOnPallets(ref x, ref e, o, s.YSize, r);
+                PileOnPallets(ref blocks, ref looseCargo, pallets, clipped.YSize, maxLoad);
             }
-            ReturnUnpacked(w, ref c);
-            return x;
+            ReturnUnpacked(unitPallets, ref unitCargo);
+            return blocks;
         }
 
         /// <summary>
@@ -658,37 +658,37 @@ namespace Palletizing
         /// returned.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockList FillLayouts(ref PackageList c, Container e, ContainerList o, ref float p, List<PalletLayout> r, VolumeList s, ref List<BlockListPackage> w)
+        private BlockList FillLayouts(ref PackageList packages, Container container, ContainerList pallets, ref float maxLoad, List<PalletLayout> layouts, VolumeList volumes, ref List<BlockListPackage> lowPallets)
         {
-            BlockList x = new BlockList();
-            for (int y = 0; y < r.Count; y++)
+            BlockList result = new BlockList();
+            for (int y = 0; y < layouts.Count; y++)
             {
-                var z = r[y];
-                float aa = Math.Min(e.HeightForUse, usableHeight);
+                var layout = layouts[y];
+                float maxHeight = Math.Min(container.HeightForUse, usableHeight);
                 if (PackingContext.GetPreOccupiedVolumes().Count > 0)
                 {
-                    var ab = PackingContext.GetPreOccupiedVolumes()[0];
+                    var reserved = PackingContext.GetPreOccupiedVolumes()[0];
                     // Layouts starting before the far end of the reserved block sit under it, so
                     // their height ends at its underside, less the forklift clearance.
-                    if (z.GetDimensions()[2] < ab.ZEnd)
+                    if (layout.GetDimensions()[2] < reserved.ZEnd)
                     {
-                        aa = Math.Min(aa, ab.YPos - options.HeightRestForForkman);
+                        maxHeight = Math.Min(maxHeight, reserved.YPos - options.HeightRestForForkman);
                     }
                 }
-                var ac = FillLayout(ref c, ref p, aa, z, ref w);
-                if (ac != null && ac.Count > 0)
+                var blocks = FillLayout(ref packages, ref maxLoad, maxHeight, layout, ref lowPallets);
+                if (blocks != null && blocks.Count > 0)
                 {
-                    x.AddRange(ac);
+                    result.AddRange(blocks);
                 }
-                else if (y < r.Count - 1)
+                else if (y < layouts.Count - 1)
                 {
-                    x.Clear();
-                    w.Clear();
+                    result.Clear();
+                    lowPallets.Clear();
                     break;
                 }
-                if (c.TotalNumber <= 0) break;
+                if (packages.TotalNumber <= 0) break;
             }
-            return x;
+            return result;
         }
 
         /// <summary>
@@ -696,68 +696,68 @@ namespace Palletizing
         /// the low ones aside and places the rest on the layout's grid.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockList FillLayout(ref PackageList c, ref float e, float o, PalletLayout p, ref List<BlockListPackage> r)
+        private BlockList FillLayout(ref PackageList packages, ref float maxLoad, float maxHeight, PalletLayout layout, ref List<BlockListPackage> lowPallets)
         {
-            int w;
-            PackageList x;
-            w = p.GetLayerCount();
-            x = new PackageList();
-            while (w > 0)
+            int freePositions;
+            PackageList pallets;
+            freePositions = layout.GetLayerCount();
+            pallets = new PackageList();
+            while (freePositions > 0)
             {
-                var y = BuildPallet(c, p.Pallet, e, o);
-                if (y == null)
+                var pallet = BuildPallet(packages, layout.Pallet, maxLoad, maxHeight);
+                if (pallet == null)
                     break;
-                y.Quantity = c.CountFittingSets(y.GetFlattenedPackages());
-                y.Quantity = Math.Min((int)((e / y.Weight) + 0.0001f), y.Quantity);
-                y.Quantity = Math.Min(y.Quantity, w);
-                c.SubtractScaledQuantities(y.GetFlattenedPackages(), y.Quantity);
-                e = e - y.Weight * y.Quantity;
-                w -= y.Quantity;
-                x.Add(y);
+                pallet.Quantity = packages.CountFittingSets(pallet.GetFlattenedPackages());
+                pallet.Quantity = Math.Min((int)((maxLoad / pallet.Weight) + 0.0001f), pallet.Quantity);
+                pallet.Quantity = Math.Min(pallet.Quantity, freePositions);
+                packages.SubtractScaledQuantities(pallet.GetFlattenedPackages(), pallet.Quantity);
+                maxLoad = maxLoad - pallet.Weight * pallet.Quantity;
+                freePositions -= pallet.Quantity;
+                pallets.Add(pallet);
             }
-            ExtractLowPallets(x, interimContext.GetContainer().HeightForUse * 0.6f, ref r);
-            var z = ArrangeOnLayout(x, p.LocType, p.XNum, p.ZNum, float.MaxValue, p);
-            z.ShiftBlocks(p.GetDimensions()[0], p.GetDimensions()[1], p.GetDimensions()[2]);
-            return z;
+            ExtractLowPallets(pallets, interimContext.GetContainer().HeightForUse * 0.6f, ref lowPallets);
+            var blocks = ArrangeOnLayout(pallets, layout.LocType, layout.XNum, layout.ZNum, float.MaxValue, layout);
+            blocks.ShiftBlocks(layout.GetDimensions()[0], layout.GetDimensions()[1], layout.GetDimensions()[2]);
+            return blocks;
         }
 
         /// <summary>
-        /// Places pallets row by row: o per row and p rows at most, using cuboid orientation e.
-        /// Each placed pallet lowers the source quantity and the weight budget r.
+        /// Places pallets row by row: perRow per row and maxRows rows at most, using cuboid orientation
+        /// locType. Each placed pallet lowers the source quantity and the weight budget maxLoad.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockList ArrangeOnLayout(PackageList c, int e, int o, int p, float r, PalletLayout s)
+        private BlockList ArrangeOnLayout(PackageList pallets, int locType, int perRow, int maxRows, float maxLoad, PalletLayout layout)
         {
-            var w = new BlockList();
-            float x = 0, y = 0;
-            int z = 0, aa = 0;
-            var wid = s.Pallet.WidthForUse; var len = s.Pallet.LengthForUse;
+            var blocks = new BlockList();
+            float startX = 0, startZ = 0;
+            int row = 0, column = 0;
+            var wid = layout.Pallet.WidthForUse; var len = layout.Pallet.LengthForUse;
             // Type 1 is the turned orientation, so the width and length steps are swapped.
-            if (s.LocType == 1)
+            if (layout.LocType == 1)
             {
-                wid = s.Pallet.LengthForUse; len = s.Pallet.WidthForUse;
+                wid = layout.Pallet.LengthForUse; len = layout.Pallet.WidthForUse;
             }
-            foreach (var item in c)
+            foreach (var item in pallets)
             {
-                for (int ab = item.Quantity, ac = 0; ac < ab; ac++)
+                for (int count = item.Quantity, i = 0; i < count; i++)
                 {
-                    if (r - item.Weight < 0)
+                    if (maxLoad - item.Weight < 0)
                         break;
-                    r -= item.Weight;
-                    var ad = new Block(item.CuboidsForUse[e], 1, 1, 1, x + aa * wid, 0, y + z * len);
-                    w.Add(ad);
+                    maxLoad -= item.Weight;
+                    var block = new Block(item.CuboidsForUse[locType], 1, 1, 1, startX + column * wid, 0, startZ + row * len);
+                    blocks.Add(block);
                     item.Quantity--;
-                    aa++;
-                    if (aa == o)
+                    column++;
+                    if (column == perRow)
                     {
-                        aa = 0;
-                        z++;
-                        if (z >= p)
-                            return w;
+                        column = 0;
+                        row++;
+                        if (row >= maxRows)
+                            return blocks;
                     }
                 }
             }
-            return w;
+            return blocks;
         }
 
         /// <summary>
@@ -765,46 +765,46 @@ namespace Palletizing
         /// volumes, with an effectively unlimited weight.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private List<PalletLayout> PlanPalletLayouts(VolumeList c, ContainerList e, Container o)
+        private List<PalletLayout> PlanPalletLayouts(VolumeList volumes, ContainerList pallets, Container container)
         {
-            Volume p;
-            PackageList r;
-            BlockList s;
-            float w;
-            BlockList x;
-            p = new Volume(o);
-            r = CreatePalletPackages(p, e);
-            s = new BlockList();
-            w = 1000000f;
-            x = LoadPlanner.PackVolumesGreedily(ref c, ref r, ref s, ref w);
-            x = x.SplitIntoUnits();
-            x.SortByZThenX();
-            return ToPalletLayouts(x, e);
+            Volume volume;
+            PackageList palletPackages;
+            BlockList placed;
+            float maxWeight;
+            BlockList blocks;
+            volume = new Volume(container);
+            palletPackages = CreatePalletPackages(volume, pallets);
+            placed = new BlockList();
+            maxWeight = 1000000f;
+            blocks = LoadPlanner.PackVolumesGreedily(ref volumes, ref palletPackages, ref placed, ref maxWeight);
+            blocks = blocks.SplitIntoUnits();
+            blocks.SortByZThenX();
+            return ToPalletLayouts(blocks, pallets);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private List<PalletLayout> ToPalletLayouts(BlockList c, ContainerList e)
+        private List<PalletLayout> ToPalletLayouts(BlockList blocks, ContainerList pallets)
         {
-            var o = new List<PalletLayout>();
-            foreach (var item in c)
+            var layouts = new List<PalletLayout>();
+            foreach (var item in blocks)
             {
-                var palletType = e.FindById(item.CuboidType.PackageType.ID);
+                var palletType = pallets.FindById(item.CuboidType.PackageType.ID);
                 var layout = new PalletLayout(new float[] { item.XPos, item.YPos, item.ZPos }, item.XNum, item.ZNum, item.CuboidType.LocType, palletType);
-                o.Add(layout);
+                layouts.Add(layout);
             }
-            return o;
+            return layouts;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private PackageList CreatePalletPackages(Volume c, ContainerList e)
+        private PackageList CreatePalletPackages(Volume volume, ContainerList pallets)
         {
-            var l1 = new PackageList();
-            foreach (var item in e)
+            var packages = new PackageList();
+            foreach (var item in pallets)
             {
-                var tVol = CreatePalletPackage(c, item);
-                l1.Add(tVol);
+                var package = CreatePalletPackage(volume, item);
+                packages.Add(package);
             }
-            return l1;
+            return packages;
         }
 
         /// <summary>
@@ -814,21 +814,21 @@ namespace Palletizing
         /// gives 24 footprints and 48 boxes.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private Package CreatePalletPackage(Volume c, Container e)
+        private Package CreatePalletPackage(Volume volume, Container palletType)
         {
-            float len = e.ContainerLength, wid = e.ContainerWidth;
-            if (e is PalletContainer)
+            float len = palletType.ContainerLength, wid = palletType.ContainerWidth;
+            if (palletType is PalletContainer)
             {
-                len = e.LengthForUse;
-                wid = e.WidthForUse;
+                len = palletType.LengthForUse;
+                wid = palletType.WidthForUse;
             }
 
-            Package r = new Package(e.ID)
+            Package package = new Package(palletType.ID)
             {
-                Name = e.ContainerName,
+                Name = palletType.ContainerName,
                 Length = len,
                 Width = wid,
-                Height = c.YSize - 0.01f,
+                Height = volume.YSize - 0.01f,
                 Weight = 0.001f,
                 XInterstice = options.XInterstice,
                 ZInterstice = options.ZInterstice,
@@ -839,11 +839,11 @@ namespace Palletizing
                     new LoadMaster.Compute.BaseType.PackConstrain(1, true, false, 1, 0.0f),
                 }
             };
-            r.AllCuboids = r.BuildCuboids();
-            r.ResetCuboidsForUse();
-            r.Quantity = (int)(c.XSize * c.ZSize / (len * wid));
-            r.Quantity = r.Quantity * 2;
-            return r;
+            package.AllCuboids = package.BuildCuboids();
+            package.ResetCuboidsForUse();
+            package.Quantity = (int)(volume.XSize * volume.ZSize / (len * wid));
+            package.Quantity = package.Quantity * 2;
+            return package;
         }
 
         /// <summary>
@@ -851,58 +851,58 @@ namespace Palletizing
         /// with one shared weight budget.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void FillRemainingCargo(PackingContext c, ref PackageList e, Container o, ref BlockList p, ref VolumeList r, ref VolumeList s, ref VolumeList w)
+        private void FillRemainingCargo(PackingContext context, ref PackageList packages, Container container, ref BlockList placed, ref VolumeList freeVolumes, ref VolumeList topVolumes, ref VolumeList sideVolumes)
         {
-            e.SortBySequenceAndSize();
-            float x = o.MaxLoad - p.TotalWeight;
-            if (e.TotalNumber > 0 && c.GetOptions().SideFill)
+            packages.SortBySequenceAndSize();
+            float remainingLoad = container.MaxLoad - placed.TotalWeight;
+            if (packages.TotalNumber > 0 && context.GetOptions().SideFill)
             {
-                w.MergeZSimilarNeighbours();
-                FillVolumes(ref w, ref p, ref e, ref x);
+                sideVolumes.MergeZSimilarNeighbours();
+                FillVolumes(ref sideVolumes, ref placed, ref packages, ref remainingLoad);
             }
-            if (e.TotalNumber > 0 && c.GetOptions().TopFill)
+            if (packages.TotalNumber > 0 && context.GetOptions().TopFill)
             {
-                PackageList y = new PackageList();
+                PackageList heldUnits = new PackageList();
                 // When pallets may not be piled, unit packages are held back from the top fill and
                 // added back afterwards.
                 if (!options.AllowPalletPileEachOther)
                 {
-                    y = TakeUnitPackages(ref e);
+                    heldUnits = TakeUnitPackages(ref packages);
                 }
                 // Neighbouring top spaces are merged several times so that chains of spaces can
                 // join into larger ones.
                 if (interimContext.GetOptions().AllowNakedCrossOnPallet)
                 {
-                    s.MergeZSimilarNeighbours();
-                    s.MergeZSimilarNeighbours();
-                    s.MergeZSimilarNeighbours();
-                    s.MergeZSimilarNeighbours();
-                    s.MergeZSimilarNeighbours();
-                    s.MergeZSimilarNeighbours();
-                    FillVolumes(ref s, ref p, ref e, ref x);
+                    topVolumes.MergeZSimilarNeighbours();
+                    topVolumes.MergeZSimilarNeighbours();
+                    topVolumes.MergeZSimilarNeighbours();
+                    topVolumes.MergeZSimilarNeighbours();
+                    topVolumes.MergeZSimilarNeighbours();
+                    topVolumes.MergeZSimilarNeighbours();
+                    FillVolumes(ref topVolumes, ref placed, ref packages, ref remainingLoad);
                 }
                 else
                 {
                     // Without naked cross placement, each top space is filled on its own, so cargo
                     // cannot span two pallets.
-                    var vs = new VolumeList();
-                    foreach (var item in s)
+                    var filledTopVolumes = new VolumeList();
+                    foreach (var item in topVolumes)
                     {
-                        var v = new VolumeList { item };
+                        var singleVolume = new VolumeList { item };
 
-                        FillVolumes(ref v, ref p, ref e, ref x);
-                        vs.AddRange(v);
+                        FillVolumes(ref singleVolume, ref placed, ref packages, ref remainingLoad);
+                        filledTopVolumes.AddRange(singleVolume);
                     }
-                    s = vs;
+                    topVolumes = filledTopVolumes;
                 }
-                if (y != null && y.Count > 0)
+                if (heldUnits != null && heldUnits.Count > 0)
                 {
-                    e.AddQuantities(y);
+                    packages.AddQuantities(heldUnits);
                 }
             }
-            if (e.TotalNumber > 0 && c.GetOptions().AllowGoodsDirectlyIntoContainer)
+            if (packages.TotalNumber > 0 && context.GetOptions().AllowGoodsDirectlyIntoContainer)
             {
-                FillVolumes(ref r, ref p, ref e, ref x);
+                FillVolumes(ref freeVolumes, ref placed, ref packages, ref remainingLoad);
             }
         }
 
@@ -912,34 +912,34 @@ namespace Palletizing
         /// orientation and position.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void PileOnPallets(ref BlockList c, ref PackageList e, ContainerList o, float p, float r)
+        private void PileOnPallets(ref BlockList blocks, ref PackageList looseCargo, ContainerList pallets, float maxHeight, float remainingLoad)
         {
-            var ph = SelectPalletizable(e);
-            r -= c.TotalWeight;
-            for (int s = 0; s < c.Count; s++)
+            var palletizable = SelectPalletizable(looseCargo);
+            remainingLoad -= blocks.TotalWeight;
+            for (int s = 0; s < blocks.Count; s++)
             {
-                var target = c[s];
+                var target = blocks[s];
 
-                if (p - target.YEnd + 0.000001f > loadingOption.MinPalletHeight)
+                if (maxHeight - target.YEnd + 0.000001f > loadingOption.MinPalletHeight)
                 {
-                    var y = target.CuboidType.PackageType.Clone() as BlockListPackage;
-                    if (y != null)
+                    var pallet = target.CuboidType.PackageType.Clone() as BlockListPackage;
+                    if (pallet != null)
                     {
-                        var z = FindPileBase(y, o, options.PilePalletRequiredOverlapRate);
-                        if (z != null)
+                        var pileBase = FindPileBase(pallet, pallets, options.PilePalletRequiredOverlapRate);
+                        if (pileBase != null)
                         {
-                            var aa = PileOnto(y, z, ph, p, r + y.Weight);
-                            if (aa != null)
+                            var piled = PileOnto(pallet, pileBase, palletizable, maxHeight, remainingLoad + pallet.Weight);
+                            if (piled != null)
                             {
-                                var ab = aa.GetBlockList().ExpandPackages();
+                                var added = piled.GetBlockList().ExpandPackages();
                                 // Only the added cases are taken from the loose list: the combined
                                 // contents minus what the pallet already held.
-                                ab.SubtractQuantities(y.GetBlockList().ExpandPackages());
-                                ph.SubtractQuantities(ab);
-                                var ac = aa.CuboidsForUse.Find(d => d.LocType == target.CuboidType.LocType);
-                                var ad = new Block(ac, target.XNum, target.YNum, target.ZNum, target.XPos, target.YPos, target.ZPos);
-                                c[s] = ad;
-                                r -= aa.Weight - y.Weight;
+                                added.SubtractQuantities(pallet.GetBlockList().ExpandPackages());
+                                palletizable.SubtractQuantities(added);
+                                var cuboid = piled.CuboidsForUse.Find(d => d.LocType == target.CuboidType.LocType);
+                                var block = new Block(cuboid, target.XNum, target.YNum, target.ZNum, target.XPos, target.YPos, target.ZPos);
+                                blocks[s] = block;
+                                remainingLoad -= piled.Weight - pallet.Weight;
                             }
                         }
                     }
@@ -950,40 +950,40 @@ namespace Palletizing
         /// <summary>
         /// Finds the pallet type that best matches the footprint of the upright block orientations
         /// (types 0 and 1) that cover the pallet. A match counts only if its fit ratio is above the
-        /// required overlap rate o.
+        /// required overlap rate requiredOverlapRate.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private Container FindPileBase(BlockListPackage c, ContainerList e, float o)
+        private Container FindPileBase(BlockListPackage pallet, ContainerList pallets, float requiredOverlapRate)
         {
-            Container p;
-            float r;
-            p = null;
-            r = 0;
-            foreach (var item in e)
+            Container best;
+            float bestRatio;
+            best = null;
+            bestRatio = 0;
+            foreach (var item in pallets)
             {
-                bool lar1 = false;
-                foreach (var item2 in c.CuboidsForUse)
+                bool covers = false;
+                foreach (var item2 in pallet.CuboidsForUse)
                 {
                     if (item2.LocType > 1)
                         continue;
                     if (item2.XSize + 0.00001f > item.ContainerWidth
                       && item2.ZSize + 0.00001f > item.ContainerLength)
                     {
-                        lar1 = true;
+                        covers = true;
                     }
-                    if (lar1)
+                    if (covers)
                     {
-                        var s = BlockFitting.BlockPacker.FitRatio(item2, item.ContainerWidth, item.ContainerLength);
-                        if (s > r)
+                        var ratio = BlockFitting.BlockPacker.FitRatio(item2, item.ContainerWidth, item.ContainerLength);
+                        if (ratio > bestRatio)
                         {
-                            r = s;
-                            p = item;
+                            bestRatio = ratio;
+                            best = item;
                         }
                     }
                 }
             }
-            if (r > o + 0.00001f)
-                return p;
+            if (bestRatio > requiredOverlapRate + 0.00001f)
+                return best;
             return null;
         }
 
@@ -992,121 +992,121 @@ namespace Palletizing
         /// pointed SKU without a remainder rule, and no unit or part SKU.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private PackageList SelectPalletizable(PackageList c)
+        private PackageList SelectPalletizable(PackageList packages)
         {
-            var ph = new PackageList();
-            foreach (var item in c)
+            var palletizable = new PackageList();
+            foreach (var item in packages)
             {
                 if (item.Quantity <= 0 || item.CaseManner == 0) continue;
                 if (item.CaseManner == EncaseManner.PoinitedSKU && item.DealRemainder == 0) continue;
                 if (item.CaseType == EncaseType.UnitSKU || item.CaseType == EncaseType.PartSKU) continue;
-                ph.Add(item);
+                palletizable.Add(item);
             }
-            return ph;
+            return palletizable;
         }
 
         /// <summary>
-        /// Takes the unit packages out of c and turns them into pallets by the chosen strategy.
-        /// Anything not used goes back to c.
+        /// Takes the unit packages out of packages and turns them into pallets by the chosen
+        /// strategy. Anything not used goes back to packages.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private PackageList BuildUnitPallets(ref PackageList c, ContainerList e, Volume o, float p)
+        private PackageList BuildUnitPallets(ref PackageList packages, ContainerList pallets, Volume volume, float maxLoad)
         {
-            var r = TakeUnitPackages(ref c);
-            var s = new PackageList();
+            var units = TakeUnitPackages(ref packages);
+            var unitPallets = new PackageList();
             if (options.PreferPackUnitSKU)
             {
-                s = PlanUnitPallets(ref r, o, p);
+                unitPallets = PlanUnitPallets(ref units, volume, maxLoad);
             }
             else
             {
-                s = BuildAndPilePallets(ref r, ref c, e, o, p);
+                unitPallets = BuildAndPilePallets(ref units, ref packages, pallets, volume, maxLoad);
             }
-            if (r.TotalNumber > 0)
+            if (units.TotalNumber > 0)
             {
-                c.AddQuantities(r);
+                packages.AddQuantities(units);
             }
-            return s;
+            return unitPallets;
         }
 
         /// <summary>
-        /// Takes unit, part and combined SKUs and nested packages out of c. The removal happens
-        /// after the scan, since a list cannot change while it is being enumerated.
+        /// Takes unit, part and combined SKUs and nested packages out of packages. The removal
+        /// happens after the scan, since a list cannot change while it is being enumerated.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private PackageList TakeUnitPackages(ref PackageList c)
+        private PackageList TakeUnitPackages(ref PackageList packages)
         {
-            var ph = new PackageList();
-            foreach (var item in c)
+            var units = new PackageList();
+            foreach (var item in packages)
             {
                 if (item.CaseType == EncaseType.UnitSKU || item.CaseType == EncaseType.PartSKU
                         || item.CaseType == EncaseType.CombineSKU || item is NestedContainerPackage)
                 {
-                    ph.Add(item);
+                    units.Add(item);
                 }
             }
-            foreach (var item in ph)
+            foreach (var item in units)
             {
-                c.Remove(item);
+                packages.Remove(item);
             }
-            return ph;
+            return units;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private PackageList BuildAndPilePallets(ref PackageList c, ref PackageList e, ContainerList o, Volume p, float r)
+        private PackageList BuildAndPilePallets(ref PackageList units, ref PackageList looseCargo, ContainerList pallets, Volume volume, float maxLoad)
         {
-            PackageList ss = PlanUnitPallets(ref c, p, r);
+            PackageList unitPallets = PlanUnitPallets(ref units, volume, maxLoad);
             if (options.AllowPalletPileEachOther)
             {
-                PilePallets(ref ss, ref e, o, p.YSize, r);
+                PilePallets(ref unitPallets, ref looseCargo, pallets, volume.YSize, maxLoad);
             }
-            return ss;// 返回整理成托盘的结果
+            return unitPallets;// 返回整理成托盘的结果
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockListPackage BuildPallet(PackageList c, Container e, float o, float p)
+        private BlockListPackage BuildPallet(PackageList packages, Container palletType, float maxWeight, float maxHeight)
         {
-            if (e is PalletContainer)
+            if (palletType is PalletContainer)
             {
-                return BuildPalletStack(c, e, o, p);
+                return BuildPalletStack(packages, palletType, maxWeight, maxHeight);
             }
-            return BuildBoxStack(c, e, o, p);
+            return BuildBoxStack(packages, palletType, maxWeight, maxHeight);
         }
 
         /// <summary>
-        /// Stacks boxes as repeated layers of the best single packed box until the height p or the
-        /// weight o runs out.
+        /// Stacks boxes as repeated layers of the best single packed box until the height maxHeight or
+        /// the weight maxWeight runs out.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockListPackage BuildBoxStack(PackageList c, Container e, float o, float p)
+        private BlockListPackage BuildBoxStack(PackageList packages, Container palletType, float maxWeight, float maxHeight)
         {
-            var r = c.Clone();
-            var s = new BlockList();
+            var stock = packages.Clone();
+            var layers = new BlockList();
             while (true)
             {
-                if (p + 0.00001f < e.ContainerHeight)
+                if (maxHeight + 0.00001f < palletType.ContainerHeight)
                 {
                     break;
                 }
-                var w = PackBox(r, e, o);
-                if (w == null)
+                var box = PackBox(stock, palletType, maxWeight);
+                if (box == null)
                     break;
-                w.Quantity = 1;
-                int x = r.CountFittingSets(w.Blocks.ToPackageList());
+                box.Quantity = 1;
+                int fullSets = stock.CountFittingSets(box.Blocks.ToPackageList());
                 // The number of layers is limited by height, weight and the full sets in stock.
                 // For example, a height of 230 with 50 per box gives 4.
-                int y = (int)((p / w.Height) + 0.00001f);
-                y = Math.Min((int)((o / w.Weight) + 0.00001f), y);
-                y = Math.Min(y, x);
-                var ab = new Block(w.CuboidsForUse[0], 1, y, 1, 0f, 0f, 0f);
-                ab.YPos = s.MaxYOccupied;
-                r.SubtractScaledQuantities(w.Blocks.ToPackageList(), ab.CuboidNum);
-                p -= ab.YSize;
-                o -= ab.Weight;
-                s.Add(ab);
+                int layerCount = (int)((maxHeight / box.Height) + 0.00001f);
+                layerCount = Math.Min((int)((maxWeight / box.Weight) + 0.00001f), layerCount);
+                layerCount = Math.Min(layerCount, fullSets);
+                var layer = new Block(box.CuboidsForUse[0], 1, layerCount, 1, 0f, 0f, 0f);
+                layer.YPos = layers.MaxYOccupied;
+                stock.SubtractScaledQuantities(box.Blocks.ToPackageList(), layer.CuboidNum);
+                maxHeight -= layer.YSize;
+                maxWeight -= layer.Weight;
+                layers.Add(layer);
             }
-            if (s.Count > 0)
-                return new BlockListPackage(s);
+            if (layers.Count > 0)
+                return new BlockListPackage(layers);
             return null;
         }
 
@@ -1115,34 +1115,34 @@ namespace Palletizing
         /// weight.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private NestedContainerPackage PackBox(PackageList c, Container e, float o)
+        private NestedContainerPackage PackBox(PackageList packages, Container boxType, float maxWeight)
         {
-            var p = Math.Min(o - e.ContainerWeight, e.MaxLoad);
-            var r = new PackageList();
-            foreach (var item in c)
+            var maxLoad = Math.Min(maxWeight - boxType.ContainerWeight, boxType.MaxLoad);
+            var candidates = new PackageList();
+            foreach (var item in packages)
             {
-                if (item.Quantity > 0 && item.Weight < p)
-                    r.Add(item);
+                if (item.Quantity > 0 && item.Weight < maxLoad)
+                    candidates.Add(item);
             }
-            if (r.Count <= 0)
+            if (candidates.Count <= 0)
                 return null;
             if (loadingOption.PreferUnit)
             {
-                NestedContainerPackage s = TryPackUnitLoad(c, e, p);
-                if (s != null)
+                NestedContainerPackage unitLoad = TryPackUnitLoad(packages, boxType, maxLoad);
+                if (unitLoad != null)
                 {
-                    return s;
+                    return unitLoad;
                 }
             }
-            Volume w = new Volume(e);
-            IBlockPlanner x;
-            x = new SectionPacker();
-            var y = new BlockList();
-            VolumeLoadPlan z = new VolumeLoadPlan(w, r, p, y, null, x, loadingOption, false);
-            var aa = z.ProvideBlocks();
-            if (aa != null && aa.Count > 0)
+            Volume volume = new Volume(boxType);
+            IBlockPlanner planner;
+            planner = new SectionPacker();
+            var existing = new BlockList();
+            VolumeLoadPlan plan = new VolumeLoadPlan(volume, candidates, maxLoad, existing, null, planner, loadingOption, false);
+            var blocks = plan.ProvideBlocks();
+            if (blocks != null && blocks.Count > 0)
             {
-                return new NestedContainerPackage(new PackedContainer(e, aa),
+                return new NestedContainerPackage(new PackedContainer(boxType, blocks),
                     interimContext.GetOptions().XInterstice,
                     interimContext.GetOptions().YInterstice,
                     interimContext.GetOptions().ZInterstice,
@@ -1156,40 +1156,40 @@ namespace Palletizing
         /// the loop runs once.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockListPackage BuildPalletStack(PackageList c, Container e, float o, float p)
+        private BlockListPackage BuildPalletStack(PackageList packages, Container palletType, float maxWeight, float maxHeight)
         {
-            var r = c.Clone();
-            var s = new BlockList();
+            var stock = packages.Clone();
+            var layers = new BlockList();
             do
             {
-                if (r.TotalNumber == 0 || o < 0.00001f || p < e.ContainerHeight)
+                if (stock.TotalNumber == 0 || maxWeight < 0.00001f || maxHeight < palletType.ContainerHeight)
                 {
                     break;
                 }
-                var w = PackPallet(r, e, o, p);
+                var pallet = PackPallet(stock, palletType, maxWeight, maxHeight);
                 // A load below the minimum pallet height is not turned into a pallet.
-                if (w == null || w.Height < loadingOption.MinPalletHeight - 0.00001f)
+                if (pallet == null || pallet.Height < loadingOption.MinPalletHeight - 0.00001f)
                 {
                     break;
                 }
-                w.Quantity = 1;
-                int x = r.CountFittingSets(w.Blocks.ExpandPackages());
-                x = Math.Min((int)((p / w.Height) + 0.00001f), x);
-                x = Math.Min((int)((o / w.Weight) + 0.00001f), x);
+                pallet.Quantity = 1;
+                int layerCount = stock.CountFittingSets(pallet.Blocks.ExpandPackages());
+                layerCount = Math.Min((int)((maxHeight / pallet.Height) + 0.00001f), layerCount);
+                layerCount = Math.Min((int)((maxWeight / pallet.Weight) + 0.00001f), layerCount);
                 if (!options.AllowPalletPileEachOther)
                 {
-                    x = 1;
+                    layerCount = 1;
                 }
-                r.SubtractScaledQuantities(w.Blocks.ExpandPackages(), x);
-                var aa = new Block(w.CuboidsForUse[0], 1, x, 1, 0f, 0f, 0f);
-                aa.YPos = s.MaxYOccupied;
-                o -= aa.Weight;
-                p -= aa.YSize;
-                s.Add(aa);
+                stock.SubtractScaledQuantities(pallet.Blocks.ExpandPackages(), layerCount);
+                var layer = new Block(pallet.CuboidsForUse[0], 1, layerCount, 1, 0f, 0f, 0f);
+                layer.YPos = layers.MaxYOccupied;
+                maxWeight -= layer.Weight;
+                maxHeight -= layer.YSize;
+                layers.Add(layer);
             }
-            while (options.AllowPalletPileEachOther && !(p < loadingOption.MinPalletHeight - 0.00001f));
-            if (s.Count > 0)
-                return new BlockListPackage(s);
+            while (options.AllowPalletPileEachOther && !(maxHeight < loadingOption.MinPalletHeight - 0.00001f));
+            if (layers.Count > 0)
+                return new BlockListPackage(layers);
             return null;
         }
 
@@ -1198,13 +1198,13 @@ namespace Palletizing
         /// mixing, each group is tried alone and the best group result is kept.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private NestedContainerPackage PackPallet(PackageList c, Container e, float o, float p)
+        private NestedContainerPackage PackPallet(PackageList packages, Container palletType, float maxWeight, float maxHeight)
         {
-            float x = Math.Min(o - e.ContainerWeight, e.MaxLoad);
+            float maxLoad = Math.Min(maxWeight - palletType.ContainerWeight, palletType.MaxLoad);
             var candidates = new PackageList();
-            foreach (var item in c)
+            foreach (var item in packages)
             {
-                if (item.Quantity > 0 && item.Weight < x)
+                if (item.Quantity > 0 && item.Weight < maxLoad)
                 {
                     candidates.Add(item);
                 }
@@ -1213,41 +1213,41 @@ namespace Palletizing
                 return null;
             if (loadingOption.PreferUnit)
             {
-                var d2 = e.Clone();
-                d2.ApplyHeight(p);
-                NestedContainerPackage s = TryPackUnitLoad(c, d2, x);
-                if (s != null)
+                var heightLimitedType = palletType.Clone();
+                heightLimitedType.ApplyHeight(maxHeight);
+                NestedContainerPackage unitLoad = TryPackUnitLoad(packages, heightLimitedType, maxLoad);
+                if (unitLoad != null)
                 {
-                    return s;
+                    return unitLoad;
                 }
             }
-            var w = new BlockList();
-            var vlx = new BlockList();
-            var aa = GetGroupNames(candidates);
-            if (loadingOption.MixGroups || aa.Count == 1)
+            var best = new BlockList();
+            var blocks = new BlockList();
+            var groups = GetGroupNames(candidates);
+            if (loadingOption.MixGroups || groups.Count == 1)
             {
-                vlx = PackOntoPallet(candidates, e, x, p);
-                if (vlx.IsBetterThan(w))
+                blocks = PackOntoPallet(candidates, palletType, maxLoad, maxHeight);
+                if (blocks.IsBetterThan(best))
                 {
-                    w = vlx;
+                    best = blocks;
                 }
             }
             else
             {
                 // 按货物组
-                foreach (var item in aa)
+                foreach (var item in groups)
                 {
-                    var ab = candidates.GetPackagesByGroup(item);
-                    vlx = PackOntoPallet(ab, e, x, p);
-                    if (vlx.IsBetterThan(w))
+                    var groupPackages = candidates.GetPackagesByGroup(item);
+                    blocks = PackOntoPallet(groupPackages, palletType, maxLoad, maxHeight);
+                    if (blocks.IsBetterThan(best))
                     {
-                        w = vlx;
+                        best = blocks;
                     }
                 }
             }
-            if (w != null && w.Count > 0)
+            if (best != null && best.Count > 0)
             {
-                return new NestedContainerPackage(new PackedContainer(e, w),
+                return new NestedContainerPackage(new PackedContainer(palletType, best),
                     interimContext.GetOptions().XInterstice,
                     interimContext.GetOptions().YInterstice,
                     interimContext.GetOptions().ZInterstice,
@@ -1261,24 +1261,24 @@ namespace Palletizing
         /// past the volume rate and the minimum height. Only pallet containers can pass.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private NestedContainerPackage TryPackUnitLoad(PackageList c, Container e, float o)
+        private NestedContainerPackage TryPackUnitLoad(PackageList packages, Container palletType, float maxLoad)
         {
-            foreach (var item in c)
+            foreach (var item in packages)
             {
-                if (item.TotalVolume < e.AvailableVolume.Capacity * loadingOption.MinVolRateForUnitLoad)
+                if (item.TotalVolume < palletType.AvailableVolume.Capacity * loadingOption.MinVolRateForUnitLoad)
                     continue;
 
-                IContainerPacker mir;
-                mir = new MixedGroupPacker();
-                if (e is BoxContainer)
+                IContainerPacker packer;
+                packer = new MixedGroupPacker();
+                if (palletType is BoxContainer)
                 {
-                    mir = new SequentialPacking.ContainerPacker();
+                    packer = new SequentialPacking.ContainerPacker();
                 }
-                var w = new PackingContext(e, new PackageList { item.Clone() }, null, mir, loadingOption, true);
-                PackedContainer y = mir.PackContainer(w);
-                if (y.VolumeRate > loadingOption.MinVolRateForUnitLoad && e is PalletContainer && y.Blocks.MaxYOccupied + e.ContainerHeight > loadingOption.MinPalletHeight && y.Blocks.TotalWeight <= o)
+                var context = new PackingContext(palletType, new PackageList { item.Clone() }, null, packer, loadingOption, true);
+                PackedContainer packed = packer.PackContainer(context);
+                if (packed.VolumeRate > loadingOption.MinVolRateForUnitLoad && palletType is PalletContainer && packed.Blocks.MaxYOccupied + palletType.ContainerHeight > loadingOption.MinPalletHeight && packed.Blocks.TotalWeight <= maxLoad)
                 {
-                    return new NestedContainerPackage(y, options.XInterstice, options.YInterstice, options.ZInterstice, options.DefaultLoadBearingLevelOfMixPallet);
+                    return new NestedContainerPackage(packed, options.XInterstice, options.YInterstice, options.ZInterstice, options.DefaultLoadBearingLevelOfMixPallet);
                 }
             }
             return null;
@@ -1290,39 +1290,39 @@ namespace Palletizing
         /// kept.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockList PackOntoPallet(PackageList c, Container e, float o, float p)
+        private BlockList PackOntoPallet(PackageList packages, Container palletType, float maxLoad, float maxHeight)
         {
-            Volume r = new Volume(e);
-            if (e is PalletContainer)
+            Volume volume = new Volume(palletType);
+            if (palletType is PalletContainer)
             {
-                r.YSize = Math.Min(r.YSize, p - e.ContainerHeight);
+                volume.YSize = Math.Min(volume.YSize, maxHeight - palletType.ContainerHeight);
             }
             bool resHasLostSome = false;
-            if (c.TotalVolume < r.Capacity)
+            if (packages.TotalVolume < volume.Capacity)
             {
                 resHasLostSome = true;
             }
 
-            IBlockPlanner zhe2;
-            zhe2 = new FallbackCuboidPacker();
+            IBlockPlanner planner;
+            planner = new FallbackCuboidPacker();
             if (loadingOption.PileMode == 1)
             {
-                zhe2 = new SequentialBlockPlanner();
+                planner = new SequentialBlockPlanner();
             }
-            VolumeLoadPlan w = new VolumeLoadPlan(r, c, o, new BlockList(), referencePackage, zhe2, loadingOption, true);
-            var res2 = w.ProvideBlocks();
-            if (resHasLostSome && res2.TotalNumber < c.TotalNumber)
+            VolumeLoadPlan plan = new VolumeLoadPlan(volume, packages, maxLoad, new BlockList(), referencePackage, planner, loadingOption, true);
+            var res2 = plan.ProvideBlocks();
+            if (resHasLostSome && res2.TotalNumber < packages.TotalNumber)
             {
-                zhe2 = new SectionPacker();
+                planner = new SectionPacker();
                 if (loadingOption.PileMode == 1)
                 {
-                    zhe2 = new GreedyBlockPlanner();
+                    planner = new GreedyBlockPlanner();
                 }
-                w = new VolumeLoadPlan(r, c, o, new BlockList(), referencePackage, zhe2, loadingOption, true);
-                var res3 = w.ProvideBlocks();
-                if (res3.TotalNumber == c.TotalNumber)
+                plan = new VolumeLoadPlan(volume, packages, maxLoad, new BlockList(), referencePackage, planner, loadingOption, true);
+                var res3 = plan.ProvideBlocks();
+                if (res3.TotalNumber == packages.TotalNumber)
                 {
-                    CompressHeight(ref res3, r, c, o, zhe2, options);
+                    CompressHeight(ref res3, volume, packages, maxLoad, planner, options);
                 }
                 if (res3.TotalVolume > res2.TotalVolume + 0.00001f)
                 {
@@ -1331,7 +1331,7 @@ namespace Palletizing
             }
             // In pile mode 1, the reference package is kept for the next pallet so the same
             // pattern is repeated.
-            if (loadingOption.PileMode == 1) { referencePackage = w.GetPackage(); }
+            if (loadingOption.PileMode == 1) { referencePackage = plan.GetPackage(); }
             return res2;
         }
 
@@ -1341,35 +1341,35 @@ namespace Palletizing
         /// at the cargo volume divided by the floor area.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CompressHeight(ref BlockList c, Volume e, PackageList o, float p, IBlockPlanner r, LoadingOption s)
+        private void CompressHeight(ref BlockList result, Volume volume, PackageList packages, float maxLoad, IBlockPlanner planner, LoadingOption loadOptions)
         {
-            var aa = o.TotalVolume / (e.XSize * e.ZSize);
-            float w = c.MaxYOccupied;
-            int x = 3;
-            while (x-- > 0)
+            var lowerBound = packages.TotalVolume / (volume.XSize * volume.ZSize);
+            float upperBound = result.MaxYOccupied;
+            int rounds = 3;
+            while (rounds-- > 0)
             {
-                float y = aa / 2 + w / 2;
-                var z = e.Clone();
-                z.YSize = y;
-                var res4 = new VolumeLoadPlan(z, o, p, new BlockList(), referencePackage, r, s, true);
-                var ata = res4.ProvideBlocks();
-                if (ata.TotalNumber == o.TotalNumber)
+                float midHeight = lowerBound / 2 + upperBound / 2;
+                var lowered = volume.Clone();
+                lowered.YSize = midHeight;
+                var plan = new VolumeLoadPlan(lowered, packages, maxLoad, new BlockList(), referencePackage, planner, loadOptions, true);
+                var blocks = plan.ProvideBlocks();
+                if (blocks.TotalNumber == packages.TotalNumber)
                 {
-                    w = ata.MaxYOccupied;
-                    c = ata;
+                    upperBound = blocks.MaxYOccupied;
+                    result = blocks;
                 }
                 else
                 {
-                    aa = y;
+                    lowerBound = midHeight;
                 }
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private List<string> GetGroupNames(PackageList c)
+        private List<string> GetGroupNames(PackageList packages)
         {
             var groups = new List<string>();
-            foreach (var item in c)
+            foreach (var item in packages)
             {
                 if (!groups.Contains(item.GroupName))
                 {
@@ -1383,27 +1383,27 @@ namespace Palletizing
         /// The layout option fields are reused to carry the piling settings to the planner.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private PackageList PlanUnitPallets(ref PackageList c, Volume e, float o)
+        private PackageList PlanUnitPallets(ref PackageList packages, Volume volume, float maxLoad)
         {
-            var r = new ColumnPlanner(new LayoutOptions
+            var planner = new ColumnPlanner(new LayoutOptions
             {
                 RequiredOverlapRate = options.PilePalletRequiredOverlapRate,
                 FullLayersOnly = options.PreferPileSameTypePalletFirst,
                 MixGroups = options.MixGroups,
                 AllowPile = options.AllowPalletPileEachOther
             });
-            return r.PackAll(ref c, e, o);
+            return planner.PackAll(ref packages, volume, maxLoad);
         }
 
         /// <summary>
         /// Works from the tallest pallet in stock downward, piling loose cases on each. A pallet
         /// that is too tall for whole piling is split first. Piled results and processed pallets
-        /// are put back into c.
+        /// are put back into unitPallets.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void PilePallets(ref PackageList c, ref PackageList e, ContainerList o, float p, float r)
+        private void PilePallets(ref PackageList unitPallets, ref PackageList looseCargo, ContainerList pallets, float maxHeight, float maxLoad)
         {
-            c.SortByHeight();
+            unitPallets.SortByHeight();
 
             var processed = new PackageList();
             var piled = new PackageList();
@@ -1411,44 +1411,44 @@ namespace Palletizing
             while (true)
             {
                 // The loop stops when no pallet is in stock or no loose cargo remains.
-                Package x = LastInStock(c);
-                if (x == null || e.TotalNumber <= 0)
+                Package pallet = LastInStock(unitPallets);
+                if (pallet == null || looseCargo.TotalNumber <= 0)
                 {
                     break;
                 }
 
-                var y = FindPileContainer(x, o, options.PilePalletRequiredOverlapRate);
-                if (y != null)
+                var palletType = FindPileContainer(pallet, pallets, options.PilePalletRequiredOverlapRate);
+                if (palletType != null)
                 {
-                    if (p - x.Height > loadingOption.MinPalletHeight)
+                    if (maxHeight - pallet.Height > loadingOption.MinPalletHeight)
                     {
-                        PileWholePallet(c, e, y, piled, x, p, r);
+                        PileWholePallet(unitPallets, looseCargo, palletType, piled, pallet, maxHeight, maxLoad);
                     }
                     else
                     {
-                        PileSplitPallet(c, e, y, piled, x, p, r);
+                        PileSplitPallet(unitPallets, looseCargo, palletType, piled, pallet, maxHeight, maxLoad);
                     }
                 }
-                processed.Add(x);
-                c.Remove(x);
+                processed.Add(pallet);
+                unitPallets.Remove(pallet);
             }
 
             if (processed.Count > 0)
-                c.AddRange(processed);
+                unitPallets.AddRange(processed);
 
             if (piled.Count > 0)
-                c.AddRange(piled);
+                unitPallets.AddRange(piled);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private Package LastInStock(PackageList c)
+        private Package LastInStock(PackageList packages)
         {
-            for (var z1 = c.Count - 1; z1 >= 0; z1--)
+            for (var i = packages.Count - 1; i >= 0; i--)
             {
-                var x = c[z1];
-                if (x.Quantity > 0)
+                var package = packages[i];
+                if (package.Quantity > 0)
                 {
-                    return x;
+                    return package;
                 }
             }
             return null;
@@ -1459,35 +1459,35 @@ namespace Palletizing
         /// after a round in which nothing piled.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void PileSplitPallet(PackageList c, PackageList e, Container o, PackageList p, Package r, float s, float w)
+        private void PileSplitPallet(PackageList unitPallets, PackageList looseCargo, Container palletType, PackageList piled, Package pallet, float maxHeight, float maxLoad)
         {
-            var x = 0;
-            while (r.Quantity > 0)
+            var piledCount = 0;
+            while (pallet.Quantity > 0)
             {
-                if (e.TotalNumber <= 0)
+                if (looseCargo.TotalNumber <= 0)
                     break;
-                PackageList y = new PackageList();
-                if (!SplitPallet(r, ref y, s))
+                PackageList parts = new PackageList();
+                if (!SplitPallet(pallet, ref parts, maxHeight))
                     break;
-                foreach (var item3 in y)
+                foreach (var item3 in parts)
                 {
-                    var z = PileOnto(item3, o, e, s, w);
-                    if (z != null)
+                    var combined = PileOnto(item3, palletType, looseCargo, maxHeight, maxLoad);
+                    if (combined != null)
                     {
-                        p.Add(z);
-                        var aa = z.GetBlockList().ExpandPackages();
-                        aa.SubtractQuantities(((BlockListPackage)item3).GetBlockList().ExpandPackages());
-                        e.SubtractQuantities(aa);
-                        x++;
+                        piled.Add(combined);
+                        var added = combined.GetBlockList().ExpandPackages();
+                        added.SubtractQuantities(((BlockListPackage)item3).GetBlockList().ExpandPackages());
+                        looseCargo.SubtractQuantities(added);
+                        piledCount++;
                     }
                     else
                     {
-                        p.Add(item3);
+                        piled.Add(item3);
                     }
                 }
 
-                r.Quantity -= 1;
-                if (x == 0)
+                pallet.Quantity -= 1;
+                if (piledCount == 0)
                 {
                     break;
                 }
@@ -1496,81 +1496,81 @@ namespace Palletizing
 
         /// <summary>
         /// Splits a pallet into two parts at mid height. It returns true only when exactly two
-        /// parts result; e must be empty on entry.
+        /// parts result; parts must be empty on entry.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool SplitPallet(Package c, ref PackageList e, float o)
+        private bool SplitPallet(Package pallet, ref PackageList parts, float maxHeight)
         {
-            BlockListPackage cc = c as BlockListPackage;
-            if (cc != null)
+            BlockListPackage stack = pallet as BlockListPackage;
+            if (stack != null)
             {
-                var p = cc.GetBlockList().Clone();
-                if (p.Count == 1)
+                var blocks = stack.GetBlockList().Clone();
+                if (blocks.Count == 1)
                 {
-                    var r = p[0];
-                    if (r.YNum == 1)
+                    var block = blocks[0];
+                    if (block.YNum == 1)
                     {
-                        e.Add(c.Clone());// 不需要拆分
+                        parts.Add(pallet.Clone());// 不需要拆分
                     }
                     else
                     {
-                        var s = r.Clone();
+                        var lower = block.Clone();
                         // For example, YNum 5 splits into 2 and 3 layers, with the upper part
                         // re-based to height 0.
-                        s.YNum = r.YNum / 2;
-                        var w = r.Clone();
-                        w.YNum = r.YNum - s.YNum;
-                        w.YPos = 0;
-                        var x = new BlockListPackage(new BlockList { w });
-                        x.Quantity = 1;
-                        e.Add(x);
-                        var y = new BlockListPackage(new BlockList { s });
-                        y.Quantity = 1;
-                        e.Add(y);
+                        lower.YNum = block.YNum / 2;
+                        var upper = block.Clone();
+                        upper.YNum = block.YNum - lower.YNum;
+                        upper.YPos = 0;
+                        var upperPart = new BlockListPackage(new BlockList { upper });
+                        upperPart.Quantity = 1;
+                        parts.Add(upperPart);
+                        var lowerPart = new BlockListPackage(new BlockList { lower });
+                        lowerPart.Quantity = 1;
+                        parts.Add(lowerPart);
                     }
                 }
                 else
                 {
-                    float aa = 0;
-                    BlockList ab = new BlockList();
+                    float upperHeight = 0;
+                    BlockList upperBlocks = new BlockList();
                     // Index 0 is never taken, so the lower part always keeps at least one block.
-                    for (int ac = p.Count - 1; ac > 0; ac--)
+                    for (int i = blocks.Count - 1; i > 0; i--)
                     {// 从最上层开始
-                        if (aa + p[ac].YSize > o / 2)
+                        if (upperHeight + blocks[i].YSize > maxHeight / 2)
                             break;
-                        aa += p[ac].YSize;
-                        ab.Insert(0, p[ac]);
+                        upperHeight += blocks[i].YSize;
+                        upperBlocks.Insert(0, blocks[i]);
                     }
-                    if (ab.Count <= 0)
+                    if (upperBlocks.Count <= 0)
                     {
-                        ab.Add(p[p.Count - 1]);
+                        upperBlocks.Add(blocks[blocks.Count - 1]);
                     }
-                    foreach (var item in ab)
+                    foreach (var item in upperBlocks)
                     {
-                        p.Remove(item);
+                        blocks.Remove(item);
                     }
-                    ab.ShiftBlocks(0, -ab.MinYOccupied, 0);
-                    if (ab.Count > 0)
+                    upperBlocks.ShiftBlocks(0, -upperBlocks.MinYOccupied, 0);
+                    if (upperBlocks.Count > 0)
                     {
-                        var ad = new BlockListPackage(ab);
-                        ad.Quantity = 1;
-                        e.Add(ad);
+                        var upperPallet = new BlockListPackage(upperBlocks);
+                        upperPallet.Quantity = 1;
+                        parts.Add(upperPallet);
                     }
-                    if (p.Count > 0)
+                    if (blocks.Count > 0)
                     {
-                        var ae = new BlockListPackage(p);
-                        ae.Quantity = 1;
-                        e.Add(ae);
+                        var lowerPallet = new BlockListPackage(blocks);
+                        lowerPallet.Quantity = 1;
+                        parts.Add(lowerPallet);
                     }
                 }
             }
             else
             {
-                var ag = c.Clone();
-                ag.Quantity = 1;
-                e.Add(ag);
+                var copy = pallet.Clone();
+                copy.Quantity = 1;
+                parts.Add(copy);
             }
-            if (e.Count == 2) // 托盘只分成两份
+            if (parts.Count == 2) // 托盘只分成两份
                 return true;
             return false;
         }
@@ -1579,92 +1579,92 @@ namespace Palletizing
         /// Piles one copy at a time until piling fails or the copies run out.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void PileWholePallet(PackageList c, PackageList e, Container o, PackageList p, Package r, float s, float w)
+        private void PileWholePallet(PackageList unitPallets, PackageList looseCargo, Container palletType, PackageList piled, Package pallet, float maxHeight, float maxLoad)
         {
-            while (r.Quantity > 0)
+            while (pallet.Quantity > 0)
             {
-                var x = PileOnto(r, o, e, s, w);
-                if (x == null)
+                var combined = PileOnto(pallet, palletType, looseCargo, maxHeight, maxLoad);
+                if (combined == null)
                 {
                     break;
                 }
 
-                p.Add(x);
+                piled.Add(combined);
 
-                var y = x.GetBlockList().ExpandPackages();
-                y.SubtractQuantities(((BlockListPackage)r).GetBlockList().ExpandPackages());
-                e.SubtractQuantities(y);
+                var added = combined.GetBlockList().ExpandPackages();
+                added.SubtractQuantities(((BlockListPackage)pallet).GetBlockList().ExpandPackages());
+                looseCargo.SubtractQuantities(added);
 
-                r.Quantity -= 1;
+                pallet.Quantity -= 1;
             }
         }
 
         /// <summary>
         /// Picks the pallet type that best covers the package footprint in either orientation; the
-        /// fit ratio must be above o.
+        /// fit ratio must be above requiredOverlapRate.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private Container FindPileContainer(Package c, ContainerList e, float o)
+        private Container FindPileContainer(Package package, ContainerList pallets, float requiredOverlapRate)
         {
-            Container p = null;
-            float r = 0;
-            foreach (var item in e)
+            Container best = null;
+            float bestRatio = 0;
+            foreach (var item in pallets)
             {
-                float s = BlockFitting.BlockPacker.RectFitRatio(c.Length, c.Width, item.LengthForUse, item.WidthForUse);
-                if (s > r)
+                float ratio = BlockFitting.BlockPacker.RectFitRatio(package.Length, package.Width, item.LengthForUse, item.WidthForUse);
+                if (ratio > bestRatio)
                 {
-                    r = s;
-                    p = item;
+                    bestRatio = ratio;
+                    best = item;
                 }
-                s = BlockFitting.BlockPacker.RectFitRatio(c.Length, c.Width, item.WidthForUse, item.LengthForUse);
-                if (s > r)
+                ratio = BlockFitting.BlockPacker.RectFitRatio(package.Length, package.Width, item.WidthForUse, item.LengthForUse);
+                if (ratio > bestRatio)
                 {
-                    r = s;
-                    p = item;
+                    bestRatio = ratio;
+                    best = item;
                 }
             }
-            if (r > o)
+            if (bestRatio > requiredOverlapRate)
             {
-                return p;
+                return best;
             }
             return null;
         }
 
         /// <summary>
         /// Builds a pallet of loose cases on top of the given stack within the height and weight
-        /// left, and adds it as a new top block. c must be a BlockListPackage.
+        /// left, and adds it as a new top block. pallet must be a BlockListPackage.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockListPackage PileOnto(Package c, Container e, PackageList o, float p, float r)
+        private BlockListPackage PileOnto(Package pallet, Container palletType, PackageList looseCargo, float maxHeight, float maxLoad)
         {
-            BlockListPackage cc = c as BlockListPackage;
-            p = Math.Min(p - cc.Height - e.ContainerHeight, e.HeightForUse);
-            r = Math.Min(e.MaxLoad, r - cc.Weight);
-            Volume s = new Volume(e);
-            s.YSize = p;
-            IBlockPlanner w = null;
+            BlockListPackage stack = pallet as BlockListPackage;
+            maxHeight = Math.Min(maxHeight - stack.Height - palletType.ContainerHeight, palletType.HeightForUse);
+            maxLoad = Math.Min(palletType.MaxLoad, maxLoad - stack.Weight);
+            Volume volume = new Volume(palletType);
+            volume.YSize = maxHeight;
+            IBlockPlanner planner = null;
             if (loadingOption.PileMode == 1)
             {
-                w = new GreedyBlockPlanner();
+                planner = new GreedyBlockPlanner();
             }
             else
             {
-                w = new FallbackCuboidPacker();
+                planner = new FallbackCuboidPacker();
             }
-            VolumeLoadPlan x = new VolumeLoadPlan(s, o, r, new BlockList(), null, w, loadingOption, false);
-            BlockList y = x.ProvideBlocks();
+            VolumeLoadPlan plan = new VolumeLoadPlan(volume, looseCargo, maxLoad, new BlockList(), null, planner, loadingOption, false);
+            BlockList blocks = plan.ProvideBlocks();
             // The piled layer must reach the minimum pallet height, less the pallet's own deck.
-            if (y != null && y.Count > 0 && y.MaxYOccupied - y.MinYOccupied > loadingOption.MinPalletHeight - e.ContainerHeight - 0.000001f)
+            if (blocks != null && blocks.Count > 0 && blocks.MaxYOccupied - blocks.MinYOccupied > loadingOption.MinPalletHeight - palletType.ContainerHeight - 0.000001f)
             {
-                var aa = new NestedContainerPackage(new PackedContainer(e, y),
+                var topLoad = new NestedContainerPackage(new PackedContainer(palletType, blocks),
                     interimContext.GetOptions().XInterstice,
                     interimContext.GetOptions().YInterstice,
                     interimContext.GetOptions().ZInterstice,
                     interimContext.GetLoadingOption().DefaultLoadBearingLevelOfMixPallet);
-                BlockList ab = cc.GetBlockList().Clone();
-                Block ac = new Block(BlockFitting.BlockPacker.FindBestFitCuboid(aa, ab), 1, 1, 1, 0, ab.MaxYOccupied, 0);
-                ab.Add(ac);
-                return new BlockListPackage(ab);
+                BlockList stackBlocks = stack.GetBlockList().Clone();
+                Block topBlock = new Block(BlockFitting.BlockPacker.FindBestFitCuboid(topLoad, stackBlocks), 1, 1, 1, 0, stackBlocks.MaxYOccupied, 0);
+                stackBlocks.Add(topBlock);
+                return new BlockListPackage(stackBlocks);
             }
             return null;
         }
@@ -1674,10 +1674,10 @@ namespace Palletizing
         /// each pallet copy.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockList FlattenBlocks(BlockList c)
+        private BlockList FlattenBlocks(BlockList blocks)
         {
-            var r1 = new BlockList();
-            foreach (var item in c)
+            var result = new BlockList();
+            foreach (var item in blocks)
             {
                 if (item.CuboidType.PackageType is BlockListPackage)
                 {
@@ -1688,72 +1688,72 @@ namespace Palletizing
                     {
                         foreach (var item2 in package)
                         {
-                            var i3 = 0;
+                            var turnedType = 0;
                             switch (item2.CuboidType.LocType)
                             {
-                                case 0: case 2: case 4: i3 = item2.CuboidType.LocType + 1; break;
-                                case 1: case 3: case 5: i3 = item2.CuboidType.LocType - 1; break;
+                                case 0: case 2: case 4: turnedType = item2.CuboidType.LocType + 1; break;
+                                case 1: case 3: case 5: turnedType = item2.CuboidType.LocType - 1; break;
                             }
-                            var ii2 = new Block(item2.CuboidType.PackageType.AllCuboids[i3].Clone(), item2.ZNum, item2.YNum, item2.XNum, item2.ZPos, item2.YPos, item2.XPos);
-                            ii2.Translate(item.XPos, item.YPos, item.ZPos);
-                            ii2.XNum *= item.XNum;
-                            ii2.ZNum *= item.ZNum;
-                            r1.Add(ii2);
+                            var turned = new Block(item2.CuboidType.PackageType.AllCuboids[turnedType].Clone(), item2.ZNum, item2.YNum, item2.XNum, item2.ZPos, item2.YPos, item2.XPos);
+                            turned.Translate(item.XPos, item.YPos, item.ZPos);
+                            turned.XNum *= item.XNum;
+                            turned.ZNum *= item.ZNum;
+                            result.Add(turned);
                         }
                     }
                     else
                     {
                         foreach (var item2 in package)
                         {
-                            var i1 = item2.Clone();
-                            i1.Translate(item.XPos, item.YPos, item.ZPos);
-                            i1.XNum *= item.XNum;
-                            i1.ZNum *= item.ZNum;
-                            r1.Add(i1);
+                            var moved = item2.Clone();
+                            moved.Translate(item.XPos, item.YPos, item.ZPos);
+                            moved.XNum *= item.XNum;
+                            moved.ZNum *= item.ZNum;
+                            result.Add(moved);
                         }
                     }
                 }
                 else
                 {
-                    r1.Add(item);
+                    result.Add(item);
                 }
             }
-            return r1;
+            return result;
         }
 
         /// <summary>
-        /// Returns the contents of unused pallets to e. Combined and nested pallets are expanded to
-        /// their inner packages.
+        /// Returns the contents of unused pallets to packages. Combined and nested pallets are expanded
+        /// to their inner packages.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ReturnUnpacked(PackageList c, ref PackageList e)
+        private void ReturnUnpacked(PackageList pallets, ref PackageList packages)
         {
-            var r = new PackageList();
-            foreach (var item in c)
+            var contents = new PackageList();
+            foreach (var item in pallets)
             {
                 if (item.Quantity != 0)
                 {
-                    BlockListPackage cc = item as BlockListPackage;
-                    if (cc != null)
+                    BlockListPackage stack = item as BlockListPackage;
+                    if (stack != null)
                     {
-                        r.MergeScaledPackages(cc.GetBlockList().ToPackageList(), item.Quantity);
+                        contents.MergeScaledPackages(stack.GetBlockList().ToPackageList(), item.Quantity);
                     }
                 }
             }
-            foreach (var item in r)
+            foreach (var item in contents)
             {
                 switch (item.CaseType)
                 {
                     case EncaseType.UnitSKU:
-                        e.AddPackage(item);
+                        packages.AddPackage(item);
                         break;
                     case EncaseType.CombinePallet:
                     case EncaseType.NestPallet:
-                        PackageList ii2 = item.NestUnit.Blocks.ExpandPackages();
-                        e.AddQuantities(ii2);
+                        PackageList inner = item.NestUnit.Blocks.ExpandPackages();
+                        packages.AddQuantities(inner);
                         break;
                     default:
-                        e.AddPackage(item);
+                        packages.AddPackage(item);
                         break;
                 }
             }
@@ -1761,47 +1761,47 @@ namespace Palletizing
 
         /// <summary>
         /// Packs the volumes using copies, then commits the new blocks, weight and quantities only
-        /// on success. The volume list c is updated in place.
+        /// on success. The volume list volumes is updated in place.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void FillVolumes(ref VolumeList c, ref BlockList e, ref PackageList o, ref float p)
+        private void FillVolumes(ref VolumeList volumes, ref BlockList placed, ref PackageList packages, ref float remainingLoad)
         {
-            BlockList r;
-            PackageList s;
-            float w;
-            BlockList x;
-            r = e.Clone();
-            s = o.Clone();
-            w = p;
-            x = LoadPlanner.PackVolumesGreedily(ref c, ref s, ref r, ref w);
-            if (x != null && x.Count > 0)
+            BlockList placedCopy;
+            PackageList packagesCopy;
+            float loadCopy;
+            BlockList blocks;
+            placedCopy = placed.Clone();
+            packagesCopy = packages.Clone();
+            loadCopy = remainingLoad;
+            blocks = LoadPlanner.PackVolumesGreedily(ref volumes, ref packagesCopy, ref placedCopy, ref loadCopy);
+            if (blocks != null && blocks.Count > 0)
             {
-                e.AddRange(x);
-                p = p - x.TotalWeight;
-                o.SubtractQuantities(x.ToPackageList());
+                placed.AddRange(blocks);
+                remainingLoad = remainingLoad - blocks.TotalWeight;
+                packages.SubtractQuantities(blocks.ToPackageList());
             }
         }
 
         /// <summary>
         /// Keeps the better of vertical packing and footprint packing, and takes only the winner's
-        /// quantities from c.
+        /// quantities from packages.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockList PackBestBlocks(ref PackageList c, Volume e, float o)
+        private BlockList PackBestBlocks(ref PackageList packages, Volume volume, float maxLoad)
         {
             var res0 = new BlockList();
-            var varr = e.Clone();
-            var res1 = PackVertically(c.Clone(), varr, o);
+            var volumeCopy = volume.Clone();
+            var res1 = PackVertically(packages.Clone(), volumeCopy, maxLoad);
             if (res1.IsBetterThan(res0))
             {
                 res0 = res1;
             }
-            var res2 = PackByFootprint(c.Clone(), varr, o);
+            var res2 = PackByFootprint(packages.Clone(), volumeCopy, maxLoad);
             if (res2.IsBetterThan(res0))
             {
                 res0 = res2;
             }
-            c.SubtractQuantities(res0.ToPackageList());
+            packages.SubtractQuantities(res0.ToPackageList());
             return res0;
         }
 
@@ -1810,59 +1810,59 @@ namespace Palletizing
         /// the weight runs out. They are then packed as full-height columns.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockList PackByFootprint(PackageList c, Volume e, float o)
+        private BlockList PackByFootprint(PackageList packages, Volume volume, float maxLoad)
         {
-            c.SortByHeight();
-            float p = e.XSize * e.ZSize;
-            float r = o;
-            var s = new PackageList();
-            foreach (var item in c)
+            packages.SortByHeight();
+            float freeArea = volume.XSize * volume.ZSize;
+            float weightLeft = maxLoad;
+            var selected = new PackageList();
+            foreach (var item in packages)
             {
-                Package w = null;
+                Package taken = null;
                 // When the whole quantity is too heavy, only as many as the weight allows are
                 // taken, and that count is taken from the source copy.
-                if (item.Weight * item.Quantity < r)
+                if (item.Weight * item.Quantity < weightLeft)
                 {
-                    w = item;
+                    taken = item;
                 }
                 else
                 {
-                    w = item.Clone();
-                    w.Quantity = (int)((r / w.Weight) + 0.00001f);
-                    item.Quantity -= w.Quantity;
+                    taken = item.Clone();
+                    taken.Quantity = (int)((weightLeft / taken.Weight) + 0.00001f);
+                    item.Quantity -= taken.Quantity;
                 }
-                s.Add(w);
-                p -= w.Quantity * w.Length * w.Width;
-                if (p < 0)
+                selected.Add(taken);
+                freeArea -= taken.Quantity * taken.Length * taken.Width;
+                if (freeArea < 0)
                 {
                     break;
                 }
             }
-            PackingLayoutPlanner vb;
-            vb = new PackingLayoutPlanner(s, new Comparison<Package>(PackingLayoutPlanner.CompareByFootprint), e.YSize);
-            var varrs = vb.UniquePackages();
-            foreach (var item in varrs)
+            PackingLayoutPlanner planner;
+            planner = new PackingLayoutPlanner(selected, new Comparison<Package>(PackingLayoutPlanner.CompareByFootprint), volume.YSize);
+            var uniquePackages = planner.UniquePackages();
+            foreach (var item in uniquePackages)
             {
-                item.Height = e.YSize;
+                item.Height = volume.YSize;
                 item.RebuildCuboids();
             }
-            var v2 = new VolumeList { e.Clone() };
-            var lb = new BlockList();
-            var bl = LoadPlanner.PackBySequence(ref v2, ref varrs, ref lb, ref o);
-            bl = bl.SplitIntoUnits();
-            vb.ProcessAllGroups();
-            return vb.SplitBlocks(bl);
+            var volumes = new VolumeList { volume.Clone() };
+            var existing = new BlockList();
+            var blocks = LoadPlanner.PackBySequence(ref volumes, ref uniquePackages, ref existing, ref maxLoad);
+            blocks = blocks.SplitIntoUnits();
+            planner.ProcessAllGroups();
+            return planner.SplitBlocks(blocks);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private BlockList PackVertically(PackageList c, Volume e, float o)
+        private BlockList PackVertically(PackageList packages, Volume volume, float maxLoad)
         {
-            IBlockPlanner p;
-            p = new BlockPacking.BlockPacker();
-            var r2 = new VolumeLoadPlan(e, c, o, new BlockList(), null, p, options, false);
-            r2.SetPrimaryDirection(FillMode.Vertical);
+            IBlockPlanner planner;
+            planner = new BlockPacking.BlockPacker();
+            var plan = new VolumeLoadPlan(volume, packages, maxLoad, new BlockList(), null, planner, options, false);
+            plan.SetPrimaryDirection(FillMode.Vertical);
 
-            return r2.ProvideBlocks();
+            return plan.ProvideBlocks();
         }
     }
 }
