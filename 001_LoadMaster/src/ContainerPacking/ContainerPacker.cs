@@ -29,11 +29,10 @@ namespace ContainerPacking
 			// clearance. Later pallet heights are capped against this value.
 			palletHeightLimit = boxContainer.HeightForUse - packingOptions.HeightRestForForkman;
 			ContainerList containerList = FilterFittingContainers(containerList2, boxContainer);
-			// The cap applies to containerList2, so the clones that FilterFittingContainers made
-			// from it keep their own HeightForUse. A pallet's usable height is the limit less its
-			// own deck height, e.g. 2200 - 150 = 2050, or its current HeightForUse if that is
-			// lower.
-			foreach (Container item in containerList2)
+			// The cap applies to the pallet clones that FilterFittingContainers made, which the
+			// unit loads are built on. A pallet's usable height is the limit less its own deck
+			// height, e.g. 2200 - 150 = 2050, or its current HeightForUse if that is lower.
+			foreach (Container item in containerList)
 			{
 				if (item is PalletContainer)
 				{
@@ -83,7 +82,7 @@ namespace ContainerPacking
 						}
 						containerList.Add(container);
 					}
-					else if (!(((BoxContainer)item).ContainerHeight > item.InnerX))
+					else if (!(((BoxContainer)item).ContainerHeight > e.InnerY))
 					{
 						containerList.Add(item);
 					}
@@ -99,7 +98,7 @@ namespace ContainerPacking
 						}
 						containerList.Add(container2);
 					}
-					else if (!(((BoxContainer)item).ContainerHeight > item.InnerX))
+					else if (!(((BoxContainer)item).ContainerHeight > e.InnerY))
 					{
 						containerList.Add(item);
 					}
@@ -349,7 +348,7 @@ namespace ContainerPacking
 					// quantity is reduced only by what actually fit.
 					if (item.DealRemainder == RemainderDeal.PartUnit && item.Quantity > 0)
 					{
-						PackedContainer c2 = PackSinglePackage(item, item.PrePointedContainer);
+						PackedContainer c2 = PackSinglePackage(item, e);
 						MixPallets.NestedContainerPackage partUnitPackage = new MixPallets.NestedContainerPackage(c2, packingOptions.XInterstice, packingOptions.YInterstice, context.GetOptions().ZInterstice, loadingOption.DefaultLoadBearingLevelOfMixPallet);
 						partUnitPackage.Quantity = 1;
 						item.Quantity -= c2.Blocks.TotalNumber;

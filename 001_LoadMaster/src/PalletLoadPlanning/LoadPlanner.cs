@@ -80,7 +80,7 @@ namespace PalletLoadPlanning
 					else
 					{
 						BoxContainer box = overContainer as BoxContainer;
-						if (box.ContainerHeight <= overContainer.InnerX)
+						if (box.ContainerHeight <= container.InnerY)
 						{
 							result.Add(box);
 						}
