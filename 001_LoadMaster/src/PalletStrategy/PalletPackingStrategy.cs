@@ -89,9 +89,9 @@ namespace PalletStrategy
                 if (ctx.GetLoadingOption().DividUnitSKUToFill)
                 {
                     // Unplaced unit loads are broken back into their contents and merged into
-                    // walletPkgs, which the second fill pass then uses.
-                    SelectRegPackageFromUnitSku(unitSkuPkgs, walletPkgs);
-                    RemainingSpaceFilling(ref walletPkgs, ref palletRemainWeight, ref blocks, ref SideVols, ref TopVols, ref TopStairVols);
+                    // what the filter kept, which the second fill pass then uses.
+                    SelectRegPackageFromUnitSku(unitSkuPkgs, spreadRegPkg);
+                    RemainingSpaceFilling(ref spreadRegPkg, ref palletRemainWeight, ref blocks, ref SideVols, ref TopVols, ref TopStairVols);
                 }
             }
             // Nested unit blocks are flattened so the result lists the real goods at pallet
@@ -541,6 +541,7 @@ namespace PalletStrategy
             PackageList spreadSingleList = SpreadSinglePkgs(ref singlePkgs);
             PackageList newList = selectPackage(ref spreadSingleList, container, containerRemainWeight);
             if (ctx.GetLoadingOption().AllowPalletPileEachOther) PileSimilarPkgs(ref newList, ref wholeEncaseList, ref mixPkgs, ref containers, container, containerRemainWeight);
+            unitSkuPkgs.AddRange(newList);
 
             //单SKU部分
             if (spreadSingleList.TotalNumber > 0)
