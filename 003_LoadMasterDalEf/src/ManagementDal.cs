@@ -48,7 +48,7 @@ namespace LoadMaster.DalEf
                 ctx.ObjectContext.SaveChanges();
             }
             //In Business Env
-            using (var ctx = ObjectContextManager<BusinessEntities>.GetManager(DalFactory.SubcriptionEntityStr, DalFactory.UseDatabaseName)) 
+            using (var ctx = ObjectContextManager<BusinessEntities>.GetManager(DalFactory.BusinessEntityStr, DalFactory.UseDatabaseName)) 
             {
                 //Task
                 foreach (var task in ctx.ObjectContext.Tasks.Where(r => r.SubscribeID == id))
