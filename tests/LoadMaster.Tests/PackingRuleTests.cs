@@ -139,6 +139,37 @@ namespace LoadMaster.Tests
         }
 
         [Fact]
+        public void Single_sku_goods_go_as_whole_cases_and_their_remainder_neither_loose_nor_twice()
+        {
+            // 27 items, 12 to a case: 2 whole cases and 3 items whose rule is a mixed case.
+            Guid itemType = Guid.NewGuid(), caseType = Guid.NewGuid();
+            Func<int, float, Dictionary<Guid, int>> loaded = (optType, minPalletHeight) =>
+            {
+                var item = new Package(Guid.NewGuid(), itemType, "item", "item", 0, 200f, 200f, 200f, 1f, 0, 5, false,
+                    1, 27, 1, 0f, 0f, 0f, Orientations(), false, true, string.Empty, 0);
+                item.UpCase = new Package(Guid.NewGuid(), caseType, "case", "case", 0, 600f, 400f, 400f, 12f, 0, 5, false,
+                    12, 0, 1, 0f, 0f, 0f, Orientations(), false, true, string.Empty, 0) { UnderCase = item };
+                item.CaseManner = EncaseManner.PoinitedSKU;
+                item.DealRemainder = RemainderDeal.MixCase;
+                var interim = Option();
+                interim.DividUnitSKUToFill = interim.SideFill = interim.TopFill = true;
+                interim.MinPalletHeight = minPalletHeight;
+                return Loaded(OptEngineFactory.CreateOptEngine(new PackageList { item }, new ContainerList { Box(5900f, 2350f, 2390f, 3) },
+                    new ContainerList { Pallet(50) }, Option(), interim, new ContainerList(), new Dictionary<Guid, PackedContainer>(), optType).ExecutePlanning());
+            };
+
+            // On the pallet stage the cases are built and loaded; the mixed-case remainder is not
+            // filled in loose.
+            var pallets = loaded(1, 0f);
+            Assert.Equal(2, pallets[caseType]);
+            Assert.False(pallets.ContainsKey(itemType));
+            // A mixed pallet too low to keep gives its 3 items back once.
+            var lowMixed = loaded(10, 2000f);
+            Assert.Equal(2, lowMixed[caseType]);
+            Assert.Equal(3, lowMixed[itemType]);
+        }
+
+        [Fact]
         public void No_good_is_lost_when_a_block_is_split_into_units_or_a_strip_has_no_tail()
         {
             var carton = Goods("carton", 400f, 300f, 250f, 10f, 100);

@@ -420,7 +420,9 @@ namespace LoadMaster.Compute.BaseType
                 int index = this.IndexOf(package);
                 if (index >= 0)
                 {
-                    this[index].Quantity += package.Quantity;
+                    // An instance that this list already holds is not added to itself again.
+                    if (!ReferenceEquals(this[index], package))
+                        this[index].Quantity += package.Quantity;
                 }
                 else
                 {
