@@ -105,7 +105,10 @@ namespace LoadMaster.Tests
             var cartons = Goods("carton", 600f, 400f, 300f, 10f, 40);
             var drums = Goods("drum", 500f, 500f, 800f, 30f, 12);
             var beam = Goods("beam", 20000f, 300f, 300f, 50f, 2);
-            var goods = new PackageList { cartons, drums, beam };
+            // Too big for a pallet, so it is loaded as it is even where it should go on one.
+            var crate = Goods("crate", 1500f, 1200f, 1000f, 40f, 2);
+            crate.CaseManner = EncaseManner.MixOnPallet;
+            var goods = new PackageList { cartons, drums, beam, crate };
             var containers = new ContainerList { Box(5900f, 2350f, 2390f, 3) };
             var interim = optType == 10 ? new ContainerList { Pallet(50) } : null;
             if (optType == 10)
@@ -118,6 +121,7 @@ namespace LoadMaster.Tests
             var loaded = Loaded(result);
             Assert.Equal(40, loaded[cartons.GoodsTypeID]);
             Assert.Equal(12, loaded[drums.GoodsTypeID]);
+            Assert.Equal(2, loaded[crate.GoodsTypeID]);
             Assert.False(loaded.ContainsKey(beam.GoodsTypeID));
             Assert.True(result.PackedContainers.Sum(p => p.Quantity) <= 3);
             Assert.Equal(optType == 10, result.InerimPackedUnits.Count > 0);

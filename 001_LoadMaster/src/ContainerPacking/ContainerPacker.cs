@@ -149,6 +149,8 @@ namespace ContainerPacking
 			{
 				Reporting.IReportWriter reportWriter = CreatePlanner(loadingOption.ContainerSelectMode);
 				IContainerPacker packer = new MixedGroupPacking.MixedGroupPacker();
+				// Goods that fit no interim container go back to c to be loaded as they are.
+				c.AddQuantities(FilterRules.PackageSplitter.ExtractNonFitting(e, ref mixOnPallet));
 				LoadPlanning.AbstractSolver planner = new LoadPlanning.AbstractSolver(mixOnPallet, e, reportWriter, packer, loadingOption);
 				planner.Pack();
 				if (planner.PackedContainers != null && planner.PackedContainers.Count > 0)

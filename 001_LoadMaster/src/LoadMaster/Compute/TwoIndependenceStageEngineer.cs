@@ -131,6 +131,9 @@ namespace LoadMaster.Compute
             {
                 IReportWriter reportWriter = engine.GetPlanner(engine.GetLoadingOption().ContainerSelectMode);
                 IContainerPacker containerPacker = new MixedGroupPacker();
+                // Goods that fit no interim container are loaded as they are, so they go back to
+                // the caller's list rather than out with the solver's non-fitting packages.
+                packages.AddQuantities(PackageSplitter.ExtractNonFitting(interimBoxes, ref mixCasePackages));
                 AbstractSolver encaseHandler = new AbstractSolver(mixCasePackages, interimBoxes, reportWriter, containerPacker, engine.GetLoadingOption());
                 encaseHandler.Pack();
                 if (encaseHandler.PackedContainers != null && encaseHandler.PackedContainers.Count > 0)
@@ -153,9 +156,8 @@ namespace LoadMaster.Compute
                             packageList.Add(item);
                         }
                     }
-                    // This replaces the pool, which also drops the quantities that low pallets
-                    // added back just above. The pool is only replaced when the handler produced
-                    // containers.
+                    // The handler's unpacked packages are this same pool, so the quantities that
+                    // low pallets added back just above stay in it.
                     mixCasePackages = encaseHandler.Packages;
                 }
             }
